@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace FENNODEX
+{
+    public class NormalInGameUITileScore : InGameUITileScoreBase
+    {
+        public NormalInGameUITileScore() : base()
+        {
+        }
+    }
+}
