@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Protocol;
-using PJBattle;
 using QUADABEX;
 
 using UnityEngine;

@@ -1,6 +1,5 @@
 using Protocol;
 using QUADABEX;
-using PJBattle;
 
 using System.Collections.Generic;
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -1,5 +1,4 @@
 using QUADABEX;
-using PJBattle;
 
 using System.Collections;
 using System.Collections.Generic;
@@ -52,7 +51,7 @@ namespace FENNODEX
 			float waitTime = 0f;
             UnityEngine.WaitForSeconds wait = QUADABEX.YieldUtil.GetWaitForSeconds(checkTime);
 
-			while (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.playState == BattleManager.State.Ready)
+			while (QUADABEX.MonoSingleton<BattleController>.instance.battleManager.playState == PlayState.WAIT)
 			{
 				waitTime += checkTime;
                 // UI string 487 must have a {0} placeholder for the elapsed seconds.

@@ -1,5 +1,4 @@
 using QUADABEX;
-using PJUI;
 
 using System.Collections.Generic;
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using Talritra.ScriptUtilities;
 using QUADABEX;
-using PJUI;
 using Protocol;
-using PJDirect;
 
 namespace FENNODEX
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Talritra.ScriptUtilities;
 using QUADABEX;
-using PJUI;
 using Protocol;
-using PJDirect;
 
 namespace FENNODEX
 {

@@ -1,7 +1,6 @@
 using System;
 
 using Protocol;
-using PJBattle;
 using QUADABEX;
 
 using UnityEngine;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using Talritra.ScriptUtilities;
 using QUADABEX;
-using PJUI;
 using Protocol;
 
 namespace FENNODEX

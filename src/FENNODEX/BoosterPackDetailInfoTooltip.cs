@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using Talritra.ScriptUtilities;
 using QUADABEX;
-using PJUI;
 using Protocol;
 
 namespace FENNODEX

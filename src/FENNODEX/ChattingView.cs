@@ -6,7 +6,7 @@ using UnityEngine;
 
 using QUADABEX;
 
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using QUADABEX;
-using TableCoDef;
 
 namespace FENNODEX {
 	public class EventPopupDetailAchievementButton : EventPopupDetailBase {

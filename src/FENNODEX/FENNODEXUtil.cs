@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using AOT;
 
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -1,8 +1,7 @@
 using QUADABEX;
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJSON;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

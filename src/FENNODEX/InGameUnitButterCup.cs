@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace FENNODEX
 {
-    using ELSARO;
 
     /// <summary>
     /// Unit that counts down a timer while moving, then enters a special state: it moves faster and

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace FENNODEX
 {
-    using ELSARO;
     using QUADABEX;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace FENNODEX
 {
-    using ELSARO;
     using QUADABEX;
 
     /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace FENNODEX
 {
-    using ELSARO;
     using QUADABEX;
 
     /// <summary>

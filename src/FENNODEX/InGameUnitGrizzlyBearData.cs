@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using QUADABEX;
+using Debug = QUADABEX.Debug;
 using UnityEngine;
 
 namespace FENNODEX

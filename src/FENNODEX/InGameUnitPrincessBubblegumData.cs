@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using QUADABEX;
-using PJ.Protocol;
 
 namespace FENNODEX
 {

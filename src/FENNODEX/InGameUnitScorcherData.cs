@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using QUADABEX;
-using PJ.Protocol;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using QUADABEX;
-using PJ.Data;
 
 namespace FENNODEX
 {

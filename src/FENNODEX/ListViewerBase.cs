@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using QUADABEX;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

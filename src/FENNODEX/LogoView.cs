@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PlayerDataTableNameSpace;
 
 
 namespace FENNODEX

@@ -7,7 +7,7 @@ namespace FENNODEX
 	using System.Security;
 	using System.Security.Cryptography;
 	using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	#region MaintenaceManager
 	/// <summary>

@@ -3,7 +3,7 @@ namespace FENNODEX
 	using UnityEngine;
 	using System.Collections.Generic;
     using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// <summary>
 	/// Owns the single in-flight matching request, the on-screen matching status prefab and the
@@ -151,7 +151,7 @@ namespace FENNODEX
 				return false;
 			}
 
-			if (MatchmakingServerManager_Clone.instance.IsRequestAble() == false)
+			if (NetSingleton<MatchmakingServerManager_Clone>.instance.IsRequestAble() == false)
 			{
                 string errorMessage = TableMainServerError.GetMessage(53004);
                 FENNODEXUtil.OnToastMessageAndEffectSound(errorMessage, "Sound/Se/", "failure_sound");
@@ -171,7 +171,7 @@ namespace FENNODEX
 				return false;
 			}
 
-			if (MatchmakingServerManager_Clone.instance.IsRequestAble(channel) == false)
+			if (NetSingleton<MatchmakingServerManager_Clone>.instance.IsRequestAble(channel) == false)
 			{
                 string errorMessage = TableMainServerError.GetMessage(53004);
                 FENNODEXUtil.OnToastMessageAndEffectSound(errorMessage, "Sound/Se/", "failure_sound");
@@ -189,7 +189,7 @@ namespace FENNODEX
 				return;
 			}
 
-			MatchmakingServerManager_Clone.instance.RequestMatching(battleModeType);
+			NetSingleton<MatchmakingServerManager_Clone>.instance.RequestMatching(battleModeType);
 		}
 
 		public void RequestCustomizeKingdomMatchOpen( BattleModeType battleModeType, MatchmakingProtocol.Target channel, string message = "730" )
@@ -199,7 +199,7 @@ namespace FENNODEX
 				return;
 			}
 
-			MatchmakingServerManager_Clone.instance.RequestCustomizeKingdomMatchOpen(battleModeType, channel, message);
+			NetSingleton<MatchmakingServerManager_Clone>.instance.RequestCustomizeKingdomMatchOpen(battleModeType, channel, message);
 		}
 
 		public void RequestCustomizedKingdomMatchAccept( BattleModeType battleModeType
@@ -210,7 +210,7 @@ namespace FENNODEX
 			{
 				return;
 			}
-			MatchmakingServerManager_Clone.instance.RequestCustomizedKingdomMatchAccept(battleModeType, channel, battleToken, sequence);
+			NetSingleton<MatchmakingServerManager_Clone>.instance.RequestCustomizedKingdomMatchAccept(battleModeType, channel, battleToken, sequence);
 		}
 
 		public void RequestCustomizeFriendMatchOpen(BattleModeType battleModeType, MatchmakingProtocol.Target channel, LadderTier mapTier, string message = "730")
@@ -220,7 +220,7 @@ namespace FENNODEX
 				return;
 			}
 
-			MatchmakingServerManager_Clone.instance.RequestCustomizeFriendMatchOpen(battleModeType, channel, mapTier, message);
+			NetSingleton<MatchmakingServerManager_Clone>.instance.RequestCustomizeFriendMatchOpen(battleModeType, channel, mapTier, message);
 		}
 
 		public void RequestCustomizedFriendMatchAccept( BattleModeType battleModeType
@@ -231,7 +231,7 @@ namespace FENNODEX
 			{
 				return;
 			}
-			MatchmakingServerManager_Clone.instance.RequestCustomizedFriendMatchAccept(battleModeType, channel, battleToken, sequence);
+			NetSingleton<MatchmakingServerManager_Clone>.instance.RequestCustomizedFriendMatchAccept(battleModeType, channel, battleToken, sequence);
 		}
 
 		/// <summary>
@@ -240,12 +240,12 @@ namespace FENNODEX
 		/// </summary>
 		public bool RequestCurrentMatchingCancel()
 		{
-			if ( MatchmakingServerManager_Clone.instance.IsRequestAble() == false )
+			if ( NetSingleton<MatchmakingServerManager_Clone>.instance.IsRequestAble() == false )
 			{
 				return false;
 			}
 
-			return MatchmakingServerManager_Clone.instance.RequestMatchingCancel(	_currentMatchingData.battleModeType,
+			return NetSingleton<MatchmakingServerManager_Clone>.instance.RequestMatchingCancel(	_currentMatchingData.battleModeType,
 																			_currentMatchingData.channel,
 																			_currentMatchingData.battleToken,
 																			_currentMatchingData.sequence );
@@ -325,10 +325,10 @@ namespace FENNODEX
 		{
 			// 전투
 			SetBattleLog(battleModeType);
-			StorageSingleton<StorageBattle>.instance.SetBattleModeType( battleModeType );
-			StorageSingleton<StorageBattle>.instance.SetAIData( aiTableNo, aiBattleToken );
+			GSingleton<StorageBattle>.instance.SetBattleModeType( battleModeType );
+			GSingleton<StorageBattle>.instance.SetAIData( aiTableNo, aiBattleToken );
 			ClearCurrentMatchingData();
-			StorageSingleton<StorageUser>.instance.SetUserInGameWealthRecordData();
+			GSingleton<StorageUser>.instance.SetUserInGameWealthRecordData();
 			SceneChanger.ChangeScene(QUADABEX.SceneList.SingleInGame, true);
 		}
 
@@ -369,7 +369,7 @@ namespace FENNODEX
 			IxviLio.ServerInfo serverInfo = new IxviLio.ServerInfo();
 			serverInfo.serverHost = pvpServerHost;
 			serverInfo.serverPort = pvpServerPort;
-			StorageSingleton<StorageBattle>.instance.SetBattleModeType(battleModeType);
+			GSingleton<StorageBattle>.instance.SetBattleModeType(battleModeType);
 			PVPNetHandler_Clone.instance.StartInGame( serverInfo, battleToken, ResponseMatching );
 		}
 
@@ -402,7 +402,7 @@ namespace FENNODEX
 				{ 
 					ClearCurrentMatchingData();
 
-					StorageSingleton<StorageUser>.instance.SetUserInGameWealthRecordData();
+					GSingleton<StorageUser>.instance.SetUserInGameWealthRecordData();
 					Debug.LogWarning("[MatchmakingManager] ResponseMatching, SceneChanger.ChangeScene => SceneList.MultiInGame.");
 
                     QUADABEX.MonoSingleton<QUADABEX.BackButton>.instance.CloseAllOpenView();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using QUADABEX;
 using UnityEngine;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -1,9 +1,5 @@
 using UnityEngine;
-using PjTileGenerator;
 using QUADABEX;
-using Tile = PjTileGenerator.Tile;
-using TILE_LINETYPE = PjTileGenerator.TILE_LINETYPE;
-using PJ_ID = PJ.DataObject.ID;
 
 namespace FENNODEX
 {

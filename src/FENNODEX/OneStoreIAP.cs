@@ -4,7 +4,7 @@ namespace FENNODEX
 	using System.Collections.Generic;
 	using UnityEngine;
 	using QUADABEX;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// 
 	/// 원스토어IAP처리

@@ -1,7 +1,7 @@
 using QUADABEX;
 using System;
 using UnityEngine;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

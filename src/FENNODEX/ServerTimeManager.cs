@@ -2,7 +2,7 @@ namespace FENNODEX
 {
 	using UnityEngine;
 	using System.Collections.Generic;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	#region Server time manager
 	/// <summary>

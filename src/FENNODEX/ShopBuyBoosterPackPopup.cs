@@ -2,7 +2,7 @@ using QUADABEX;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

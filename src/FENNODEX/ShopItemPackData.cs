@@ -1,4 +1,3 @@
-using Defines;
 
 namespace FENNODEX
 {

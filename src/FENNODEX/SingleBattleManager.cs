@@ -8,7 +8,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Protocol;
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using SceneList = PJ.SceneList;
-using SceneChanger = PJ.SceneChanger;
-using YieldUtil = PJ.YieldUtil;
+using SceneList = QUADABEX.SceneList;
+using SceneChanger = QUADABEX.SceneChanger;
+using YieldUtil = QUADABEX.YieldUtil;
 
 using BestHTTP.SocketIO;
 using BestHTTP.SocketIO.Events;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.ObscuredTypes;
 using QUADABEX;
 using UnityEngine;
 

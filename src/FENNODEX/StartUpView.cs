@@ -165,7 +165,7 @@ namespace FENNODEX
 			// OS.
 			HTTPRequest request = new HTTPRequest( "version/bundle" );
 			request.EncodeInt( "osType", (int)PlatformInfoManager.GetCurrentOSType() );
-			NetSingleton<QUADABEX.LoginHTTPHandler_Clone>.instance.SendRequest( request, ResponseBundleVersion );
+			QUADABEX.NetSingleton<QUADABEX.LoginHTTPHandler_Clone>.instance.SendRequest( request, ResponseBundleVersion );
 		}
 
 		void ResponseBundleVersion( HTTPResponse res, params object[] param )

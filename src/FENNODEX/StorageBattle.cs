@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Protocol;
 using QUADABEX;
 
-using ResourceLoader = PJ.ResourceLoader;
+using ResourceLoader = QUADABEX.ResourceLoader;
 
 namespace FENNODEX {
 /// <summary>

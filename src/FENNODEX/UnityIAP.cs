@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using QUADABEX;
-using Debug = PJ.Debug;
+using Debug = QUADABEX.Debug;
 
 namespace FENNODEX
 {

@@ -4,7 +4,7 @@ namespace FENNODEX
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// <summary>
 	/// 바나나가드 막사

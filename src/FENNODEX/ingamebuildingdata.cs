@@ -6,7 +6,7 @@ namespace FENNODEX
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using Debug = PJ.Debug;
+	using Debug = QUADABEX.Debug;
 
 	/// <summary>
 	/// 건물 배틀 데이터.

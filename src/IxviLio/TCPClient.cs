@@ -5,7 +5,7 @@ namespace IxviLio
     using System.Net;
     using System.Net.Sockets;
     using System.Collections.Generic;
-    using Debug = PJ.Debug;
+    using Debug = QUADABEX.Debug;
 
     //-----------------------------------------------------------------------------
     // 소켓 클라이언트 API 클래스

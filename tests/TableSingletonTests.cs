@@ -1,0 +1,22 @@
+using Xunit;
+
+public class TableSingletonTests
+{
+    private class Sheet
+    {
+    }
+
+    [Fact]
+    public void ClearAllTableSingletonMakesTheNextInstanceANewObject()
+    {
+        var before = TableSingleton<Sheet>.instance;
+        Assert.Same(before, TableSingleton<Sheet>.instance);
+
+        TableSingletonManager.ClearAllTableSingleton();
+
+        var after = TableSingleton<Sheet>.instance;
+        Assert.NotSame(before, after);
+        TableSingletonManager.ClearAllTableSingleton();
+        Assert.NotSame(after, TableSingleton<Sheet>.instance);
+    }
+}
