@@ -64,7 +64,7 @@ public partial class Response
 						// being read as a varint, so a schema mismatch is skipped rather than
 						// misread.
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						// The cast back to long reverses the unsigned write, so negative
 						// timestamps round-trip bit for bit.
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
@@ -284,13 +284,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
@@ -350,13 +350,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
@@ -417,13 +417,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
@@ -616,13 +616,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
@@ -683,13 +683,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
@@ -751,13 +751,13 @@ public partial class Response
 				case 16:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.KingdomNo = ProtocolParser.ReadUInt64(stream);
 					}					continue;
 				case 99:
 					{
 						if(key.WireType != Wire.Varint)
-							break;
+							goto default;
 						instance.TimeStamp = (long)ProtocolParser.ReadUInt64(stream);
 					}					continue;
 						default:
