@@ -450,6 +450,8 @@ namespace UnityEngine
                     return other._done;
                 case AsyncOperation op:
                     return op.isDone;
+                case WWW www:
+                    return www.isDone;
                 default:
                     return true;
             }
