@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using QUADABEX;
 using Debug = QUADABEX.Debug;
 
