@@ -91,11 +91,7 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears loop, scene and time state.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Roots(true).ToList())
-            {
-                DestroyNow(go);
-            }
-            foreach (GameObject go in _objects.ToList())
+            foreach (GameObject go in Roots().Concat(_objects.ToList()).ToList())
             {
                 DestroyNow(go);
             }
@@ -112,9 +108,8 @@ namespace UnityEngine
         #endregion
 
         #region Scene registry
-        /// <summary>Root objects of the scene, in creation order (prefab placeholders excluded).</summary>
-        internal static List<GameObject> Roots(bool includeTemplates = false) =>
-            _objects.Where(go => go.transform._parent == null && (includeTemplates || go._inScene) && !go._destroyed).ToList();
+        /// <summary>Root objects of the scene, in creation order (prefab placeholders are not registered).</summary>
+        internal static List<GameObject> Roots() => _objects.Where(go => go.transform._parent == null && !go._destroyed).ToList();
 
         internal static IEnumerable<GameObject> SceneGameObjects(bool includeInactive)
         {
@@ -484,6 +479,11 @@ namespace UnityEngine
                     if (c._stack.Count == 0)
                     {
                         Finish(c);
+                        // Coroutines that yielded this one resume in the same frame.
+                        foreach (Coroutine waiter in _coroutines.Where(w => ReferenceEquals(w._wait, c)).ToList())
+                        {
+                            Advance(waiter);
+                        }
                     }
                     continue;
                 }

@@ -105,12 +105,12 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, int> _layers = new Dictionary<string, int>
         {
-            ["Default"] = 0, ["TransparentFX"] = 1, ["Ignore Raycast"] = 2, ["Water"] = 4, ["UI"] = 5,
+            ["Default"] = 0, ["UI"] = 5,
         };
 
         public int value;
 
-        /// <summary>Unity's built-in layers; the game's own layer names are project settings not held here (-1).</summary>
+        /// <summary>Default and UI only; the game's own layer names are project settings not held here (-1).</summary>
         public static int NameToLayer(string layerName) => layerName != null && _layers.TryGetValue(layerName, out int i) ? i : -1;
 
         public static implicit operator int(LayerMask mask) => mask.value;
