@@ -91,9 +91,13 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears loop, scene and time state.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in Roots().Concat(_objects.ToList()).ToList())
+            // OnDestroy handlers may make new objects; those go too (a few passes at most).
+            for (int pass = 0; pass < 3 && _objects.Count > 0; pass++)
             {
-                DestroyNow(go);
+                foreach (GameObject go in Roots().Concat(_objects.ToList()).ToList())
+                {
+                    DestroyNow(go);
+                }
             }
             _objects.Clear();
             _coroutines.Clear();
