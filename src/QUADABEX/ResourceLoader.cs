@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace QUADABEX
+{
+    /// <summary>
+    /// Loads game resources by path and keeps them until ReleaseAllResource. A resource marked as
+    /// bundled is looked up the same way: downloaded bundles are host data here.
+    /// </summary>
+    public static class ResourceLoader
+    {
+        private static Dictionary<string, Object> _resourceList = new Dictionary<string, Object>();
+
+        public static T LoadResource<T>(string path, bool isBundle = false) where T : Object
+        {
+            Object resource;
+            if (_resourceList.TryGetValue(path, out resource) == false || resource == null || (resource is T) == false)
+            {
+                resource = Resources.Load<T>(path);
+                if (resource == null)
+                {
+                    Debug.LogError("[ResourceLoader] LoadResource, no resource. path= " + path);
+                    return null;
+                }
+
+                _resourceList[path] = resource;
+            }
+
+            return (T)resource;
+        }
+
+        public static GameObject CreatePrefab(string path, Transform parent, bool isBundle = false)
+        {
+            GameObject prefab = LoadResource<GameObject>(path, isBundle);
+            if (prefab == null)
+            {
+                return null;
+            }
+
+            return Object.Instantiate(prefab, parent);
+        }
+
+        public static GameObject CreatePrefab(string path, Vector3 position, bool isBundle = false)
+        {
+            GameObject createObject = CreatePrefab(path, null, isBundle);
+            if (createObject != null)
+            {
+                createObject.transform.position = position;
+            }
+
+            return createObject;
+        }
+
+        public static GameObject CreatePrefab(string path, Transform parent, Vector3 position)
+        {
+            GameObject createObject = CreatePrefab(path, parent, false);
+            if (createObject != null)
+            {
+                createObject.transform.position = position;
+            }
+
+            return createObject;
+        }
+
+        public static void ReleaseAllResource()
+        {
+            _resourceList.Clear();
+        }
+    }
+}
