@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -11,7 +12,7 @@ namespace UnityEngine
     /// <summary>
     /// The host's frame loop. A frame (<see cref="Step"/>) advances Time by frameTime * timeScale, calls Start on
     /// behaviours not yet started, Update, resumes coroutines, LateUpdate, end-of-frame coroutines, due Invokes and
-    /// finally the queued Destroys.
+    /// finally the queued Destroys. Work posted to the main thread's SynchronizationContext runs at the frame's start.
     /// </summary>
     public static class PlayerLoop
     {
@@ -31,6 +32,46 @@ namespace UnityEngine
         private static readonly List<(AsyncOperation op, Action load)> _sceneLoads = new List<(AsyncOperation, Action)>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
+        private static readonly MainThreadContext _context = new MainThreadContext();
+
+        /// <summary>The main thread's context: work posted from other threads runs at the start of the next frame.</summary>
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            private readonly Queue<(SendOrPostCallback callback, object state)> _posted = new Queue<(SendOrPostCallback, object)>();
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                lock (_posted)
+                {
+                    _posted.Enqueue((callback, state));
+                }
+            }
+
+            public void RunPosted()
+            {
+                while (true)
+                {
+                    (SendOrPostCallback callback, object state) work;
+                    lock (_posted)
+                    {
+                        if (_posted.Count == 0)
+                        {
+                            return;
+                        }
+                        work = _posted.Dequeue();
+                    }
+                    try
+                    {
+                        work.callback(work.state);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
         private sealed class InvokeEntry
         {
             public MonoBehaviour owner;
@@ -43,6 +84,8 @@ namespace UnityEngine
         {
             frameCount++;
             Time.Advance(frameTime);
+            SynchronizationContext.SetSynchronizationContext(_context);
+            _context.RunPosted();
             RunSceneLoads();
             List<MonoBehaviour> live = LiveBehaviours();
             foreach (MonoBehaviour mb in live)
