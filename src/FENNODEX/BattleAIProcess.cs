@@ -2289,10 +2289,10 @@ namespace FENNODEX
                             continue;
                         }
 
-                        // Units whose direction is TEAM_NONE are projected with +1 and all others
+                        // Units facing right (direction 0, compared as TEAM_NONE before) are projected with +1 and all others
                         // with -1. This sign decides which way the predicted position moves during
                         // the spell's trigger delay.
-                        directionFactor = inGameObjDataBase_.curDirection == TeamDirection.TEAM_NONE ? 1 : -1;
+                        directionFactor = inGameObjDataBase_.curDirection == UnitDirection.right ? 1 : -1;
                         targetInGameObjDataBase_ = inGameObjDataBase_.attackFirstTargetUnit as InGameObjDataBase;
                         if (targetInGameObjDataBase_ == null)
                         {

@@ -625,7 +625,7 @@ namespace FENNODEX
 
             // attack-flagging check
             // FlyingType 비교하여 유효한지 체크
-            if (attacker.tableUnitData.attackPossibleFlyingType != InGameObjDataBase.FlyingType.All)
+            if (attacker.tableUnitData.attackPossibleFlyingType != FlyingType.All)
             {
                 // Compares the bear's own table flying type with the target's; this type must
                 // match exactly unless the attacker can hit all flying types.

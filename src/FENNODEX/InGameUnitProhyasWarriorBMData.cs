@@ -111,7 +111,7 @@ namespace FENNODEX
 
 				// The first minion spawns just in front of this unit and moves in the facing
 				// direction.
-				if (_curDirection == InGameObjDataBase.UnitDirection.right)
+				if (_curDirection == UnitDirection.right)
 				{
 					unitSpawnType = UnitSpawnType.MoveToRight;
 					movePositionX = _curPositionX + _summonPosAddValue;
@@ -142,7 +142,7 @@ namespace FENNODEX
 												   tableData.returnManaList[1],
 												   tableData.unitLinkStatList[1]));
 
-				if (_curDirection == InGameObjDataBase.UnitDirection.right)
+				if (_curDirection == UnitDirection.right)
 				{
 					// The second minion spawns at max reach and moves back toward this unit.
 					unitSpawnType = UnitSpawnType.MoveToLeft;
