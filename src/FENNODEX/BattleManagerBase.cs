@@ -758,6 +758,23 @@ namespace FENNODEX
 				case QUADABEX.UnitCreateType.UnitPandaBear:
 					unitData = new InGameUnitPandaBearData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
 					break;
+				// Types with no class of their own run as the generic creator of their kind.
+				case QUADABEX.UnitCreateType.UnitDeath:
+					unitData = new InGameUnitDeathData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
+					break;
+				case QUADABEX.UnitCreateType.UnitSelfDestructiveness:
+				case QUADABEX.UnitCreateType.UnitHPSelfDestructiveness:
+				case QUADABEX.UnitCreateType.UnitSummonSelfDestructiveness:
+				case QUADABEX.UnitCreateType.UnitNeptr:
+				case QUADABEX.UnitCreateType.UnitRattleBalls:
+				case QUADABEX.UnitCreateType.UnitPowerpuffGirls:
+					unitData = new InGameUnitData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
+					break;
+				case QUADABEX.UnitCreateType.SpellTileAbsorption:
+				case QUADABEX.UnitCreateType.SpellChemicalXAntidote:
+				case QUADABEX.UnitCreateType.SpellTheKeystoneOfBezel:
+					unitData = new InGameRangeSpellData(_fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX);
+					break;
 				default:
 					QUADABEX.Debug.LogWarning("Wrong unit create type : " + unitCreateType);
 					break;
