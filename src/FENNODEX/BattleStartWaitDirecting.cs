@@ -45,7 +45,7 @@ namespace FENNODEX
 
             TableStageData curStageData = StageManager.instance.curStageData;
             // The logo stays hidden when there is no stage data or the IP type is kNone.
-            if(curStageData != null && curStageData.iPType != IPType.kNone)
+            if(curStageData != null && curStageData.iPType != IPType.NONE)
             {
                 _logoSprite.spriteName = FENNODEXUtil.GetIPTypeLogoSpriteName(curStageData.iPType);
                 _logoSprite.gameObject.SetActive(true);

@@ -1121,7 +1121,7 @@ namespace FENNODEX
         {
             QUADABEX.MonoSingleton<LobbyMain>.instance.OnGuideCharacterSound(QUADABEX.MonoSingleton<LobbyMain>.instance.curTier);
 
-            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Beginner)
+            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Prologue)
             {
                 TweenScale tweener = _mapInfoMenuParent.GetComponent<TweenScale>();
                 _mapInfoMenuParent.SetActive(true);
@@ -1141,7 +1141,7 @@ namespace FENNODEX
             CloseMapInfoMenu();
 
             // Below World01 neither page opens, though the menu is already closed above.
-            if (GSingleton<StorageUser>.instance.userData.tier < LadderTier.World01)
+            if (GSingleton<StorageUser>.instance.userData.tier < LadderTier.Show1)
             {
                 return;
             }
@@ -1770,7 +1770,7 @@ namespace FENNODEX
 
             SpeechBubbleOnOff(!_isOpenBattleMode);
 
-            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Beginner)
+            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Prologue)
             {
                 _leagueChangeButton.gameObject.SetActive(true);
             }

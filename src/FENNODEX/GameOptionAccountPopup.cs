@@ -319,7 +319,7 @@ namespace FENNODEX
         {
             // A failed login or no platform releases the blocker and shows an error. Apple
             // failures also offer to open the FAQ page.
-            if (result == false || LoginPlatformManager.instance.currentLoginPlatformType == LoginPlatformType.None)
+            if (result == false || LoginPlatformManager.instance.currentLoginPlatformType == LoginPlatformType.NONE)
             {
                 CancelPlatformLogin();
 

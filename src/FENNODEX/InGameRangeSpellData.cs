@@ -153,7 +153,7 @@ namespace FENNODEX
 			}
 			// The flying check reads the attacker's table in the first test and this spell's table
 			// in the second. These are the same object whenever attacker is this.
-			if (attacker.tableUnitData.attackPossibleFlyingType != FlyingType.None && this._tableUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
+			if (attacker.tableUnitData.attackPossibleFlyingType != FlyingType.NONE && this._tableUnitData.attackPossibleFlyingType != target.tableUnitData.flyingType)
 			{
 				return false;
 			}

@@ -35,13 +35,13 @@ namespace FENNODEX
 				// language not listed falls back to English.
 				switch( sysLang )
 				{
-				case SystemLanguage.Korean: language = (int)QUADABEX.LocalizingNations.kKorean; break;
+				case SystemLanguage.Korean: language = (int)QUADABEX.LocalizingNations.KOR; break;
 				case SystemLanguage.ChineseSimplified:
-				case SystemLanguage.Chinese: language = (int)QUADABEX.LocalizingNations.kChineseSimple; break;
-				case SystemLanguage.ChineseTraditional: language = (int)QUADABEX.LocalizingNations.kChineseTradition; break;
-				case SystemLanguage.Japanese: language = (int)QUADABEX.LocalizingNations.kJapanese; break;
-				case SystemLanguage.Vietnamese: language = (int)QUADABEX.LocalizingNations.kVietnamese; break;
-				default: language = (int)QUADABEX.LocalizingNations.kEnglish; break;
+				case SystemLanguage.Chinese: language = (int)QUADABEX.LocalizingNations.CHN; break;
+				case SystemLanguage.ChineseTraditional: language = (int)QUADABEX.LocalizingNations.TWN; break;
+				case SystemLanguage.Japanese: language = (int)QUADABEX.LocalizingNations.JPN; break;
+				case SystemLanguage.Vietnamese: language = (int)QUADABEX.LocalizingNations.VNM; break;
+				default: language = (int)QUADABEX.LocalizingNations.ENG; break;
 				}
 				PlayerPrefs.SetInt(LANGUAGE_KEY, language);
 			}

@@ -875,7 +875,7 @@ namespace FENNODEX
                _fixedTileList.Add(lineType,teamDirectionList);
             }//for
 
-            for(LineType lindType = LineType.Top; lindType < LineType.Max; lindType++)
+            for(LineType lindType = LineType.Top; lindType < LineType.Count; lindType++)
             {
                _createTileObjCallback(lindType, _tileList[lindType], _fixedTileList[lindType]);
             }

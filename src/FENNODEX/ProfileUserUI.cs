@@ -307,9 +307,9 @@ namespace FENNODEX
             }
             else
             {
-                _kingdomElevateButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType <= KingdomMemberType.MemberLevelFive);
-                _kingdomDemotionButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType >= KingdomMemberType.MemberLevelThree);
-                _kingdomBanishButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType <= KingdomMemberType.MemberLevelTwo);
+                _kingdomElevateButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType <= KingdomMemberType.Duke);
+                _kingdomDemotionButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType >= KingdomMemberType.EliteKnight);
+                _kingdomBanishButton.gameObject.SetActive(!isMyUserProfile && _profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight);
             }
         }
 
@@ -392,7 +392,7 @@ namespace FENNODEX
             string message = string.Empty;
             // From MemberLevelFive up, a different confirmation text is shown. Both branches send
             // the same elevate request.
-            if (_profileData.userKingdomMemberType >= KingdomMemberType.MemberLevelFive)
+            if (_profileData.userKingdomMemberType >= KingdomMemberType.Duke)
             {
                 message = string.Format(TableUIString.GetUIString(76), _profileData.userNickName);
                 GlobalMessagePopup.instance.OpenPopup(GlobalMessagePopup.PopupType.YesNo, TableUIString.GetUIString(80), message, TableUIString.GetUIString(311), RequestKingdomElevate);
@@ -429,7 +429,7 @@ namespace FENNODEX
 
             // The button handler and the confirmed request both stop at MemberLevelTwo and below,
             // so a demotion is never sent from that range.
-            if (_profileData.userKingdomMemberType <= KingdomMemberType.MemberLevelTwo)
+            if (_profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight)
                 return;
 
             string message = string.Format(TableUIString.GetUIString(78), _profileData.userNickName);
@@ -441,7 +441,7 @@ namespace FENNODEX
             if (_profileData == null)
                 return;
 
-            if (_profileData.userKingdomMemberType <= KingdomMemberType.MemberLevelTwo)
+            if (_profileData.userKingdomMemberType <= KingdomMemberType.ReserveKnight)
                 return;
 
             // Demotion is the previous enum value. Because of the guard above, it never goes below

@@ -147,7 +147,7 @@ namespace FENNODEX
             string myNick = nick;
 
             List<Protocol.Unit> myUnits = new List<Protocol.Unit>();
-            for (LineType line = LineType.Top; line < LineType.Max; ++line)
+            for (LineType line = LineType.Top; line < LineType.Count; ++line)
             {
                 enemyUnit = new Protocol.Unit();
                 // Placement list index is line - 1 because LineType.Top is the first line value
@@ -293,7 +293,7 @@ namespace FENNODEX
 
                 Debug.Log("[SingleBattleManager] SetBattleData, AI Level= " + userLevelToRefer + " , calibration type = " + tutoAIData.lVCalibrationType);
 
-                for (LineType line = LineType.Top; line < LineType.Max; ++line)
+                for (LineType line = LineType.Top; line < LineType.Count; ++line)
                 {
                     enemyUnit = new Unit();
                     cardTableData = TableCard.GetData(TableStage.GetPlacementUnitList((int)myTier)[(int)line - 1]);

@@ -366,7 +366,7 @@ namespace FENNODEX
 			int _pvpPort = 0;
 			ulong _roomIndex = 0;
 			string _battleToken = string.Empty;
-			QUADABEX.BattleModeType _battleModeType = QUADABEX.BattleModeType.PvPBattleMode;
+			QUADABEX.BattleModeType _battleModeType = QUADABEX.BattleModeType.NONE;
 			bool _isRestart = false;
 
 			public PVPReconnectData(string pvpHost_, int pvpPort_, ulong roomIndex_, string battleToken_, int battleModeType_, bool isRestart_)

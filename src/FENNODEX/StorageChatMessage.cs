@@ -242,7 +242,7 @@ public class KingdomReplayMessageData : ChatMessageData
     private RecordData                      _replayRecordData = null;
     public RecordData replayRecordData      { get { return _replayRecordData; } }
 
-    private QUADABEX.TeamColor                    _winTeamColor = QUADABEX.TeamColor.RED;
+    private QUADABEX.TeamColor                    _winTeamColor = QUADABEX.TeamColor.Red;
     public QUADABEX.TeamColor winTeamColor        { get { return _winTeamColor; } }
 
     /// <summary>
@@ -260,7 +260,7 @@ public class KingdomReplayMessageData : ChatMessageData
 /// </summary>
 public class RequestBattleMessageData : ChatMessageData
 {
-    private QUADABEX.BattleModeType               _battleModeType     = QUADABEX.BattleModeType.NORMAL_COOP;
+    private QUADABEX.BattleModeType               _battleModeType     = QUADABEX.BattleModeType.NONE;
     public QUADABEX.BattleModeType battleModeType { get { return _battleModeType; } }
 
     private int                             _currentCount       = 0;

@@ -10,5 +10,9 @@ namespace QUADABEX
         NONE, // 0
         Ground, // 지상
         Flying, // 공중
+        /// <summary>
+        /// Both layers, for what a unit can attack (3).
+        /// </summary>
+        All,
     }
 }

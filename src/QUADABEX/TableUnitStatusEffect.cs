@@ -10,7 +10,7 @@ namespace QUADABEX
     /// </summary>
     internal class TableUnitStatusEffect : TableSingleton<TableUnitStatusEffect>
     {
-        private LocalizingNations _localize = null;
+        private LocalizingNations _localize;
 
         private Dictionary<int, TableUnitStatusEffectData> _sheet = new Dictionary<int, TableUnitStatusEffectData>();
 

@@ -148,7 +148,7 @@ namespace QUADABEX
     /// </summary>
     internal class TableUnitStatusEffectAdd : TableSingleton<TableUnitStatusEffectAdd>
     {
-        private LocalizingNations _localize = null;
+        private LocalizingNations _localize;
 
         private Dictionary<int, TableUnitStatusEffectAddData> _sheet = new Dictionary<int, TableUnitStatusEffectAddData>();
 

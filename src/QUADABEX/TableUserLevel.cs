@@ -33,7 +33,7 @@ namespace QUADABEX
     /// </summary>
     internal class TableUserLevel : TableSingleton<TableUserLevel>
     {
-        private LocalizingNations _localize = null;
+        private LocalizingNations _localize;
 
         private Dictionary<int, TableUserLevelData> _sheet = new Dictionary<int, TableUserLevelData>();
 

@@ -45,7 +45,7 @@ namespace QUADABEX
     /// </summary>
     internal class TableWealthTypeLimit : TableSingleton<TableWealthTypeLimit>
     {
-        private LocalizingNations _localize = null;
+        private LocalizingNations _localize;
 
         private Dictionary<int, TableWealthTypeLimitData> _sheet = new Dictionary<int, TableWealthTypeLimitData>();
 
