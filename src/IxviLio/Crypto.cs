@@ -81,7 +81,7 @@ namespace IxviLio
             }
 
             string aesKey;
-            if( customKey != null && customKey.Length != 16 )
+            if( customKey != null && customKey.Length == 16 )
             {
                 aesKey = customKey;
             }
@@ -121,7 +121,7 @@ namespace IxviLio
             }
 
             string aesKey;
-            if( customKey != null && customKey.Length != 16 )
+            if( customKey != null && customKey.Length == 16 )
             {
                 aesKey = customKey;
             }

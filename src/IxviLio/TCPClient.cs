@@ -582,7 +582,7 @@ namespace IxviLio
                 {
                     _headerReceivedBufferSize = 0;
 
-                    Protocol.PacketHeader header = Protocol.PacketHeader.Deserialize(readBuffer);
+                    Protocol.PacketHeader header = Protocol.PacketHeader.Deserialize(Crypto.AESDecrypt128(readBuffer));
                     if (header.Size < 0)
                     {
                         SocketExceptionReservationDisconnect("ReadHeaderSuccess, Body size lower than 0");

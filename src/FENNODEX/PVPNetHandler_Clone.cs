@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using IxviLio;
+using QUADABEX;
+using Debug = QUADABEX.Debug;
+
+namespace FENNODEX
+{
+    /// <summary>
+    /// The PvP battle connection. StartInGame connects to the battle server that matchmaking named
+    /// and joins with the battle token; the matching reply goes to MatchmakingManager, later packets
+    /// to MultiBattleManager: while the battle scene loads to its keep delegate, then to its notify
+    /// delegate. A rejoin keeps the sequence number of the last packet handed on, so the battle's
+    /// GameStart request asks the server only for what came after it.
+    /// </summary>
+    public partial class PVPNetHandler_Clone : TCPHandler
+    {
+        public delegate bool ProcessReceivedMessageDelegate(Protocol.PacketType packetType, Protocol.Response res);
+
+        private string _battleToken = string.Empty;
+        private ResponseDelegate _matchingResponseDelegate = null;
+        private ProcessReceivedMessageDelegate _processReceivedMessageDelegate = null;
+        private ProcessReceivedMessageDelegate _notifyDelegate = null;
+        private System.Action _leaveServerAction = null;
+
+        private ReconnectProcessState _reconnectProcessState = ReconnectProcessState.kNone;
+        private List<KeyValuePair<Protocol.PacketType, Protocol.Response>> _packetResponseWhenReconnectProcessList = new List<KeyValuePair<Protocol.PacketType, Protocol.Response>>();
+        private ulong _reconnectLastSeqNo = 0;
+        private bool _isReconnectingBattle = false;
+        private bool _isFreeze = false;
+        private bool _isLeadToDisconnect = false;
+
+        public static PVPNetHandler_Clone instance
+        {
+            get { return NetSingleton<PVPNetHandler_Clone>.instance; }
+        }
+
+        public string battleToken { get { return _battleToken; } }
+        public ReconnectProcessState reconnectProcessState { get { return _reconnectProcessState; } }
+        public List<KeyValuePair<Protocol.PacketType, Protocol.Response>> packetResponseWhenReconnectProcessList { get { return _packetResponseWhenReconnectProcessList; } }
+        public ulong reconnectLastSeqNo { get { return _reconnectLastSeqNo; } }
+        public bool isReconnectingBattle { get { return _isReconnectingBattle; } }
+        public bool isFreeze { get { return _isFreeze; } }
+
+        public void StartInGame(ServerInfo serverInfo, string battleToken, ResponseDelegate matchingResponseDelegate)
+        {
+            // 다른 전투라면 이어받을 패킷이 없다.
+            if (string.Compare(_battleToken, battleToken) != 0)
+            {
+                _reconnectLastSeqNo = 0;
+            }
+
+            _battleToken = battleToken;
+            _matchingResponseDelegate = matchingResponseDelegate;
+            _reconnectProcessState = ReconnectProcessState.kNone;
+            _packetResponseWhenReconnectProcessList.Clear();
+            _isReconnectingBattle = false;
+            _isFreeze = false;
+            _isLeadToDisconnect = false;
+
+            Debug.LogWarning("[PVPNetHandler] StartInGame, " + serverInfo.serverHost + ":" + serverInfo.serverPort);
+            ConnectServer(serverInfo.serverHost, serverInfo.serverPort);
+        }
+
+        // Drops the battle and starts over from Login; StartUp rejoins a battle still in progress.
+        public void RestartGame()
+        {
+            DisconnectServer();
+            FENNODEXUtil.ResetInGameData();
+            SceneChanger.ChangeScene(SceneList.Login);
+        }
+
+        public void SetProcessReceivedMessageDelegate(ProcessReceivedMessageDelegate processReceivedMessageDelegate)
+        {
+            _processReceivedMessageDelegate = processReceivedMessageDelegate;
+        }
+
+        public void ResetProcessReceivedMessageDelegate()
+        {
+            _processReceivedMessageDelegate = null;
+        }
+
+        public void SetNotifyDelegate(ProcessReceivedMessageDelegate notifyDelegate)
+        {
+            _notifyDelegate = notifyDelegate;
+        }
+
+        public void SetLeaveServerAction(System.Action leaveServerAction)
+        {
+            _leaveServerAction = leaveServerAction;
+        }
+
+        // The server ends the connection after the result; that leave is expected.
+        public void SetLeadToDisconnect(bool isLeadToDisconnect)
+        {
+            _isLeadToDisconnect = isLeadToDisconnect;
+        }
+
+        public void SetFreeze()
+        {
+            _isFreeze = true;
+        }
+
+        public void SetUnFreeze()
+        {
+            _isFreeze = false;
+        }
+
+        public void ReleaseReconnectReceiveState()
+        {
+            _reconnectProcessState = ReconnectProcessState.kNone;
+            _packetResponseWhenReconnectProcessList.Clear();
+        }
+
+        public void BattleEnterComplete()
+        {
+            _isReconnectingBattle = false;
+        }
+
+        protected override void OnJoinServer()
+        {
+            SendMatchingRequest();
+        }
+
+        // Joins the battle with the user's number and the battle token (PVPNetHandler_Clone.Matching.cs).
+        partial void SendMatchingRequest();
+
+        protected override void OnLeaveServerUnexpectedly(string message)
+        {
+            Debug.LogWarning("[PVPNetHandler] OnLeaveServerUnexpectedly, " + message);
+            if (_isLeadToDisconnect)
+            {
+                return;
+            }
+
+            if (_leaveServerAction != null)
+            {
+                _leaveServerAction();
+            }
+        }
+
+        public override bool ProcessReceivedMessage(ReceivedMessage receivedMessage, Protocol.Response responseData)
+        {
+            Protocol.PacketType packetType = receivedMessage.packet_type;
+
+            if (packetType == Protocol.PacketType.Matching)
+            {
+                // RECONN: the battle is already running on the server.
+                if (responseData.Matching != null && responseData.Matching.Status == Protocol.GameStatus.RECONN)
+                {
+                    _isReconnectingBattle = true;
+                    _reconnectProcessState = ReconnectProcessState.kReceive;
+                }
+
+                if (_matchingResponseDelegate != null)
+                {
+                    _matchingResponseDelegate(responseData);
+                }
+
+                return true;
+            }
+
+            if (responseData.Seq > _reconnectLastSeqNo)
+            {
+                _reconnectLastSeqNo = responseData.Seq;
+            }
+
+            if (_processReceivedMessageDelegate != null)
+            {
+                return _processReceivedMessageDelegate(packetType, responseData);
+            }
+
+            // 재접속 처리 중: GameStart가 처리될 때까지 모아 둔다.
+            if (_reconnectProcessState == ReconnectProcessState.kReceive && packetType != Protocol.PacketType.GameStart)
+            {
+                _packetResponseWhenReconnectProcessList.Add(new KeyValuePair<Protocol.PacketType, Protocol.Response>(packetType, responseData));
+                return true;
+            }
+
+            if (_notifyDelegate != null)
+            {
+                return _notifyDelegate(packetType, responseData);
+            }
+
+            return false;
+        }
+    }
+}
