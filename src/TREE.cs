@@ -31,6 +31,21 @@ public static class TREE
         return childList;
     }
 
+    /// <summary>
+    /// The part under the key as the given type: the part itself for GameObject, else its
+    /// component. Null when the part or the component is missing.
+    /// </summary>
+    public static T GetPart<T>(Dictionary<int, GameObject> parts, int key) where T : Object
+    {
+        GameObject part;
+        if (parts == null || parts.TryGetValue(key, out part) == false || part == null)
+        {
+            return null;
+        }
+
+        return typeof(T) == typeof(GameObject) ? part as T : part.GetComponent(typeof(T)) as T;
+    }
+
     public static void RemoveAllChildObject(GameObject parent)
     {
         Transform parentTransform = parent.transform;

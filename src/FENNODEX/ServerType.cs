@@ -1,0 +1,10 @@
+namespace FENNODEX
+{
+    /// <summary>
+    /// The server whose clock a time belongs to.
+    /// </summary>
+    public enum ServerType
+    {
+        kLobby,
+    }
+}
