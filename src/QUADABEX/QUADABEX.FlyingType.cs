@@ -11,8 +11,9 @@ namespace QUADABEX
         Ground, // 지상
         Flying, // 공중
         /// <summary>
-        /// Both layers, for what a unit can attack (3).
+        /// As an attack layer, NONE means both layers: the battle core compares with NONE and
+        /// other callers with All, so All is NONE under its other name.
         /// </summary>
-        All,
+        All = NONE,
     }
 }
