@@ -1,5 +1,6 @@
 using Xunit;
 
+[Collection("Tables")]
 public class TableSingletonTests
 {
     private class Sheet
