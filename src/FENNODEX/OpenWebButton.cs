@@ -53,7 +53,7 @@ namespace FENNODEX
                 // The language setting table is consulted only when a non-DEFAULT link type is
                 // set. If that table cannot be loaded, the click does nothing, without falling
                 // back to the list.
-                if (this._pageLinkType != TableCustomDataManager.SettingLanguageData.PAGE_LINK_TYPE.DEFAULT)
+                if (this._pageLinkType != TableCustomDataManager.SettingLanguageData.PAGE_LINK_TYPE.kNone)
                 {
                     TableCustomDataManager.SettingLanguageData settingLanguageData = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.SettingLanguageData>(TableCustomDataManager.TableCustomDataType.kSettingLanguageData);
                     if (settingLanguageData == null)
