@@ -463,7 +463,13 @@ namespace IxviLio
             try
             {
                 TransferDataForReceive transferData = asyncResult.AsyncState as TransferDataForReceive;
-                int readBufferSize = _networkStream.EndRead(asyncResult);
+                NetworkStream networkStream = _networkStream;
+                // Disconnect closed the stream while this read waited.
+                if (null == networkStream)
+                {
+                    return;
+                }
+                int readBufferSize = networkStream.EndRead(asyncResult);
                 transferData.InvokeSuccessAction(readBufferSize);
             }
             catch (SocketException e)
@@ -478,6 +484,14 @@ namespace IxviLio
                 }
 
                 return;
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException)
+            {
+                // The stream was closed under the read: by Disconnect, or by the connection breaking.
+                if (null != _tcpClient)
+                {
+                    SocketExceptionReservationDisconnect(e.ToString());
+                }
             }
         }
 
