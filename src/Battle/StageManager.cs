@@ -19,7 +19,9 @@ public class StageManager : GSingleton<StageManager>
     public TableStageData curStageData { get { return _curStageData; } }
 
     /// <summary>
-    /// Tile width in field units, as the stage table gives it.
+    /// Tile width in field units, as the stage table gives it. Camps stand 15 and guardians 25
+    /// field units into their side's first tile (BattleManagerBase.UpdateUnitSpawnData), so a
+    /// stage's tiles must be wider than 50 field units for them to stay on it.
     /// </summary>
     public int tileSize { get { return _curStageData.tileSize; } }
 
