@@ -1,13 +1,11 @@
 using System;
 using System.Globalization;
 using System.Text;
-using UnityEngine;
 
 /// <summary>
-/// Small shared helpers: unix time in milliseconds, joined strings, price text and the pointer
-/// (mouse button 0, which a touch also drives).
+/// Small shared helpers: unix time in milliseconds, joined strings, price text.
 /// </summary>
-public static class Util
+public static partial class Util
 {
     private static readonly DateTime UNIX_EPOCH = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -61,23 +59,6 @@ public static class Util
     public static string GetPriceStringFromValue(object value)
     {
         return string.Format(CultureInfo.InvariantCulture, "{0:#,0}", value);
-    }
-    #endregion
-
-    #region Input
-    public static bool GetInputDown()
-    {
-        return Input.GetMouseButtonDown(0);
-    }
-
-    public static bool GetInputUp()
-    {
-        return Input.GetMouseButtonUp(0);
-    }
-
-    public static Vector3 GetInputPosition()
-    {
-        return Input.mousePosition;
     }
     #endregion
 }

@@ -702,7 +702,7 @@ namespace FENNODEX
         /// <summary>
         /// Treats null, empty and the literal "-1" as no value.
         /// </summary>
-        public static bool HasStringValue(string inputString)
+        public static bool HasStringValue(this string inputString)
         {
             return (string.IsNullOrEmpty(inputString) == false) && (string.Compare(inputString, "-1") != 0);
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace QUADABEX
 {
@@ -9,19 +8,11 @@ namespace QUADABEX
     /// history and opens the one before it. The first view in the history stays. A lock makes
     /// back do nothing.
     /// </summary>
-    public class BackButton : MonoSingleton<BackButton>
+    public partial class BackButton : MonoSingleton<BackButton>
     {
         // Views in the order they were opened, each once.
         private List<UIViewNo> _viewHistory = new List<UIViewNo>();
         private bool _isLock = false;
-
-        private void Update()
-        {
-            if (Input.GetKeyDown(KeyCode.Escape))
-            {
-                RunBackButton();
-            }
-        }
 
         public void SetLock(bool isLock)
         {

@@ -62,6 +62,26 @@ namespace QUADABEX
             return createObject;
         }
 
+        /// <summary>
+        /// Plays the sound at path + soundName through the EffectAudioController, after delayTime
+        /// seconds, unless the same sound started less than duplicateBlockMilliseconds before.
+        /// </summary>
+        public static void PlayEffectSound(string path, string soundName, bool isBundle = false, float delayTime = 0f, int duplicateBlockMilliseconds = 0, float volume = 1f)
+        {
+            if (string.IsNullOrEmpty(soundName))
+            {
+                return;
+            }
+
+            AudioClip clip = LoadResource<AudioClip>(path + soundName, isBundle);
+            if (clip == null)
+            {
+                return;
+            }
+
+            MonoSingleton<EffectAudioController>.instance.PlayEffectAudio(clip, delayTime, duplicateBlockMilliseconds, volume);
+        }
+
         public static void ReleaseAllResource()
         {
             _resourceList.Clear();
