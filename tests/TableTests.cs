@@ -12,9 +12,13 @@ public class TableTests
     [Fact]
     public void UIStringComesFromTheCurrentNationsSheet()
     {
-        StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
+        // A fresh start has no nation yet (NONE): the text is the base sheet's, on one line.
+        TableSingletonManager.ClearAllTableSingleton();
+        Assert.Equal("Guest login does not use an external account. If the app is reinstalled or its data is reset, the account may not be found.",
+            TableUIString.GetUIString(571));
 
-        // The nation's sheet turns the "\n" the sheets store into line breaks; the base sheet does not.
+        // After a change the next lookup reloads from the nation's sheet, whose "\n" become line breaks.
+        StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
         Assert.Equal("Guest login does not use an external account.\nIf the app is reinstalled or its data is reset,\nthe account may not be found.",
             TableUIString.GetUIString(571));
         Assert.Equal(LocalizingNations.ENG, TableUIString.instance.localize);
