@@ -18,6 +18,7 @@ namespace FENNODEX
 
         private string _battleToken = string.Empty;
         private ResponseDelegate _matchingResponseDelegate = null;
+        private bool _isMatchingAnswered = false;
         private ProcessReceivedMessageDelegate _processReceivedMessageDelegate = null;
         private ProcessReceivedMessageDelegate _notifyDelegate = null;
         private System.Action _leaveServerAction = null;
@@ -51,6 +52,7 @@ namespace FENNODEX
 
             _battleToken = battleToken;
             _matchingResponseDelegate = matchingResponseDelegate;
+            _isMatchingAnswered = false;
             _reconnectProcessState = ReconnectProcessState.kNone;
             _packetResponseWhenReconnectProcessList.Clear();
             _isReconnectingBattle = false;
@@ -127,6 +129,21 @@ namespace FENNODEX
         protected override void OnLeaveServerUnexpectedly(string message)
         {
             Debug.LogWarning("[PVPNetHandler] OnLeaveServerUnexpectedly, " + message);
+
+            // No battle to join: matchmaking hears it as a timed-out match.
+            if (_isMatchingAnswered == false)
+            {
+                _isMatchingAnswered = true;
+                Protocol.Response response = new Protocol.Response();
+                response.Error = Protocol.ErrorCode.NETWORK_TIMEOUT;
+                if (_matchingResponseDelegate != null)
+                {
+                    _matchingResponseDelegate(response);
+                }
+
+                return;
+            }
+
             if (_isLeadToDisconnect)
             {
                 return;
@@ -144,6 +161,7 @@ namespace FENNODEX
 
             if (packetType == Protocol.PacketType.Matching)
             {
+                _isMatchingAnswered = true;
                 // RECONN: the battle is already running on the server.
                 if (responseData.Matching != null && responseData.Matching.Status == Protocol.GameStatus.RECONN)
                 {
