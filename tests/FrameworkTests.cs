@@ -6,14 +6,25 @@ using QUADABEX;
 using UnityEngine;
 using Xunit;
 
-[Collection("PlayerLoop")]
+/// <summary>
+/// The framework under the game's screens: popups and views with the back button, a list entry,
+/// the prefs and the shipped settings.
+/// </summary>
+[Collection("Tables")]
 public class FrameworkTests
 {
+    static FrameworkTests()
+    {
+        // A clean PlayerPrefs when this class is the first to read Application.persistentDataPath.
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")))
+        {
+            string path = Path.Combine(Path.GetTempPath(), "frameworktests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", path);
+        }
+    }
+
     public FrameworkTests()
     {
-        string prefsFolder = Path.Combine(Path.GetTempPath(), "framework-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(prefsFolder);
-        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", prefsFolder);
         PlayerLoop.Reset();
     }
 
