@@ -11,7 +11,7 @@ using IxviLio;
 using QUADABEX;
 using Xunit;
 
-[Collection("PlayerLoop")]
+[Collection("Tables")]
 public class NetworkTests : IDisposable
 {
     /// <summary>
@@ -101,14 +101,29 @@ public class NetworkTests : IDisposable
         Assert.True(done(), "not done in time");
     }
 
+    private readonly int _devMode;
+    private readonly string _manualIP;
+    private readonly int[] _ports;
+
     public NetworkTests()
     {
         UnityEngine.PlayerLoop.Reset();
+        PJConfigHandler.ConfigData configData = GSingleton<PJConfigHandler>.instance.configData;
+        _devMode = configData.devMode;
+        _manualIP = configData.manualIP;
+        _ports = new int[] { configData.loginServerPort, configData.gameServerPort, configData.billingServerPort };
     }
 
+    // The settings go back to the shipped ones for the other tests.
     public void Dispose()
     {
         UnityEngine.PlayerLoop.Reset();
+        PJConfigHandler.ConfigData configData = GSingleton<PJConfigHandler>.instance.configData;
+        configData.devMode = _devMode;
+        configData.manualIP = _manualIP;
+        configData.loginServerPort = _ports[0];
+        configData.gameServerPort = _ports[1];
+        configData.billingServerPort = _ports[2];
     }
 
     [Fact]
