@@ -156,6 +156,7 @@ public class NetworkTests : IDisposable
             Assert.False(login.DecodeBool("requireToSetNick"));
             Assert.Equal("login/guest", server.requests[1].Key);
             Assert.Contains("\"id\":\"g1\"", server.requests[1].Value);
+            EncryptedPlayerPrefs.SetString("LOGIN_GUEST_ID", string.Empty);
         }
     }
 
