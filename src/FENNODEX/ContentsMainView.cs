@@ -1121,7 +1121,7 @@ namespace FENNODEX
         {
             QUADABEX.MonoSingleton<LobbyMain>.instance.OnGuideCharacterSound(QUADABEX.MonoSingleton<LobbyMain>.instance.curTier);
 
-            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Beginner)
+            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Prologue)
             {
                 TweenScale tweener = _mapInfoMenuParent.GetComponent<TweenScale>();
                 _mapInfoMenuParent.SetActive(true);
@@ -1141,7 +1141,7 @@ namespace FENNODEX
             CloseMapInfoMenu();
 
             // Below World01 neither page opens, though the menu is already closed above.
-            if (GSingleton<StorageUser>.instance.userData.tier < LadderTier.World01)
+            if (GSingleton<StorageUser>.instance.userData.tier < LadderTier.Show1)
             {
                 return;
             }
@@ -1448,6 +1448,7 @@ namespace FENNODEX
         #endregion
         private void LadderrStartButtonClick()
         {
+            CheckForStartBattle(() => { MonoSingleton<MatchmakingManager>.instance.RequestMatching(QUADABEX.BattleModeType.League); });
         }
 
         private void LeagueBattleLockButtonClick()
@@ -1464,7 +1465,9 @@ namespace FENNODEX
 
         private void LeagueBattleRewardButtonClick()
         {
+            RequestLeagueReward();
         }
+        partial void RequestLeagueReward();
 
         private void PlunderBattleLockButtonClick()
         {
@@ -1770,7 +1773,7 @@ namespace FENNODEX
 
             SpeechBubbleOnOff(!_isOpenBattleMode);
 
-            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Beginner)
+            if (GSingleton<StorageUser>.instance.userData.tier > LadderTier.Prologue)
             {
                 _leagueChangeButton.gameObject.SetActive(true);
             }

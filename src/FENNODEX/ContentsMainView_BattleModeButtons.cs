@@ -407,6 +407,7 @@ namespace FENNODEX
                 if(_battelButtonParts.ContainsKey((int)LeagueButtonParts.kReward))
                 {
                     _rewardButton = _battelButtonParts[(int)LeagueButtonParts.kReward].GetComponent<UIButton>();
+                    EventDelegate.Add(_rewardButton.onClick, RewardButtonClick);
 
                     Dictionary<int, GameObject> RewwardButtonParts = TREE.GetChildList<GameObject>(_rewardButton.gameObject);
                     if(RewwardButtonParts.ContainsKey((int)ChildParts.kRewardTexture))

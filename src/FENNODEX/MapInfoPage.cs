@@ -306,7 +306,7 @@ namespace FENNODEX
             _maxTrophyEntryInfoLabel.gameObject.SetActive(isShowMaxTrophyUI);
 
             // 정보 보기 버튼 활성화 조절
-            _mapInformationPopupOpenButton.gameObject.SetActive(currentHaveTier >= LadderTier.World1);
+            _mapInformationPopupOpenButton.gameObject.SetActive(currentHaveTier >= LadderTier.Show1);
 
             // 이야기 감상 버튼 활성화 조절
             bool isActiveWatch = false;
