@@ -6,7 +6,7 @@ namespace FENNODEX
 {
 	/// <summary>
 	/// Dialog for founding a kingdom. Its parts are read from the popup root's children, and its
-	/// create handler does nothing yet.
+	/// create button sends the name typed in to the game server.
 	/// </summary>
 	public class CreateKingdomPopup : PopupBase
 	{
@@ -36,6 +36,7 @@ namespace FENNODEX
 			this._kingdomNameInput = childDic[(int)Parts.KingdomNameInput].GetComponent<UIInput>();
 			this._createButton = childDic[(int)Parts.CreateButton].GetComponent<UIButton>();
 			this._createCoinLabel = childDic[(int)Parts.CreateCoinLabel].GetComponent<UILabel>();
+			EventDelegate.Add(this._createButton.onClick, OnCreate);
 		}
 
 
@@ -46,6 +47,7 @@ namespace FENNODEX
 
 		private void OnCreate()
 		{
+			GSingleton<GameInfoNetManager>.instance.RequestKingdomCreate(this._kingdomNameInput.value, ClosePopup);
 		}
 	}
 }

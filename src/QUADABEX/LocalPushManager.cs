@@ -5,6 +5,16 @@ namespace QUADABEX
 {
     public class LocalPushManager : MonoSingleton<LocalPushManager>
     {
+        /// <summary>
+        /// Rows of the push notification table (909) that the game schedules itself. Alarms are
+        /// removed by this number, so the row's registerID is expected to equal it.
+        /// </summary>
+        public enum LocalPushCode
+        {
+            kKingdomIndividualDonationRequestAble = 1,
+            kKingdomIndividualDonationRequestFinish = 2,
+        }
+
         private const string LOCAL_PUSH_ENABLE_KEY = "LocalPushEnable";
         private LocalPushBase _localPush = null;
 
