@@ -6,6 +6,10 @@ using QUADABEX;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in (player loop, objects, resources, PlayerPrefs) is one per process, so the
+// test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The framework under the game's screens: popups and views with the back button, a list entry,
 /// the prefs and the shipped settings.
