@@ -5,8 +5,8 @@ namespace QUADABEX
     /// <summary>
     /// The device back key and the screens' back buttons. Back closes the popup on top; with no
     /// popup open it runs the current view's own back action, or closes the last view in the
-    /// history and opens the one before it. The first view in the history stays. A lock makes
-    /// back do nothing.
+    /// history and opens the one before it. The first view in the history stays. A lock, or an
+    /// open message box (MessagePopup, which waits for its own buttons), makes back do nothing.
     /// </summary>
     public partial class BackButton : MonoSingleton<BackButton>
     {
@@ -49,7 +49,7 @@ namespace QUADABEX
 
         public void RunBackButton()
         {
-            if (_isLock)
+            if (_isLock || FENNODEX.MessagePopup.currentMessagePopup != null)
             {
                 return;
             }
