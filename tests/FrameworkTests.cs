@@ -151,6 +151,50 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void TheLogoRootStartsItsMusicFadingIn()
+    {
+        new GameObject("Logo").AddComponent<LogoUIRoot>();
+
+        PlayerLoop.Step();
+        BGMController bgmController = MonoSingleton<BGMController>.instance;
+        AudioSource audioSource = bgmController.GetComponent<AudioSource>();
+        Assert.Equal("game_start_bgm", bgmController.currentPlayingBGM);
+        Assert.True(audioSource.isPlaying);
+        Assert.False(audioSource.loop);
+        Assert.True(audioSource.volume < 1f);
+
+        PlayerLoop.Run(45);
+        Assert.Equal(1f, audioSource.volume);
+    }
+
+    [Fact]
+    public void ACutsceneBlocksInputBrieflyAtEachCutAndPlaysTheCutsMusic()
+    {
+        GameObject blocker = new GameObject("GlobalUIEventBlocker");
+        GameObject cover = MakeChild(blocker, "0_Cover");
+        blocker.AddComponent<GlobalUIEventBlocker>();
+        Assert.False(cover.activeSelf);
+
+        GameObject cutscene = new GameObject("Cutscene");
+        MakeChild(cutscene, "Animator").AddComponent<Animator>();
+        SynopsisControlComponent control = cutscene.AddComponent<SynopsisControlComponent>();
+        control._cutDataList.Add(new SynopsisControlComponent.CutData { waitTime = 1f, bgmSoundName = "synopsis_bgm" });
+        control._cutDataList.Add(new SynopsisControlComponent.CutData { waitTime = 1f, bgmSoundName = string.Empty });
+        bool isEnd = false;
+        control.SetData("intro", 1, () => isEnd = true);
+
+        Assert.True(cover.activeSelf);
+        Assert.Equal("synopsis_bgm", MonoSingleton<BGMController>.instance.currentPlayingBGM);
+
+        PlayerLoop.Run(15);
+        Assert.False(cover.activeSelf);
+        Assert.False(isEnd);
+
+        PlayerLoop.Run(60);
+        Assert.True(isEnd);
+    }
+
+    [Fact]
     public void ASimpleInfoClickMakesItCurrentAndRunsTheListFunction()
     {
         GameObject infoObject = new GameObject("EndedSeason");
