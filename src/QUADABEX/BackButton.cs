@@ -1,27 +1,18 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace QUADABEX
 {
     /// <summary>
     /// The device back key and the screens' back buttons. Back closes the popup on top; with no
     /// popup open it runs the current view's own back action, or closes the last view in the
-    /// history and opens the one before it. The first view in the history stays. A lock makes
-    /// back do nothing.
+    /// history and opens the one before it. The first view in the history stays. A lock, or an
+    /// open message box (MessagePopup, which waits for its own buttons), makes back do nothing.
     /// </summary>
-    public class BackButton : MonoSingleton<BackButton>
+    public partial class BackButton : MonoSingleton<BackButton>
     {
         // Views in the order they were opened, each once.
         private List<UIViewNo> _viewHistory = new List<UIViewNo>();
         private bool _isLock = false;
-
-        private void Update()
-        {
-            if (Input.GetKeyDown(KeyCode.Escape))
-            {
-                RunBackButton();
-            }
-        }
 
         public void SetLock(bool isLock)
         {
@@ -58,7 +49,7 @@ namespace QUADABEX
 
         public void RunBackButton()
         {
-            if (_isLock)
+            if (_isLock || FENNODEX.MessagePopup.currentMessagePopup != null)
             {
                 return;
             }
