@@ -33,11 +33,11 @@ namespace FENNODEX
 		/// Fires the init callback at most once; clearing it afterwards makes any later report from
 		/// the store a no-op here.
 		/// </summary>
-		protected void InitializationFinish(bool isInitialized)
+		protected void InitializationFinish(bool isSuccess)
 		{
 			if(this._initializationFinish != null)
 			{
-				this._initializationFinish(isInitialized);
+				this._initializationFinish(isSuccess);
 			}
 
 			this._initializationFinish = null;
