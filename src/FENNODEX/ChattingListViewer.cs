@@ -140,13 +140,14 @@ namespace FENNODEX
             _isResetPosition = true;
         }
 
-        public bool IsScrollPlacedAtEnd(float adjustingValue)
+        public bool IsScrollPlacedAtEnd(float adjustingValue = NEXT_CHAT_GAP)
         {
             if(_isInitialize == false)
                 return false;
             
             // After SetScrollToEnd the sum equals -baseClipRegion.y, e.g. 0 for a centred clip
-            // region, so at the end position any adjustingValue above that returns true.
+            // region, so at the end position any adjustingValue above that returns true. Without
+            // one, a view within one chat gap of the end counts as at the end.
             return _lastChatSpringYPosition + _scrollPanel.clipOffset.y < adjustingValue;
         }
 

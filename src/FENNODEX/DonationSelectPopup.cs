@@ -78,7 +78,7 @@ namespace FENNODEX
 			_sortCardData.SetCardSortingType(CardSortingType.kSortByRarity);
 		}
 
-		public override void OpenPopup(bool isIndependent, bool isFadeDirecting = true, bool isScaleDirecitng = true)
+		public override void OpenPopup(bool isIndependent = false, bool isFadeDirecting = true, bool isScaleDirecitng = true)
 		{
 			base.OpenPopup(isIndependent, isFadeDirecting, isScaleDirecitng);
 

@@ -298,7 +298,7 @@ namespace FENNODEX
                 }
 
                 tempUserData = new UserData(tempReplayUserData.userNo, tempReplayUserData.nick, string.Empty,
-                                            (ushort)tempReplayUserData.level, (LadderTier)tempReplayUserData.tier,
+                                            (ushort)tempReplayUserData.level, tempReplayUserData.tier,
                                             (int)tempReplayUserData.point, -1);
 
                 tempInGameUserData = new InGameUserData((Protocol.TeamDirection)tempReplayUserData.team, Protocol.UserType.PLAYER,
@@ -308,7 +308,7 @@ namespace FENNODEX
 
                 // Replays always attach kingdom data, even when the user has no kingdom, unlike
                 // the live match overload.
-                tempKingdomBaseData = new KingdomBaseData((int)tempReplayUserData.kingdomNo, tempReplayUserData.kingdomName,
+                tempKingdomBaseData = new KingdomBaseData(tempReplayUserData.kingdomNo, tempReplayUserData.kingdomName,
                                                           tempReplayUserData.kingdomMarkPattern, tempReplayUserData.kingdomMarkPatternColor,
                                                           tempReplayUserData.kingdomMarkSymbol, tempReplayUserData.kingdomMarkSymbolColor,
                                                           tempReplayUserData.kingdomMarkBorder);
@@ -1479,7 +1479,7 @@ namespace FENNODEX
         /// Fills the list when one is given and returns whether any owned card of at most maxRarity
         /// still needs cards. A null list still gets the bool result.
         /// </summary>
-        public static bool GetRequestDonationAbleCardList(CardRarity maxRarity, List<CardData> cardDataList)
+        public static bool GetRequestDonationAbleCardList(CardRarity maxRarity, List<CardData> cardDataList = null)
         {
             bool result = false;
             if (cardDataList != null)
