@@ -149,7 +149,7 @@ namespace FENNODEX
             if (currentObject.isLock)
             {
                 QUADABEX.MonoSingleton<ToastMessage>.instance.SetMessage(string.Format(QUADABEX.TableUIString.GetUIString(807), FENNODEXUtil.GetTierName(currentObject.unlockTier))
-                                                                   , toastLiveTime: 0.75f);
+                                                                   , 0.75f);
                 return;
             }
 
