@@ -180,7 +180,7 @@ namespace FENNODEX
 
         private void SetContentsActive(bool isActive)
         {
-            _packUIDirectionComponent.SetActive(!isActive);
+            _packUIDirectionComponent.gameObject.SetActive(!isActive);
             _openButton.gameObject.SetActive(!isActive);
             _goldLabel.gameObject.SetActive(isActive);
             _cardSlotParent.SetActive(isActive);

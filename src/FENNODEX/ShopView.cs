@@ -183,15 +183,18 @@ namespace FENNODEX
         }
 
         /// <summary>
-        /// Shows the shop as stored, asks the server for the latest and shows that; the store is
-        /// made ready for cash packs.
+        /// Shows the shop as stored, asks the server for the latest and shows that; with the store
+        /// module on, the store is made ready for cash packs.
         /// </summary>
         public override void OpenView()
         {
             base.OpenView();
 
-            MonoSingleton<IAPManager>.instance.Initialize();
-            MonoSingleton<IAPManager>.instance.SetShopDisableItemAction(ShopDisableItemAction);
+            if (GSingleton<PJConfigHandler>.instance.IsIAPModuleOn())
+            {
+                MonoSingleton<IAPManager>.instance.Initialize();
+                MonoSingleton<IAPManager>.instance.SetShopDisableItemAction(ShopDisableItemAction);
+            }
 
             SetUI();
             GSingleton<GameInfoNetManager>.instance.RequestShopInfo(SetUI);
@@ -235,6 +238,13 @@ namespace FENNODEX
 
             if (shopItemPackTableData.wealthType == WealthType.Cash)
             {
+                // As the refund popup does it: with the store module off, cash packs are not sold.
+                if (GSingleton<PJConfigHandler>.instance.IsIAPModuleOn() == false)
+                {
+                    GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.Yes, TableUIString.GetUIString(405), TableContentsClientError.GetMessage(10), string.Empty, null);
+                    return;
+                }
+
                 MonoSingleton<IAPManager>.instance.SetShopGetItemPackDirectionAction(ItemPackDirecting);
                 MonoSingleton<IAPManager>.instance.BuyProduct(shopItemPackTableData.no);
                 return;
