@@ -271,7 +271,7 @@ namespace FENNODEX
             return resultUserDataList;
         }
 
-        public static List<UserData> MakeInGameUserDataList(List<ReplayUserData> users, Dictionary<ulong, List<Protocol.Unit>> placementUnitsList)
+        public static List<UserData> MakeInGameUserDataList(List<ReplayUserData> users, Dictionary<ulong, List<Protocol.Unit>> placementUnitsList = null)
         {
             List<UserData> resultUserDataList = new List<UserData>();
 
