@@ -101,6 +101,7 @@ public partial class KingdomTests
             MessageProtocol.Response join = new MessageProtocol.Response { PacketType = MessageProtocol.PacketType.join };
             join.JoinField = new MessageProtocol.Response.Join { JoinGroup = kingdomGroup, OnUserNoList = new List<ulong> { 5 } };
             server.SendBinaryEvent(join);
+            StepUntil(() => NetSingleton<MessageServerManager_Clone>.instance.IsRequestAble(kingdomChannel));
 
             MessageProtocol.Response chat = new MessageProtocol.Response { PacketType = MessageProtocol.PacketType.chatting };
             chat.ChattingField = new MessageProtocol.Response.Chatting
@@ -132,7 +133,8 @@ public partial class KingdomTests
             };
             server.SendBinaryEvent(donation);
 
-            StepUntil(() => GSingleton<StorageChatMessage>.instance.GetChatLastSequence(kingdomChannel) == 12);
+            // The two may be handed over in either order; the channel keeps them by sequence.
+            StepUntil(() => GSingleton<StorageChatMessage>.instance.GetChatMessageDataList(kingdomChannel).Count == 2);
 
             List<ChatMessageData> messages = new List<ChatMessageData>(GSingleton<StorageChatMessage>.instance.GetChatMessageDataList(kingdomChannel));
             Assert.Equal(2, messages.Count);
@@ -148,6 +150,8 @@ public partial class KingdomTests
             Assert.Equal(101, donationMessage.donateCardData.tableNo);
             Assert.Equal(1, donationMessage.GetDonationQuantity(6));
             Assert.False(donationMessage.IsRemoveData());
+
+            NetSingleton<MessageNetHandler_Clone>.instance.DisconnectFromServer(true);
         }
     }
 
@@ -159,7 +163,7 @@ public partial class KingdomTests
                     + "\"members\":[{\"userNo\":5,\"nick\":\"five\",\"level\":9,\"tier\":3,\"type\":6,\"roundScore\":12,\"joinTime\":\"1700000100000\"},"
                     + "{\"userNo\":6,\"nick\":\"six\",\"level\":4,\"tier\":2,\"type\":2}],"
                     + "\"waitingMembers\":[{\"userNo\":8,\"nick\":\"eight\",\"level\":2}],"
-                    + "\"cards\":[{\"no\":77,\"tableNo\":101,\"level\":2,\"quantity\":3},{\"no\":78,\"tableNo\":102,\"level\":1,\"quantity\":1}],"
+                    + "\"cards\":[{\"no\":77,\"tableNo\":101,\"level\":2,\"quantity\":3,\"like\":4},{\"no\":78,\"tableNo\":102,\"level\":1,\"quantity\":1}],"
                     + "\"decks\":[{\"idx\":1,\"cards\":[{\"cardNo\":78},{\"cardNo\":77}]}],"
                     + "\"nonUnitCards\":[{\"unitSummonType\":4,\"level\":2},{\"unitSummonType\":5,\"level\":1}],"
                     + "\"wealth\":[{\"tableNo\":8,\"quantity\":1500}]}}";
@@ -188,6 +192,7 @@ public partial class KingdomTests
         Assert.Equal(new List<ulong> { 78, 77 }, kingdomData.kingdomDeckDataDictionary[(int)KingdomDeckNo.kDeck_01].cardUnitNoList);
         Assert.Equal(101, kingdomData.GetKingdomCardData(77).tableNo);
         Assert.Equal(3, kingdomData.GetKingdomCardData(77).quantity);
+        Assert.Equal(4, Assert.IsType<KingdomCardData>(kingdomData.GetKingdomCardData(77)).like);
         Assert.Equal(2, kingdomData.GetKingdomNonUnitCardData(UnitSummonType.Camp).unitLevel);
         Assert.Equal(1, kingdomData.GetKingdomNonUnitCardData(UnitSummonType.Guardian).unitLevel);
         Assert.Equal(1500UL, kingdomData.GetKingdomWealthQuantity(WealthType.KingdomPoint));

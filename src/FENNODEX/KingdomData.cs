@@ -46,9 +46,10 @@ namespace FENNODEX
         /// <summary>
         /// Reads "kingdomNo", the name and mark fields KingdomBaseData reads, "kingdomLevel",
         /// "kingdomExp", "roundScore", "seasonScore", "createdTime" and the arrays "members" and
-        /// "waitingMembers" (users, members also with their kingdom fields), "cards", "decks"
-        /// ({idx, cards[{cardNo}]}), "nonUnitCards" and "wealth" ({tableNo, quantity}). Each member
-        /// is added to UserDataPoolManager, or updates the user already there.
+        /// "waitingMembers" (users, members also with their kingdom fields), "cards" (with
+        /// "like"), "decks" ({idx, cards[{cardNo}]}), "nonUnitCards" and "wealth" ({tableNo,
+        /// quantity}). Each member is added to UserDataPoolManager, or updates the user already
+        /// there.
         /// </summary>
         public static KingdomData ConvertToData(HTTPResponse res)
         {
@@ -80,7 +81,7 @@ namespace FENNODEX
             foreach (HTTPResponse card in DecodeArr(res, "cards"))
             {
                 ulong cardNo = card.DecodeUInt64("no");
-                data._kingdomCardDataDictionary[cardNo] = new CardData(cardNo, card.DecodeInt("tableNo"), card.DecodeInt("level"), card.DecodeInt("quantity"), card.DecodeInt("slotCount"));
+                data._kingdomCardDataDictionary[cardNo] = new KingdomCardData(cardNo, card.DecodeInt("tableNo"), card.DecodeInt("level"), card.DecodeInt("quantity"), card.DecodeInt("slotCount"), card.DecodeInt("like"));
             }
 
             foreach (HTTPResponse deck in DecodeArr(res, "decks"))

@@ -6,7 +6,7 @@ namespace FENNODEX
     /// Chat entry for a member's card request: the card asked for, how many of the most it may
     /// get have come in, the time left, and a donate button for members who hold that card.
     /// </summary>
-    public class RequestDonation : BaseChatItem
+    public partial class RequestDonation : BaseChatItem
     {
         private enum RequestDonationParts
         {
@@ -89,7 +89,13 @@ namespace FENNODEX
                 return;
             }
 
-            GSingleton<GameInfoNetManager>.instance.RequestKingdomIndividualDonation(donationMessageData.sequence, cardData.cardNo, UpdateItem);
+            RequestKingdomIndividualDonation(donationMessageData.sequence, cardData.cardNo);
         }
+
+        /// <summary>
+        /// Gives the card to the request (RequestDonation.Requests.cs); the message server then
+        /// sends the request's new count.
+        /// </summary>
+        partial void RequestKingdomIndividualDonation(ulong sequence, ulong cardNo);
     }
 }
