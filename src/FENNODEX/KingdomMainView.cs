@@ -104,7 +104,7 @@ namespace FENNODEX
 
         private void ApproveButtonClick()
         {
-            PopupBase.GetPopup<ApproveKingdomPopup>(UIPopupNo.kApproveKingdomPopup).OpenPopup(true);
+            PopupBase.GetPopup(UIPopupNo.kApproveKingdomPopup).OpenPopup(true);
         }
 
         private void BackButtonClick()
