@@ -10,5 +10,10 @@ namespace QUADABEX
         NONE, // 0
         Ground, // 지상
         Flying, // 공중
+        /// <summary>
+        /// As an attack layer, NONE means both layers: the battle core compares with NONE and
+        /// other callers with All, so All is NONE under its other name.
+        /// </summary>
+        All = NONE,
     }
 }
