@@ -15,6 +15,7 @@ namespace Protocol
 
     public long Time { get; set; }
     public Protocol.Request.PingReq Ping { get; set; }
+    public Protocol.Request.MatchingReq Matching { get; set; }
     public Protocol.Request.GameStartReq GameStart { get; set; }
     public Protocol.Request.GameResultReq GameResult { get; set; }
     public Protocol.Request.UnitSummonReq UnitSummon { get; set; }
@@ -165,6 +166,172 @@ namespace Protocol
       }
 
       public static void SerializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.PingReq instance)
+      {
+        byte[] buffer = SerializeToBytes(instance);
+        ProtocolParser.WriteUInt32(stream, (uint)buffer.Length);
+        stream.Write(buffer, 0, buffer.Length);
+      }
+    }
+
+    [global::System.Serializable]
+    public class MatchingReq
+    {
+      public MatchingReq() {}
+
+      public string BattleToken { get; set; }
+      public ulong UserNo { get; set; }
+
+      public static Protocol.Request.MatchingReq Deserialize(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.MatchingReq();
+        Deserialize(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq DeserializeLengthDelimited(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.MatchingReq();
+        DeserializeLengthDelimited(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq DeserializeLength(global::System.IO.Stream stream, int length)
+      {
+        var instance = new Protocol.Request.MatchingReq();
+        DeserializeLength(stream, length, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq Deserialize(byte[] buffer)
+      {
+        var instance = new Protocol.Request.MatchingReq();
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq Deserialize(byte[] buffer, Protocol.Request.MatchingReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq Deserialize(global::System.IO.Stream stream, Protocol.Request.MatchingReq instance)
+      {
+        while (true)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            break;
+          switch (keyByte)
+          {
+            case 10:
+              instance.BattleToken = ProtocolParser.ReadString(stream);
+              continue;
+            case 16:
+              instance.UserNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq DeserializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.MatchingReq instance)
+      {
+        long limit = ProtocolParser.ReadUInt32(stream) + stream.Position;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 10:
+              instance.BattleToken = ProtocolParser.ReadString(stream);
+              continue;
+            case 16:
+              instance.UserNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static Protocol.Request.MatchingReq DeserializeLength(global::System.IO.Stream stream, int length, Protocol.Request.MatchingReq instance)
+      {
+        long limit = stream.Position + length;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 10:
+              instance.BattleToken = ProtocolParser.ReadString(stream);
+              continue;
+            case 16:
+              instance.UserNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static void Serialize(global::System.IO.Stream stream, Protocol.Request.MatchingReq instance)
+      {
+        var msField = ProtocolParser.Stack.Pop();
+        if (instance.BattleToken != null)
+        {
+          stream.WriteByte(10);
+          ProtocolParser.WriteBytes(stream, global::System.Text.Encoding.UTF8.GetBytes(instance.BattleToken));
+        }
+        stream.WriteByte(16);
+        ProtocolParser.WriteUInt64(stream, instance.UserNo);
+        ProtocolParser.Stack.Push(msField);
+      }
+
+      public static byte[] SerializeToBytes(Protocol.Request.MatchingReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream())
+        {
+          Serialize(ms, instance);
+          return ms.ToArray();
+        }
+      }
+
+      public static void SerializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.MatchingReq instance)
       {
         byte[] buffer = SerializeToBytes(instance);
         ProtocolParser.WriteUInt32(stream, (uint)buffer.Length);
@@ -1107,6 +1274,12 @@ namespace Protocol
             else
               Protocol.Request.PingReq.DeserializeLengthDelimited(stream, instance.Ping);
             continue;
+          case 42:
+            if (instance.Matching == null)
+              instance.Matching = Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream, instance.Matching);
+            continue;
           case 50:
             if (instance.GameStart == null)
               instance.GameStart = Protocol.Request.GameStartReq.DeserializeLengthDelimited(stream);
@@ -1168,6 +1341,12 @@ namespace Protocol
               instance.Ping = Protocol.Request.PingReq.DeserializeLengthDelimited(stream);
             else
               Protocol.Request.PingReq.DeserializeLengthDelimited(stream, instance.Ping);
+            continue;
+          case 42:
+            if (instance.Matching == null)
+              instance.Matching = Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream, instance.Matching);
             continue;
           case 50:
             if (instance.GameStart == null)
@@ -1234,6 +1413,12 @@ namespace Protocol
             else
               Protocol.Request.PingReq.DeserializeLengthDelimited(stream, instance.Ping);
             continue;
+          case 42:
+            if (instance.Matching == null)
+              instance.Matching = Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.MatchingReq.DeserializeLengthDelimited(stream, instance.Matching);
+            continue;
           case 50:
             if (instance.GameStart == null)
               instance.GameStart = Protocol.Request.GameStartReq.DeserializeLengthDelimited(stream);
@@ -1290,6 +1475,15 @@ namespace Protocol
         stream.WriteByte(34);
         msField.SetLength(0);
         Protocol.Request.PingReq.Serialize(msField, instance.Ping);
+        uint length = (uint)msField.Length;
+        ProtocolParser.WriteUInt32(stream, length);
+        stream.Write(msField.GetBuffer(), 0, (int)length);
+      }
+      if (instance.Matching != null)
+      {
+        stream.WriteByte(42);
+        msField.SetLength(0);
+        Protocol.Request.MatchingReq.Serialize(msField, instance.Matching);
         uint length = (uint)msField.Length;
         ProtocolParser.WriteUInt32(stream, length);
         stream.Write(msField.GetBuffer(), 0, (int)length);
