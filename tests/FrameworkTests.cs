@@ -6,6 +6,10 @@ using QUADABEX;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in (player loop, objects, resources, PlayerPrefs) is one per process, so the
+// test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// The framework under the game's screens: popups and views with the back button, a list entry,
 /// the prefs and the shipped settings.
@@ -144,6 +148,50 @@ public class FrameworkTests
         // The first view stays.
         MonoSingleton<BackButton>.instance.RunBackButton();
         Assert.Same(mainView, ContentsUIBase.currentView);
+    }
+
+    [Fact]
+    public void TheLogoRootStartsItsMusicFadingIn()
+    {
+        new GameObject("Logo").AddComponent<LogoUIRoot>();
+
+        PlayerLoop.Step();
+        BGMController bgmController = MonoSingleton<BGMController>.instance;
+        AudioSource audioSource = bgmController.GetComponent<AudioSource>();
+        Assert.Equal("game_start_bgm", bgmController.currentPlayingBGM);
+        Assert.True(audioSource.isPlaying);
+        Assert.False(audioSource.loop);
+        Assert.True(audioSource.volume < 1f);
+
+        PlayerLoop.Run(45);
+        Assert.Equal(1f, audioSource.volume);
+    }
+
+    [Fact]
+    public void ACutsceneBlocksInputBrieflyAtEachCutAndPlaysTheCutsMusic()
+    {
+        GameObject blocker = new GameObject("GlobalUIEventBlocker");
+        GameObject cover = MakeChild(blocker, "0_Cover");
+        blocker.AddComponent<GlobalUIEventBlocker>();
+        Assert.False(cover.activeSelf);
+
+        GameObject cutscene = new GameObject("Cutscene");
+        MakeChild(cutscene, "Animator").AddComponent<Animator>();
+        SynopsisControlComponent control = cutscene.AddComponent<SynopsisControlComponent>();
+        control._cutDataList.Add(new SynopsisControlComponent.CutData { waitTime = 1f, bgmSoundName = "synopsis_bgm" });
+        control._cutDataList.Add(new SynopsisControlComponent.CutData { waitTime = 1f, bgmSoundName = string.Empty });
+        bool isEnd = false;
+        control.SetData("intro", 1, () => isEnd = true);
+
+        Assert.True(cover.activeSelf);
+        Assert.Equal("synopsis_bgm", MonoSingleton<BGMController>.instance.currentPlayingBGM);
+
+        PlayerLoop.Run(15);
+        Assert.False(cover.activeSelf);
+        Assert.False(isEnd);
+
+        PlayerLoop.Run(60);
+        Assert.True(isEnd);
     }
 
     [Fact]
