@@ -153,6 +153,7 @@ namespace UnityEngine
         private Material _material;
 
         public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
 
         /// <summary>This renderer's own material (made on first use).</summary>
         public Material material

@@ -153,6 +153,7 @@ namespace UnityEngine
                 color = source.color;
                 mainTexture = source.mainTexture;
                 name = source.name;
+                _colors = new System.Collections.Generic.Dictionary<string, Color>(source._colors);
             }
         }
 
@@ -160,7 +161,12 @@ namespace UnityEngine
         {
         }
 
+        private System.Collections.Generic.Dictionary<string, Color> _colors = new System.Collections.Generic.Dictionary<string, Color>();
+
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
+
+        /// <summary>A named colour of the shader, kept with the material (nothing is drawn).</summary>
+        public void SetColor(string name, Color value) => _colors[name] = value;
     }
 }

@@ -121,6 +121,19 @@ namespace UnityEngine
     {
         /// <summary>Pointer position in pixels; no pointer here, the host may set it.</summary>
         public static Vector3 mousePosition { get; set; }
+
+        /// <summary>No mouse, touch or keyboard here: nothing is ever pressed.</summary>
+        public static bool GetMouseButtonDown(int button) => false;
+
+        public static bool GetMouseButtonUp(int button) => false;
+
+        public static bool GetKeyDown(KeyCode key) => false;
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27,
     }
 
     /// <summary>There is no Android runtime here: calls do nothing and return default values.</summary>
