@@ -45,23 +45,22 @@ public static class Program
     {
         var scene = (SceneList)buildIndex;
         string[] roots;
-        Type rootType = _sceneRoots.TryGetValue(scene, out roots) ? FindType(roots[0]) : null;
-        if (rootType == null)
+        Type[] types = _sceneRoots.TryGetValue(scene, out roots) ? Array.ConvertAll(roots, FindType) : null;
+        if (types == null || Array.IndexOf(types, null) >= 0)
         {
             Console.WriteLine("[Start] the game asked for scene " + scene + "; its root is not in the build.");
             return;
         }
 
-        var root = new GameObject(rootType.Name);
-        for (int i = 1; i < roots.Length; i++)
+        var root = new GameObject(types[0].Name);
+        for (int i = 1; i < types.Length; i++)
         {
-            Type partType = FindType(roots[i]);
-            var part = new GameObject((i - 1) + "_" + partType.Name);
+            var part = new GameObject((i - 1) + "_" + types[i].Name);
             part.transform.SetParent(root.transform);
-            part.AddComponent(partType);
+            part.AddComponent(types[i]);
         }
 
-        root.AddComponent(rootType);
+        root.AddComponent(types[0]);
         Console.WriteLine("[Start] opened scene " + scene + ": " + string.Join(", ", roots));
     }
 
