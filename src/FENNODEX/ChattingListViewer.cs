@@ -140,7 +140,7 @@ namespace FENNODEX
             _isResetPosition = true;
         }
 
-        public bool IsScrollPlacedAtEnd(float adjustingValue)
+        public bool IsScrollPlacedAtEnd(float adjustingValue = 1f)
         {
             if(_isInitialize == false)
                 return false;

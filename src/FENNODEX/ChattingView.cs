@@ -1229,7 +1229,7 @@ namespace FENNODEX
 		{
 			DonationSelectPopup donationSelectPopup = PopupBase.GetPopup<DonationSelectPopup>(UIPopupNo.kDonationPopup);
 			donationSelectPopup.SetDonationAction(DonationRequest);
-			donationSelectPopup.OpenPopup();
+			donationSelectPopup.OpenDefaultPopup();
 		}
 
 		public void OpenFixedChatPopup()

@@ -1415,7 +1415,7 @@ namespace FENNODEX
             return true;
         }
 
-        public static void OnToastMessageAndEffectSound(string message, string soundPath, string soundName)
+        public static void OnToastMessageAndEffectSound(string message, string soundPath = "Sound/Se/", string soundName = "failure_sound")
         {
             MonoSingleton<ToastMessage>.instance.SetMessage(message, 0.75f);
             ResourceLoader.PlayEffectSound(soundPath, soundName);
@@ -1479,7 +1479,7 @@ namespace FENNODEX
         /// Fills the list when one is given and returns whether any owned card of at most maxRarity
         /// still needs cards. A null list still gets the bool result.
         /// </summary>
-        public static bool GetRequestDonationAbleCardList(CardRarity maxRarity, List<CardData> cardDataList)
+        public static bool GetRequestDonationAbleCardList(CardRarity maxRarity, List<CardData> cardDataList = null)
         {
             bool result = false;
             if (cardDataList != null)

@@ -254,7 +254,7 @@ namespace FENNODEX
 
 		#region Sub Confirm Panel
 
-		public void SetCurrentMatchingData( BattleModeType battleModeType_, MatchmakingProtocol.Target channel_, ulong channelRoomIndex_, string battleToken_, ulong sequence_, float matchingEstimatedTime_ )
+		public void SetCurrentMatchingData( BattleModeType battleModeType_, MatchmakingProtocol.Target channel_, ulong channelRoomIndex_, string battleToken_, ulong sequence_, float matchingEstimatedTime_ = 0f )
 		{
 			_currentMatchingData.SetData( battleModeType_, channel_, channelRoomIndex_, battleToken_, sequence_, matchingEstimatedTime_ );
 			UpdateMatchingPrefab();

@@ -74,7 +74,7 @@ namespace FENNODEX
             return resultObject;
         }
 
-        public GameObject GetIngameEffectObject(string key, string path, Transform parent, bool isBundle)
+        public GameObject GetIngameEffectObject(string key, string path, Transform parent = null, bool isBundle = true)
         {
             GameObject resultObject = null;
 

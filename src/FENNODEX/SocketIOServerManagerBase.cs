@@ -207,7 +207,7 @@ namespace FENNODEX
       QUADABEX.Debug.LogWarning(GetLogPrefix() + message);
     }
 
-    protected void InsertLogError(string message, bool isLocalError)
+    protected void InsertLogError(string message, bool isLocalError = false)
     {
       string tempMessage = GetLogPrefix() + message;
       if (isLocalError)
