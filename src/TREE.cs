@@ -46,6 +46,11 @@ public static class TREE
         return typeof(T) == typeof(GameObject) ? part as T : part.GetComponent(typeof(T)) as T;
     }
 
+    public static Dictionary<int, GameObject> GetChildList(GameObject parent)
+    {
+        return GetChildList<GameObject>(parent);
+    }
+
     public static void RemoveAllChildObject(GameObject parent)
     {
         Transform parentTransform = parent.transform;

@@ -129,7 +129,7 @@ namespace FENNODEX
 			InGameObjDataBase targetUnit = null;
 			
 			// 타겟 탐색
-			foreach (DictionaryEntry pair in _fieldUnitList)
+			foreach (DictionaryEntry pair in (IDictionary)_fieldUnitList)
 			{
 				InGameSummonDataBase summonData = pair.Value as InGameSummonDataBase;
 

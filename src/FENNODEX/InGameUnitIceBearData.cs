@@ -47,7 +47,7 @@ namespace FENNODEX
 			// count, including the main target, is reached.
 			if (_tableUnitData.targetCount == 0 || _tableUnitData.targetCount > _targetList.Count)
 			{
-				foreach (DictionaryEntry targetPair in _fieldUnitList)
+				foreach (DictionaryEntry targetPair in (IDictionary)_fieldUnitList)
 				{
 					InGameSummonDataBase summonData = (InGameSummonDataBase)targetPair.Value;
 					if (summonData.summonType == QUADABEX.UnitSummonType.Spell)

@@ -118,7 +118,7 @@ namespace FENNODEX
 			int minX = int.MaxValue;
 			ulong targetMinSeqNo = 0L;
 			InGameObjDataBase targetUnit = null;
-			foreach (DictionaryEntry pair in _fieldUnitList)
+			foreach (DictionaryEntry pair in (IDictionary)_fieldUnitList)
 			{
 				InGameSummonDataBase seqNo = (InGameSummonDataBase)pair.Value;
 				if (seqNo.summonType == QUADABEX.UnitSummonType.Spell)

@@ -266,7 +266,7 @@ namespace FENNODEX
                 DeactiveCharacter();
             }
 
-            if (tableData.tutorialCharacterDirection == TutorialCharacterDirection.Right)
+            if (tableData.tutorialCharacterDirection == TutorialCharacterDirectionType.NONE)
             {
                 _characterParent.localScale = Vector3.one;
                 SetSpeechLabelBackgroundTail(SpeechBackgroundTails.kLeft);

@@ -67,7 +67,7 @@ namespace FENNODEX
         /// type, cooldown and mana return come from the caller.
         /// </summary>
         public SummonUnit(Protocol.Unit unit, UnitSummonType summonType_,
-                          float summonCoolTime_, float returnMana_){
+                          float summonCoolTime_ = 0f, float returnMana_ = 0f){
             _seqNo = unit.UnitSeq;
             _tableNo = unit.TableNo;
             _level = unit.Level;

@@ -120,7 +120,7 @@ namespace FENNODEX
 			_storeController = controller;
 			_storeExtensionProvider = extensions;
 
-			InitializationFinish(isSuccess: true);
+			InitializationFinish(isInitialized: true);
 		}
 
 		public void OnInitializeFailed(InitializationFailureReason error)
@@ -140,7 +140,7 @@ namespace FENNODEX
 
 			GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.Yes, TableUIString.GetUIString(405), message);
 
-			InitializationFinish(isSuccess: false);
+			InitializationFinish(isInitialized: false);
 		}
 
 		public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)

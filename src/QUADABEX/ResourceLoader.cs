@@ -31,13 +31,17 @@ namespace QUADABEX
 
         public static GameObject CreatePrefab(string path, Transform parent, bool isBundle = false)
         {
-            GameObject prefab = LoadResource<GameObject>(path, isBundle);
+            return CreatePrefab(LoadResource<GameObject>(path, isBundle), parent);
+        }
+
+        public static GameObject CreatePrefab(Object prefab, Transform parent)
+        {
             if (prefab == null)
             {
                 return null;
             }
 
-            return Object.Instantiate(prefab, parent);
+            return (GameObject)Object.Instantiate(prefab, parent);
         }
 
         public static GameObject CreatePrefab(string path, Vector3 position, bool isBundle = false)
@@ -53,7 +57,12 @@ namespace QUADABEX
 
         public static GameObject CreatePrefab(string path, Transform parent, Vector3 position)
         {
-            GameObject createObject = CreatePrefab(path, parent, false);
+            return CreatePrefab(LoadResource<GameObject>(path), parent, position);
+        }
+
+        public static GameObject CreatePrefab(Object prefab, Transform parent, Vector3 position)
+        {
+            GameObject createObject = CreatePrefab(prefab, parent);
             if (createObject != null)
             {
                 createObject.transform.position = position;

@@ -130,6 +130,12 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => false;
     }
 
+    /// <summary>The system clipboard; kept in memory here.</summary>
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer { get; set; } = string.Empty;
+    }
+
     public enum KeyCode
     {
         None = 0,
