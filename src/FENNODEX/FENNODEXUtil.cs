@@ -298,7 +298,7 @@ namespace FENNODEX
                 }
 
                 tempUserData = new UserData(tempReplayUserData.userNo, tempReplayUserData.nick, string.Empty,
-                                            (ushort)tempReplayUserData.level, (LadderTier)tempReplayUserData.tier,
+                                            (ushort)tempReplayUserData.level, tempReplayUserData.tier,
                                             (int)tempReplayUserData.point, -1);
 
                 tempInGameUserData = new InGameUserData((Protocol.TeamDirection)tempReplayUserData.team, Protocol.UserType.PLAYER,
@@ -308,7 +308,7 @@ namespace FENNODEX
 
                 // Replays always attach kingdom data, even when the user has no kingdom, unlike
                 // the live match overload.
-                tempKingdomBaseData = new KingdomBaseData((int)tempReplayUserData.kingdomNo, tempReplayUserData.kingdomName,
+                tempKingdomBaseData = new KingdomBaseData(tempReplayUserData.kingdomNo, tempReplayUserData.kingdomName,
                                                           tempReplayUserData.kingdomMarkPattern, tempReplayUserData.kingdomMarkPatternColor,
                                                           tempReplayUserData.kingdomMarkSymbol, tempReplayUserData.kingdomMarkSymbolColor,
                                                           tempReplayUserData.kingdomMarkBorder);

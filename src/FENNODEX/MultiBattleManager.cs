@@ -1544,7 +1544,7 @@ namespace FENNODEX
             //##################################################################################################################
             //_tileChangeCallbackList 은 _battleTimer.playTimeTick 기반임
             _tileChangeCallbackList.Clear();
-            BattleManagerBase.ChangeTilePack changeTilePack = null;
+            BattleManagerBase.ChangeTilePack changeTilePack = default;
             for (int i = 0; i < battleSyncData.tileChangeCallbackList.Count; i++)
             {
                changeTilePack = battleSyncData.tileChangeCallbackList[i];
@@ -1554,7 +1554,7 @@ namespace FENNODEX
 
             //##################################################################################################################
             _spawnList.Clear();
-            UnitSpawnData unitSpawnData = null;
+            UnitSpawnData unitSpawnData = default;
             for (int i = 0; i < battleSyncData.spawnList.Count; i++)
             {
                unitSpawnData = battleSyncData.spawnList[i];
