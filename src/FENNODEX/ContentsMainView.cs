@@ -1448,6 +1448,7 @@ namespace FENNODEX
         #endregion
         private void LadderrStartButtonClick()
         {
+            CheckForStartBattle(() => { MonoSingleton<MatchmakingManager>.instance.RequestMatching(QUADABEX.BattleModeType.League); });
         }
 
         private void LeagueBattleLockButtonClick()
@@ -1464,7 +1465,9 @@ namespace FENNODEX
 
         private void LeagueBattleRewardButtonClick()
         {
+            RequestLeagueReward();
         }
+        partial void RequestLeagueReward();
 
         private void PlunderBattleLockButtonClick()
         {

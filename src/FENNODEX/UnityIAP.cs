@@ -120,7 +120,7 @@ namespace FENNODEX
 			_storeController = controller;
 			_storeExtensionProvider = extensions;
 
-			InitializationFinish(isInitialized: true);
+			InitializationFinish(isSuccess: true);
 		}
 
 		public void OnInitializeFailed(InitializationFailureReason error)
@@ -140,7 +140,7 @@ namespace FENNODEX
 
 			GSingleton<GlobalMessagePopup>.instance.OpenPopup(GlobalMessagePopup.PopupType.Yes, TableUIString.GetUIString(405), message);
 
-			InitializationFinish(isInitialized: false);
+			InitializationFinish(isSuccess: false);
 		}
 
 		public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
