@@ -12,6 +12,7 @@ using Xunit;
 /// BattleController by the player loop with the battle clock set by hand. Left out of the build
 /// until the battle files build (see tests/Tests.csproj).
 /// </summary>
+[Collection("Tables")]
 public class BattleRunTests : IDisposable
 {
     private static readonly List<int> Deck = new List<int>() { 11, 12, 13, 14, 15, 11, 12, 13 };
@@ -106,15 +107,18 @@ public class BattleRunTests : IDisposable
     {
         SingleBattleManager manager = StartTraining();
         InGameUserData me = StorageBattle.instance.GetMyUserData().inGameUserData;
+        Step(manager, 0.1);
         me.SetManaValue(0f);
-        int unitCount = manager.fieldUnitList.Count;
 
         manager.selectedCardData = FirstCardInHand();
         Assert.False(manager.RequestSummon(LineType.Middle, 1));
         Assert.Equal(0f, me.mana);
 
         Step(manager, 2.0);
-        Assert.Equal(unitCount, manager.fieldUnitList.Count);
+        foreach (InGameSummonDataBase unit in manager.fieldUnitList.Values)
+        {
+            Assert.False(unit.isAlly && unit.summonType == UnitSummonType.Unit);
+        }
     }
 
     [Fact]
@@ -138,5 +142,97 @@ public class BattleRunTests : IDisposable
 
         Assert.Equal(PlayState.GAME_RESULT, manager.playState);
         Assert.Equal(GameResult.Win, _result);
+    }
+
+    /// <summary>
+    /// Saves a replay of a training battle's set-up (both sides' decks and camps, one summon a
+    /// side) and plays it back through ReplayBattleManager, clocked by the player loop's frame time.
+    /// </summary>
+    [Fact]
+    public void SavedReplayUnitsPlayBack()
+    {
+        StartTraining();
+        ReplayData replay = SaveReplayOfTraining();
+
+        PlayerLoop.Reset();
+        StorageReplay.instance.SetPlayBattleReplayData(replay);
+        BattleController.instance.SetBattleManager(PlayMode.REPLAY);
+        ReplayBattleManager manager = (ReplayBattleManager)BattleController.instance.battleManager;
+        GSingleton<StageManager>.instance.InitStage((int)replay.battleData.roomStageTier);
+        manager.LoadingComplete((unit, resourceName, offset, isRandPosY) => { }, (isAlly, spawnType, summonType, line, tileNo) => { },
+            (line, scoreTiles, fixedTiles) => { }, (line, tileNo, direction) => { }, (line, tileNo, direction) => { }, null);
+        TableStageData stage = GSingleton<StageManager>.instance.curStageData;
+        manager.SetBattleMana(stage.increaseMana, stage.burningIncreaseMana);
+        manager.SetPlacementUnitList();
+
+        HashSet<int> summonedTables = new HashSet<int>();
+        for (int frame = 0; frame < 90; ++frame)
+        {
+            PlayerLoop.Step();
+            foreach (InGameSummonDataBase unit in manager.fieldUnitList.Values)
+            {
+                if (unit.summonType != UnitSummonType.Camp && unit.summonType != UnitSummonType.Guardian)
+                {
+                    summonedTables.Add(unit.tableUnitData.no);
+                }
+            }
+        }
+
+        foreach (List<ReplayUnitSpawnData> spawns in replay.battleData.unitSpawnDataList.Values)
+        {
+            int cardTableNo = spawns[0].cardTableNo;
+            Assert.Contains(TableCard.GetData(cardTableNo).unitLinkList[0], summonedTables);
+        }
+        Assert.Equal(PlayState.PLAYING, manager.playState);
+    }
+
+    private static ReplayData SaveReplayOfTraining()
+    {
+        Dictionary<int, ReplayUserData> users = new Dictionary<int, ReplayUserData>();
+        Dictionary<int, List<ReplayCampData>> camps = new Dictionary<int, List<ReplayCampData>>();
+        Dictionary<int, List<ReplayUnitSpawnData>> spawns = new Dictionary<int, List<ReplayUnitSpawnData>>();
+        UserData[] sides = { StorageBattle.instance.GetMyUserData(), StorageBattle.instance.GetEnemiesList()[0] };
+        for (int index = 0; index < sides.Length; ++index)
+        {
+            InGameUserData inGame = sides[index].inGameUserData;
+            Protocol.User user = new Protocol.User() { UserNo = sides[index].userNo, Nick = "side" + index, Level = 1, Tier = (int)LadderTier.Prologue,
+                Team = inGame.teamDirection, Cards = new List<Protocol.Card>() };
+            foreach (CardData card in inGame.inGameDeckData.cardListInDeck)
+            {
+                user.Cards.Add(new Protocol.Card() { CardNo = card.cardNo, TableNo = card.tableNo, Level = card.level, Qty = 1 });
+            }
+            users.Add(index, new ReplayUserData(user, null, BattleModeType.Training));
+
+            List<ReplayCampData> campList = new List<ReplayCampData>();
+            for (int i = 0; i < inGame.placementUnitList.Count; ++i)
+            {
+                Unit unit = inGame.placementUnitList[i];
+                campList.Add(new ReplayCampData((LineType)(i + 1), unit.TableNo, unit.Level, unit.UnitLinkStat, unit.SummonType));
+            }
+            camps.Add(index, campList);
+
+            // One summon a side, a second and a half into the battle.
+            spawns.Add(index, new List<ReplayUnitSpawnData>() { new ReplayUnitSpawnData(TimeSpan.TicksPerSecond * 3 / 2, LineType.Middle, 1, inGame.inGameDeckData.cardListInDeck[index].tableNo) });
+        }
+
+        List<Line> noTiles = new List<Line>();
+        ReplayBattleData battle = new ReplayBattleData();
+        battle.SetMana(10f);
+        battle.SetSeedID(84);
+        battle.SetRoomStageTier(LadderTier.Prologue);
+        battle.SetLineData(noTiles, noTiles, noTiles, noTiles);
+        battle.SetCampData(camps);
+        battle.SetUnitSpawnDataList(spawns);
+
+        RecordData record = new RecordData();
+        record.SetOwner(sides[0].userNo);
+        record.SetBattleMode(BattleModeType.Training);
+        record.SetBattleResult(GameResult.Draw);
+        record.SetUserList(users);
+
+        ReplayData replay = new ReplayData();
+        replay.SetRecordData(record);
+        replay.SetBattleData(battle);
+        return replay;
     }
 }
