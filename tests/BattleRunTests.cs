@@ -130,6 +130,8 @@ public class BattleRunTests : IDisposable
         InGameObjDataBase enemyCamp = null;
         foreach (InGameSummonDataBase unit in manager.fieldUnitList.Values)
         {
+            // Camps and guardians stand on their line's tiles (the stage's tile width allows it).
+            Assert.InRange(unit.curPositionX, 0, GSingleton<StageManager>.instance.GetLineLimitPosition(unit.curLine, true));
             if (unit.summonType == UnitSummonType.Camp && unit.isAlly == false)
             {
                 enemyCamp = unit as InGameObjDataBase;
