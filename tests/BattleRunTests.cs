@@ -9,8 +9,7 @@ using Xunit;
 /// <summary>
 /// A training battle run as the SingleInGame scene's field root joins it (stage, battle manager,
 /// loading with the field's draw callbacks, mana rates, placements), stepped through
-/// BattleController by the player loop with the battle clock set by hand. Left out of the build
-/// until the battle files build (see tests/Tests.csproj).
+/// BattleController by the player loop with the battle clock set by hand.
 /// </summary>
 [Collection("Tables")]
 public class BattleRunTests : IDisposable
