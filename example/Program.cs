@@ -52,6 +52,8 @@ public static class Program
             return;
         }
 
+        Console.WriteLine("[Start] opening scene " + scene + ": " + string.Join(", ", roots)
+            + (types.Length > 1 ? " (the parts' own children are prefab data and are not built; a view that looks them up stops there)" : ""));
         var root = new GameObject(types[0].Name);
         for (int i = 1; i < types.Length; i++)
         {
@@ -61,7 +63,6 @@ public static class Program
         }
 
         root.AddComponent(types[0]);
-        Console.WriteLine("[Start] opened scene " + scene + ": " + string.Join(", ", roots));
     }
 
     private static Type FindType(string name)

@@ -15,6 +15,7 @@ namespace QUADABEX
         public void ChangeLocalizeNation(LocalizingNations nation)
         {
             _localizing = nation;
+            Debug.Log("[StringTableLoader] ChangeLocalizeNation, localizing= " + nation);
         }
     }
 }

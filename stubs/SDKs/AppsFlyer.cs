@@ -27,5 +27,6 @@ public static class AppsFlyer
     public static void init(string devKey, string callbackObjectName)
     {
         _appsFlyerKey = devKey;
+        UnityEngine.Debug.Log("[AppsFlyer] init, app " + _appID + "; nothing is sent from this machine.");
     }
 }
