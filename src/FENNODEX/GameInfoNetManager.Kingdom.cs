@@ -150,5 +150,32 @@ namespace FENNODEX
             request.EncodeUInt64("seasonNo", seasonNo);
             Send(request, (HTTPResponse res) => responseAction(DecodeList(res, "seasonTopRankDetails", KingdomSeasonTopRankDetailData.ConvertToData)));
         }
+
+        // The reply: the new "kingdom" and the user's paid "wealth".
+        public void RequestKingdomCreate(string kingdomName, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/create");
+            request.EncodeStr("kingdomName", kingdomName);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyKingdomData(res);
+                ApplyUserChanges(res);
+                responseAction();
+            });
+        }
+
+        // Gives a card to a member's donation request (the chat message's sequence); the reply
+        // carries the donor's changed "cards".
+        public void RequestKingdomIndividualDonation(ulong sequence, ulong cardNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/individual_donation/donate");
+            request.EncodeUInt64("sequence", sequence);
+            request.EncodeUInt64("cardNo", cardNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                responseAction();
+            });
+        }
     }
 }

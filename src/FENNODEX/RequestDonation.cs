@@ -6,7 +6,7 @@ namespace FENNODEX
     /// Chat entry for a member's card request: the card asked for, how many of the most it may
     /// get have come in, the time left, and a donate button for members who hold that card.
     /// </summary>
-    public partial class RequestDonation : BaseChatItem
+    public class RequestDonation : BaseChatItem
     {
         private enum RequestDonationParts
         {
@@ -89,9 +89,7 @@ namespace FENNODEX
                 return;
             }
 
-            RequestKingdomIndividualDonation(cardData);
+            GSingleton<GameInfoNetManager>.instance.RequestKingdomIndividualDonation(donationMessageData.sequence, cardData.cardNo, UpdateItem);
         }
-
-        partial void RequestKingdomIndividualDonation(CardData cardData);
     }
 }
