@@ -181,22 +181,22 @@ public class NetworkTests : IDisposable
     [Fact]
     public void ServerErrorCodeReachesTheCallersErrorPath()
     {
-        using (LocalHttpServer server = new LocalHttpServer(path => "{\"errorCode\":" + (int)MainServerErrorCode.KeyExpired + "}"))
+        using (LocalHttpServer server = new LocalHttpServer(path => "{\"errorCode\":" + (int)MainServerErrorCode.DuplicateNickname + "}"))
         {
             PointServersAt(server.port);
 
-            MainServerErrorCode? error = null;
-            bool responded = false;
-            NetSingleton<GameHTTPHandler_Clone>.instance.SendRequestWithErrorDelegate(new HTTPRequest("user/push"), (HTTPResponse res, object[] param) => responded = true,
-                errorCode =>
-                {
-                    error = errorCode;
-                    return true;
-                });
-            StepUntil(() => error != null);
+            bool? duplicated = null;
+            bool invalidLength = true;
+            GSingleton<GameInfoNetManager>.instance.RequestNickCheck("taken", (punctuation, whitespace, prohibited, length, duplicate, words) =>
+            {
+                invalidLength = length;
+                duplicated = duplicate;
+            });
+            StepUntil(() => duplicated != null);
 
-            Assert.Equal(MainServerErrorCode.KeyExpired, error);
-            Assert.False(responded);
+            Assert.Equal("nick/check", server.requests[0].Key);
+            Assert.True(duplicated);
+            Assert.False(invalidLength);
         }
     }
 
