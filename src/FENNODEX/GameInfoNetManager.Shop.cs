@@ -50,5 +50,57 @@ namespace FENNODEX
                 responseAction(res.DecodeInt("tableNo"));
             });
         }
+        // Buys an item pack with the user's wealth: the reply's "wealth", "products" and "productsFromPack".
+        public void RequestShopBuyItemPack(int shopItemPackTableNo, System.Action<int, List<ProductData>, List<ProductData>> responseAction)
+        {
+            HTTPRequest request = CreateRequest("shop/buy/item/pack");
+            request.EncodeInt("tableNo", shopItemPackTableNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                List<ProductData> productDataList = ApplyProductDataList(res, "products");
+                List<ProductData> productDataListFromPack = ApplyProductDataList(res, "productsFromPack");
+                responseAction(shopItemPackTableNo, productDataList, productDataListFromPack);
+            });
+        }
+
+        // Unlocks a booster pack slot: the reply's "pack" (the slot's pack) and "wealth".
+        public void RequestBoosterPackUnlock(int slotNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("booster/pack/unlock");
+            request.EncodeInt("slotNo", slotNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                GSingleton<StorageUser>.instance.SetBoosterPackData(BoosterData.ConvertToData(res.DecodeDic()["pack"], false));
+                responseAction();
+            });
+        }
+
+        // Opens the pack of a slot, now or when its time is up: the slot empties; the reply's "wealth", "products" and "productsFromPack".
+        public void RequestBoosterPackOpen(int slotNo, bool isImmediately, System.Action<List<ProductData>, List<ProductData>> responseAction)
+        {
+            HTTPRequest request = CreateRequest("booster/pack/open");
+            request.EncodeInt("slotNo", slotNo);
+            request.EncodeBool("isImmediately", isImmediately);
+            Send(request, (HTTPResponse res) =>
+            {
+                GSingleton<StorageUser>.instance.RemoveBoosterPack(slotNo);
+                ApplyUserChanges(res);
+                responseAction(ApplyProductDataList(res, "products"), ApplyProductDataList(res, "productsFromPack"));
+            });
+        }
+
+        // Opens a free pack: the reply's "products" and "productsFromPack".
+        public void RequestFreeBoosterPackOpen(ulong boosterNo, System.Action<List<ProductData>, List<ProductData>> responseAction)
+        {
+            HTTPRequest request = CreateRequest("free/booster/pack/open");
+            request.EncodeUInt64("boosterNo", boosterNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                responseAction(ApplyProductDataList(res, "products"), ApplyProductDataList(res, "productsFromPack"));
+            });
+        }
     }
 }

@@ -176,5 +176,32 @@ namespace FENNODEX
             request.EncodeStr("fileName", recordData.dataFileName);
             Send(request, (HTTPResponse res) => responseAction(res.DecodeStr("token")));
         }
+        // Upgrades a card: the reply's "cards" (the card at its new level) and "wealth".
+        public void RequestCardUpgrade(ulong cardNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("card/upgrade");
+            request.EncodeUInt64("cardNo", cardNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                responseAction();
+            });
+        }
+
+        // The ended league season's reward: the reply's "wealth", "items" and "leagueInfo" (as in my-info).
+        public void RequestLeagueReward(System.Action responseAction)
+        {
+            Send(CreateRequest("league/reward"), (HTTPResponse res) =>
+            {
+                ApplyUserChanges(res);
+                if (res.IsEmpty("leagueInfo") == false)
+                {
+                    LeagueUserData leagueUserData = LeagueUserData.ConvertToData(res.DecodeDic("leagueInfo"));
+                    GSingleton<StorageUser>.instance.userData.SetLeagueUserDataLink(ref leagueUserData);
+                }
+
+                responseAction();
+            });
+        }
     }
 }
