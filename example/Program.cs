@@ -45,24 +45,24 @@ public static class Program
     {
         var scene = (SceneList)buildIndex;
         string[] roots;
-        Type rootType = _sceneRoots.TryGetValue(scene, out roots) ? FindType(roots[0]) : null;
-        if (rootType == null)
+        Type[] types = _sceneRoots.TryGetValue(scene, out roots) ? Array.ConvertAll(roots, FindType) : null;
+        if (types == null || Array.IndexOf(types, null) >= 0)
         {
             Console.WriteLine("[Start] the game asked for scene " + scene + "; its root is not in the build.");
             return;
         }
 
-        var root = new GameObject(rootType.Name);
-        for (int i = 1; i < roots.Length; i++)
+        Console.WriteLine("[Start] opening scene " + scene + ": " + string.Join(", ", roots)
+            + (types.Length > 1 ? " (the parts' own children are prefab data and are not built; a view that looks them up stops there)" : ""));
+        var root = new GameObject(types[0].Name);
+        for (int i = 1; i < types.Length; i++)
         {
-            Type partType = FindType(roots[i]);
-            var part = new GameObject((i - 1) + "_" + partType.Name);
+            var part = new GameObject((i - 1) + "_" + types[i].Name);
             part.transform.SetParent(root.transform);
-            part.AddComponent(partType);
+            part.AddComponent(types[i]);
         }
 
-        root.AddComponent(rootType);
-        Console.WriteLine("[Start] opened scene " + scene + ": " + string.Join(", ", roots));
+        root.AddComponent(types[0]);
     }
 
     private static Type FindType(string name)

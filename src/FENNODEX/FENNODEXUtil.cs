@@ -1415,7 +1415,7 @@ namespace FENNODEX
             return true;
         }
 
-        public static void OnToastMessageAndEffectSound(string message, string soundPath, string soundName)
+        public static void OnToastMessageAndEffectSound(string message, string soundPath = "Sound/Se/", string soundName = "failure_sound")
         {
             MonoSingleton<ToastMessage>.instance.SetMessage(message, 0.75f);
             ResourceLoader.PlayEffectSound(soundPath, soundName);

@@ -6,7 +6,7 @@ namespace FENNODEX
     /// Chat entry for a member's card request: the card asked for, how many of the most it may
     /// get have come in, the time left, and a donate button for members who hold that card.
     /// </summary>
-    public partial class RequestDonation : BaseChatItem
+    public class RequestDonation : BaseChatItem
     {
         private enum RequestDonationParts
         {
@@ -89,13 +89,7 @@ namespace FENNODEX
                 return;
             }
 
-            RequestKingdomIndividualDonation(donationMessageData.sequence, cardData.cardNo);
+            GSingleton<GameInfoNetManager>.instance.RequestKingdomIndividualDonation(donationMessageData.sequence, cardData.cardNo, UpdateItem);
         }
-
-        /// <summary>
-        /// Gives the card to the request (RequestDonation.Requests.cs); the message server then
-        /// sends the request's new count.
-        /// </summary>
-        partial void RequestKingdomIndividualDonation(ulong sequence, ulong cardNo);
     }
 }
