@@ -94,6 +94,8 @@ public partial class KingdomTests
 
         using (LocalSocketIOServer server = new LocalSocketIOServer())
         {
+            // Made inside a frame, as under Unity, so the socket hands its events to the main loop.
+            UnityEngine.PlayerLoop.Step();
             NetSingleton<MessageServerManager_Clone>.instance.Initialize("http://127.0.0.1:" + server.port + "/socket.io/");
             StepUntil(() => server.isConnected);
 

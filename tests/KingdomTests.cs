@@ -54,7 +54,8 @@ public partial class KingdomTests : IDisposable
     [Fact]
     public void SavedPvPReplayLoadsBackEqual()
     {
-        ulong owner = 7000 + (ulong)Environment.TickCount % 1000;
+        // A user number no earlier run has used, as the record list is kept per user in the prefs.
+        ulong owner = (ulong)DateTime.UtcNow.Ticks;
 
         RecordData recordData = new RecordData();
         recordData.SetOwner(owner);
