@@ -14,7 +14,7 @@ namespace FENNODEX
     /// played by a ProductDirectingComponent. The timers are redrawn every second while the page
     /// is open.
     /// </summary>
-    public partial class BoosterPackPage : MonoBehaviour
+    public class BoosterPackPage : MonoBehaviour
     {
         private const string SOUND_PATH = "Sound/Se/";
 
@@ -297,7 +297,7 @@ namespace FENNODEX
 
             if (boosterData.isUnlocked == false)
             {
-                RequestBoosterPackUnlock(slot.slotNo);
+                GSingleton<GameInfoNetManager>.instance.RequestBoosterPackUnlock(slot.slotNo, SetUI);
                 return;
             }
 
@@ -347,9 +347,21 @@ namespace FENNODEX
             RequestFreeBoosterPackOpen(freeBoosterData.boosterNo, freePackButton.position);
         }
 
-        partial void RequestBoosterPackUnlock(int slotNo);
-        partial void RequestBoosterPackOpen(int slotNo, bool isImmediately, int packShopItemTableNo, Vector3 directingStartPosition);
-        partial void RequestFreeBoosterPackOpen(ulong boosterNo, Vector3 directingStartPosition);
+        private void RequestBoosterPackOpen(int slotNo, bool isImmediately, int packShopItemTableNo, Vector3 directingStartPosition)
+        {
+            GSingleton<GameInfoNetManager>.instance.RequestBoosterPackOpen(slotNo, isImmediately, (List<ProductData> productDataList, List<ProductData> productDataListFromPack) =>
+            {
+                PackOpenDirecting(packShopItemTableNo, productDataList, productDataListFromPack, directingStartPosition);
+            });
+        }
+
+        private void RequestFreeBoosterPackOpen(ulong boosterNo, Vector3 directingStartPosition)
+        {
+            GSingleton<GameInfoNetManager>.instance.RequestFreeBoosterPackOpen(boosterNo, (List<ProductData> productDataList, List<ProductData> productDataListFromPack) =>
+            {
+                PackOpenDirecting(0, productDataList, productDataListFromPack, directingStartPosition);
+            });
+        }
 
         /// <summary>
         /// Plays what came out of a pack (the pack's image and sound when the pack's shop item is

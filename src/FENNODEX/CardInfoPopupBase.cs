@@ -10,7 +10,7 @@ namespace FENNODEX
     /// and open its specials. The subclass works out the upgrade flags after SetData and then
     /// calls SetUI; the popup numbered "without button" has no buttons part.
     /// </summary>
-    public partial class CardInfoPopupBase : PopupBase
+    public class CardInfoPopupBase : PopupBase
     {
         private enum Parts
         {
@@ -212,10 +212,8 @@ namespace FENNODEX
                 return;
             }
 
-            RequestCardUpgrade();
+            GSingleton<GameInfoNetManager>.instance.RequestCardUpgrade(_cardData.cardNo, UpgradeFinish);
         }
-
-        partial void RequestCardUpgrade();
 
         private void UpgradeFinish()
         {

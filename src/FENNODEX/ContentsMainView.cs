@@ -1465,9 +1465,8 @@ namespace FENNODEX
 
         private void LeagueBattleRewardButtonClick()
         {
-            RequestLeagueReward();
+            GSingleton<GameInfoNetManager>.instance.RequestLeagueReward(() => { SetLeagueMode(_isLeagueMode); MonoSingleton<FixedUI>.instance.UpdateUIData(); });
         }
-        partial void RequestLeagueReward();
 
         private void PlunderBattleLockButtonClick()
         {

@@ -12,7 +12,7 @@ namespace FENNODEX
     /// ShopBuyBoosterPackPopup and any other pack in a message popup, then bought for gold or
     /// candy. What a purchase gives is played by a ProductDirectingComponent.
     /// </summary>
-    public partial class ShopView : ContentsUIBase
+    public class ShopView : ContentsUIBase
     {
         private const string SOUND_PATH = "Sound/Se/";
 
@@ -280,10 +280,8 @@ namespace FENNODEX
                 return;
             }
 
-            RequestShopBuyItemPack(shopBuyItemData);
+            GSingleton<GameInfoNetManager>.instance.RequestShopBuyItemPack(shopBuyItemData.shopItemPackTableData.no, ItemPackDirecting);
         }
-
-        partial void RequestShopBuyItemPack(ShopBuyItemData shopBuyItemData);
 
         /// <summary>
         /// Plays what a purchase gave from the slot bought, then redraws the shop.
