@@ -46,13 +46,7 @@ namespace QUADABEX
 
         public static GameObject CreatePrefab(string path, Vector3 position, bool isBundle = false)
         {
-            GameObject createObject = CreatePrefab(path, null, isBundle);
-            if (createObject != null)
-            {
-                createObject.transform.position = position;
-            }
-
-            return createObject;
+            return CreatePrefab(LoadResource<GameObject>(path, isBundle), null, position);
         }
 
         public static GameObject CreatePrefab(string path, Transform parent, Vector3 position)
