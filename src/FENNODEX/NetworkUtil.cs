@@ -684,7 +684,7 @@ namespace FENNODEX
 
 			// 랭킹 개편
 			// Ladder
-			bool isInLeague = res.DecodeBool("kingdomMemberMaxRoundScore");
+			bool isInLeague = res.DecodeBool("isInLeague");
 			Dictionary<string, HTTPResponse> league = res.DecodeDic("leagueInfo");
 			LeagueUserData leagueUserData = LeagueUserData.ConvertToData(league);
 			
