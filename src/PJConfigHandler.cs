@@ -6,8 +6,9 @@ using UnityEngine;
 /// <summary>
 /// The build's settings, read once from the settings file shipped under Resources
 /// (config/PJConfig): build flags, the IAP module, the chosen server set (devMode) and the server
-/// addresses. The login, game and billing servers share a host per server set and have a port
-/// each; MANUAL uses the typed manualIP with the same ports. ONLINE is the live server set.
+/// addresses. The login, game and billing servers and the file server (the maintenance schedule,
+/// the version under review) share a host per server set and have a port each; MANUAL uses the
+/// typed manualIP with the same ports. ONLINE is the live server set.
 /// </summary>
 public class PJConfigHandler : GSingleton<PJConfigHandler>
 {
@@ -44,6 +45,7 @@ public class PJConfigHandler : GSingleton<PJConfigHandler>
         public int loginServerPort = 0;
         public int gameServerPort = 0;
         public int billingServerPort = 0;
+        public int fileServerPort = 0;
     }
 
     private const string CONFIG_PATH = "config/PJConfig";
@@ -54,6 +56,7 @@ public class PJConfigHandler : GSingleton<PJConfigHandler>
     public string loginServerURL { get { return GetServerURL(_configData.loginServerPort); } }
     public string gameServerURL { get { return GetServerURL(_configData.gameServerPort); } }
     public string billingServerURL { get { return GetServerURL(_configData.billingServerPort); } }
+    public string fileServerURL { get { return GetServerURL(_configData.fileServerPort); } }
 
     public PJConfigHandler()
     {
@@ -180,6 +183,11 @@ public class PJConfigHandler : GSingleton<PJConfigHandler>
             if (root.TryGetProperty("billingServerPort", out element))
             {
                 _configData.billingServerPort = element.GetInt32();
+            }
+
+            if (root.TryGetProperty("fileServerPort", out element))
+            {
+                _configData.fileServerPort = element.GetInt32();
             }
         }
     }

@@ -16,7 +16,7 @@ namespace FENNODEX
 	/// </summary>
 	public class MaintenaceManager : MonoSingleton<MaintenaceManager>
 	{
-		private const string MAINTENANCE_PATH = "https://maintenance-files.example/maintenance_{0}.json";
+		private const string MAINTENANCE_PATH = "maintenance_{0}.json";
 		private const string HASH_POSTFIX = "?hash=";
 
 		private System.DateTime	_maintenanceStartTime;
@@ -112,7 +112,7 @@ namespace FENNODEX
 												(uint)tempDateTime.Second,
 												(uint)tempDateTime.Millisecond );
 			string downloadHashPostfix = string.Concat(HASH_POSTFIX, downloadHash);
-			string url = string.Format( MAINTENANCE_PATH, TableSingleton<StringTableLoader>.instance.localizing.ToString() );
+			string url = GSingleton<PJConfigHandler>.instance.fileServerURL + string.Format( MAINTENANCE_PATH, TableSingleton<StringTableLoader>.instance.localizing.ToString() );
 			WWW maintenaceFile = new WWW( url + downloadHashPostfix );
 			yield return maintenaceFile;
 

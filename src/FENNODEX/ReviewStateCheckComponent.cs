@@ -9,7 +9,7 @@ namespace FENNODEX
     /// </summary>
     public class ReviewStateCheckComponent : MonoBehaviour
     {
-        private const string REVIEW_STATE_PATH = "https://publish-bucket.example/review.txt";
+        private const string REVIEW_STATE_PATH = "review.txt";
         private const string HASH_POSTFIX = "?hash=";
 
         private bool _isCheckingReviewState = false;
@@ -65,7 +65,7 @@ namespace FENNODEX
             Hash128 downloadHash = new Hash128((uint)utcTime.Hour, (uint)utcTime.Minute, (uint)utcTime.Second, (uint)utcTime.Millisecond);
             string downloadHashPostfix = HASH_POSTFIX + downloadHash;
 
-            WWW reviewStateFile = new WWW(REVIEW_STATE_PATH + downloadHashPostfix);
+            WWW reviewStateFile = new WWW(GSingleton<PJConfigHandler>.instance.fileServerURL + REVIEW_STATE_PATH + downloadHashPostfix);
 
             yield return reviewStateFile;
 
