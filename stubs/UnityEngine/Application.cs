@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Application, SystemInfo, PlayerPrefs, Handheld and their enums): the desktop host's values.
+// Stand-in for the Unity engine (UnityEngine.Application, SystemInfo, PlayerPrefs, Handheld and their enums): an Android player's values on this machine.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,8 +63,8 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The desktop stand-in runs as a Linux player (neither Android nor iOS).</summary>
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>The game is a phone game and its users run it on Android, so the stand-in plays an Android player.</summary>
+        public static RuntimePlatform platform => RuntimePlatform.Android;
 
         /// <summary>The bundle version; the host may set it.</summary>
         public static string version { get; set; } = "1.0.0";
