@@ -174,7 +174,8 @@ public class LobbyTests
     }
 
     /// <summary>
-    /// Answers every request to 127.0.0.1 with an empty reply and keeps the paths asked for.
+    /// Answers on 127.0.0.1 the game server's purchase token and the billing server's order ID,
+    /// anything else with an empty reply, and keeps the paths asked for.
     /// </summary>
     private sealed class RecordingServer : IDisposable
     {
@@ -205,11 +206,12 @@ public class LobbyTests
                         return;
                     }
 
+                    string path = context.Request.Url.AbsolutePath.TrimStart('/');
                     lock (paths)
                     {
-                        paths.Add(context.Request.Url.AbsolutePath.TrimStart('/'));
+                        paths.Add(path);
                     }
-                    byte[] reply = Encoding.UTF8.GetBytes("{}");
+                    byte[] reply = Encoding.UTF8.GetBytes(path == "shop/token" ? "{\"token\":\"t1\"}" : path == "order/id" ? "{\"orderID\":\"o1\"}" : "{}");
                     context.Response.OutputStream.Write(reply, 0, reply.Length);
                     context.Response.Close();
                 }
@@ -246,30 +248,31 @@ public class LobbyTests
                 GSingleton<StorageUser>.instance.SetGoldInfo(100);
                 ulong candy = GSingleton<StorageUser>.instance.candy;
 
-                // The store lists the products the pack table names for this device: none here,
-                // so it reports that it has nothing to sell and IAPManager stays not ready.
+                // The store lists the product the pack table names for Android (pack 1).
                 IAPManager iapManager = MonoSingleton<IAPManager>.instance;
                 bool? initialized = null;
                 iapManager.ReadyForInitialize();
                 iapManager.SetInitializationFinishAction(isInitialized => initialized = isInitialized);
                 iapManager.Initialize();
-                Assert.False(initialized);
-                Assert.False(iapManager.isInitialize);
+                Assert.True(initialized);
 
                 bool delivered = false;
                 iapManager.SetShopGetItemPackDirectionAction((shopItemPackTableNo, productDataList, productDataListFromPack) => delivered = true);
                 iapManager.BuyProduct(1);
-                for (int i = 0; i < 30; ++i)
+                string refusal = "Caution: " + TableUIString.GetUIString(959);
+                for (int i = 0; i < 1000 && log.ToString().Contains(refusal) == false; ++i)
                 {
                     PlayerLoop.Step();
+                    System.Threading.Thread.Sleep(10);
                 }
 
-                // No token, order or delivery was asked for, and the user has what they had.
-                Assert.Empty(server.paths);
+                // The order reaches the store, which takes no payment: no receipt is verified,
+                // nothing is delivered, and the user has what they had.
+                Assert.Equal(new List<string>() { "shop/token", "order/id" }, server.paths);
                 Assert.False(delivered);
                 Assert.Equal(100UL, GSingleton<StorageUser>.instance.gold);
                 Assert.Equal(candy, GSingleton<StorageUser>.instance.candy);
-                Assert.Contains("Caution: " + TableContentsClientError.GetMessage(10), log.ToString());
+                Assert.Contains(refusal, log.ToString());
             }
             finally
             {
