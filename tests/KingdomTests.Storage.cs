@@ -205,7 +205,7 @@ public partial class KingdomTests
     public void EventQuestIsReceivableOnceItsCountIsReachedUntilItsRewardIsTaken()
     {
         // Quest detail 60201 (602_QuestDetail) asks for a count of 3.
-        StorageUser storageUser = new StorageUser();
+        StorageUser storageUser = GSingleton<StorageUser>.instance;
 
         storageUser.SetQuestData(501, new AchievementData(501, 60201, 2, false, 0));
         Assert.False(storageUser.IsReceivableAchievement(501));
@@ -214,8 +214,31 @@ public partial class KingdomTests
         Assert.True(storageUser.IsReceivableAchievement(501));
         Assert.False(storageUser.IsReceivableAchievement(502));
 
-        // Taking the reward completes the quest.
-        storageUser.SetQuestData(501, new AchievementData(501, 60201, 3, true, 0));
+        // Taking the reward: the server's reply marks the quest complete.
+        PJConfigHandler.ConfigData configData = GSingleton<PJConfigHandler>.instance.configData;
+        int devMode = configData.devMode;
+        string manualIP = configData.manualIP;
+        int gameServerPort = configData.gameServerPort;
+        using (NetworkTests.LocalHttpServer server = new NetworkTests.LocalHttpServer(path => "{\"quest\":{\"tableNo\":501,\"detailTableNo\":60201,\"count\":3,\"isComplete\":true}}"))
+        {
+            try
+            {
+                configData.devMode = (int)PJConfigHandler.DEV_MODE.MANUAL;
+                configData.manualIP = "127.0.0.1";
+                configData.gameServerPort = server.port;
+                bool rewarded = false;
+                GSingleton<GameInfoNetManager>.instance.RequestQuestReward(501, (shopItemNoList, productDataList, productDataListFromPack) => rewarded = true);
+                StepUntil(() => rewarded);
+            }
+            finally
+            {
+                configData.devMode = devMode;
+                configData.manualIP = manualIP;
+                configData.gameServerPort = gameServerPort;
+            }
+        }
+
+        Assert.True(storageUser.GetQuestData(501).isComplete);
         Assert.False(storageUser.IsReceivableAchievement(501));
     }
 }

@@ -126,13 +126,21 @@ namespace FENNODEX
             });
         }
 
-        // The reply: "shopItemNos", "products" and "productsFromPack".
+        // The reply: the quest's new state "quest" (as an entry of my-info's "quests"), "shopItemNos",
+        // "products" and "productsFromPack".
         public void RequestQuestReward(int questTableNo, System.Action<List<int>, List<ProductData>, List<ProductData>> responseAction)
         {
             HTTPRequest request = CreateRequest("quest/reward");
             request.EncodeInt("tableNo", questTableNo);
             Send(request, (HTTPResponse res) =>
             {
+                if (res.IsEmpty("quest") == false)
+                {
+                    HTTPResponse quest = res.DecodeDic()["quest"];
+                    GSingleton<StorageUser>.instance.SetQuestData(questTableNo, new AchievementData(questTableNo, quest.DecodeInt("detailTableNo"), quest.DecodeInt("count"),
+                                                                                                  quest.DecodeBool("isComplete"), System.Convert.ToDouble(quest.DecodeStr("nextRefreshTime"))));
+                }
+
                 List<int> shopItemNoList = new List<int>();
                 HTTPResponse[] shopItemNos = res.DecodeArr("shopItemNos");
                 if (shopItemNos != null)
