@@ -117,7 +117,9 @@ namespace FENNODEX
 
         /// <summary>
         /// The member's user data goes to the pool (a user already pooled, such as the player,
-        /// is updated in place and keeps its other links) with the member's kingdom standing.
+        /// is updated in place and keeps its other links) with the member's kingdom standing. The
+        /// player's own entry also carries what only the player sees: when they last asked the
+        /// kingdom for a card ("lastDonationRequestTime").
         /// </summary>
         private static ulong PoolMemberUserData(HTTPResponse member)
         {
@@ -135,6 +137,16 @@ namespace FENNODEX
 
             KingdomUserData kingdomUserData = KingdomUserData.ConvertToData(member);
             userData.SetKingdomUserDataLink(ref kingdomUserData);
+            if (userData.userNo == GSingleton<StorageUser>.instance.userNo)
+            {
+                KingdomPrivateUserData kingdomPrivateUserData = new KingdomPrivateUserData();
+                if (member.IsEmpty("lastDonationRequestTime") == false)
+                {
+                    kingdomPrivateUserData.SetKingdomLastIndividualDonationRequestTime(member.DecodeStr("lastDonationRequestTime"));
+                }
+
+                userData.SetKingdomPrivateUserDataLink(ref kingdomPrivateUserData);
+            }
 
             return userData.userNo;
         }
