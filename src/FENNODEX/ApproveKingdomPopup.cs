@@ -8,7 +8,8 @@ namespace FENNODEX
 {
     /// <summary>
     /// Lists the current user's pending kingdom join requests. Accepting or denying takes the user
-    /// off the local pending dictionary and rebuilds the list.
+    /// off the local pending dictionary, rebuilds the list and tells the opener, which sends the
+    /// answer.
     /// </summary>
     public class ApproveKingdomPopup : PopupListViewerBase
     {
@@ -22,7 +23,7 @@ namespace FENNODEX
         List<ApproveSignSimpleInfoData> _approveSimpleInfoDataList = new List<ApproveSignSimpleInfoData>();
         KingdomData _kingdomData;
 
-        private System.Action<UInt64> _actionCallback;
+        private System.Action<UInt64, bool> _actionCallback;
 
         protected override void OnInitialize()
         {
@@ -56,7 +57,7 @@ namespace FENNODEX
             _title.text = TableUIString.GetUIString(840) + " (" + _kingdomData.kingdomWaitApproveUserDictionary.Count + ")";
         }
 
-        public void SetActionCallBack(System.Action<UInt64> callback)
+        public void SetActionCallBack(System.Action<UInt64, bool> callback)
         {
             _actionCallback = callback;
         }
@@ -111,7 +112,7 @@ namespace FENNODEX
 
         /// <summary>
         /// Accept and deny do the same thing here and tell the caller through one shared callback
-        /// with the user number.
+        /// with the user number and whether the user was accepted.
         /// </summary>
         void AcceptAction(UInt64 userNo)
         {
@@ -121,7 +122,7 @@ namespace FENNODEX
 
             if (_actionCallback != null)
             {
-                _actionCallback.Invoke(userNo);
+                _actionCallback.Invoke(userNo, true);
             }
         }
 
@@ -133,7 +134,7 @@ namespace FENNODEX
 
             if (_actionCallback != null)
             {
-                _actionCallback.Invoke(userNo);
+                _actionCallback.Invoke(userNo, false);
             }
         }
     }

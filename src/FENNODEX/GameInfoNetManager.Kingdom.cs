@@ -91,6 +91,22 @@ namespace FENNODEX
             });
         }
 
+        // Accepts or denies a user asking to join; the reply's "kingdom" has the user off the
+        // waiting list (and among the members when accepted). The message server tells the
+        // members (KingdomJoinAccept, KingdomJoinReject).
+        public void RequestKingdomJoinApprove(ulong kingdomNo, ulong joinUserNo, bool isApprove, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/join/approve");
+            request.EncodeUInt64("kingdomNo", kingdomNo);
+            request.EncodeUInt64("joinUserNo", joinUserNo);
+            request.EncodeBool("isApprove", isApprove);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyKingdomData(res);
+                responseAction();
+            });
+        }
+
         public void RequestKingdomNonUnitUpgrade(ulong kingdomNo, UnitSummonType unitSummonType, System.Action responseAction)
         {
             HTTPRequest request = CreateRequest("kingdom/non/unit/upgrade");

@@ -4,7 +4,7 @@ namespace FENNODEX
 {
     /// <summary>
     /// The player's own kingdom: its mark, name and level, and the ways on to its battle info, its
-    /// members and, for the king, the users asking to join.
+    /// members and, for the king, the users asking to join, whom the king accepts or denies.
     /// </summary>
     public class KingdomMainView : ContentsUIBase
     {
@@ -104,7 +104,9 @@ namespace FENNODEX
 
         private void ApproveButtonClick()
         {
-            PopupBase.GetPopup(UIPopupNo.kApproveKingdomPopup).OpenPopup(true);
+            ApproveKingdomPopup approveKingdomPopup = PopupBase.GetPopup<ApproveKingdomPopup>(UIPopupNo.kApproveKingdomPopup);
+            approveKingdomPopup.SetActionCallBack((ulong userNo, bool isApprove) => GSingleton<GameInfoNetManager>.instance.RequestKingdomJoinApprove(_kingdomData.kingdomNo, userNo, isApprove, SetUI));
+            approveKingdomPopup.OpenPopup(true);
         }
 
         private void BackButtonClick()
