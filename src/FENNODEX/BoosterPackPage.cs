@@ -11,7 +11,8 @@ namespace FENNODEX
     /// keyed by slot number) and the free, huge free and tile packs. A locked pack is unlocked to
     /// start its timer; a pack whose timer runs opens at once for candy (GetPackImmediatelyOpenCost
     /// of the minutes left); a pack whose time has come opens for nothing. What a pack gives is
-    /// played by a ProductDirectingComponent. The timers are redrawn every second while the page
+    /// played by a ProductDirectingComponent. The ad slot shows while an ad may be offered for
+    /// the ad pack; a watched ad asks for it. The timers are redrawn every second while the page
     /// is open.
     /// </summary>
     public class BoosterPackPage : MonoBehaviour
@@ -24,6 +25,7 @@ namespace FENNODEX
             kFreePack = 10,
             kFreeHugePack = 11,
             kTilePack = 12,
+            kAdPack = 13,
 
             kCloseButton = 98,
             kCloseBackground = 99,
@@ -129,6 +131,7 @@ namespace FENNODEX
         private FreePackButton _freePackButton;
         private FreePackButton _freeHugePackButton;
         private FreePackButton _tilePackButton;
+        private GameObject _adPackObject;
         private ProductDirectingComponent _productDirectingComponent;
 
         private Action _closeAfterFunc;
@@ -166,6 +169,8 @@ namespace FENNODEX
             _freePackButton = new FreePackButton(parts[(int)Parts.kFreePack], FreePackClick);
             _freeHugePackButton = new FreePackButton(parts[(int)Parts.kFreeHugePack], FreePackClick);
             _tilePackButton = new FreePackButton(parts[(int)Parts.kTilePack], FreePackClick);
+            _adPackObject = parts[(int)Parts.kAdPack];
+            EventDelegate.Add(_adPackObject.GetComponent<UIButton>().onClick, AdPackClick);
 
             EventDelegate.Add(parts[(int)Parts.kCloseButton].GetComponent<UIButton>().onClick, ClosePage);
             EventDelegate.Add(parts[(int)Parts.kCloseBackground].GetComponent<UIButton>().onClick, ClosePage);
@@ -255,6 +260,8 @@ namespace FENNODEX
 
             freeBoosterData = GetEarliestFreeBoosterData(GSingleton<StorageUser>.instance.tileBoosterPackDictionary);
             _tilePackButton.SetUI(freeBoosterData, GSingleton<StorageUser>.instance.HasOpenTileBoosterPack(), GetRemainingTime(freeBoosterData == null ? null : freeBoosterData.activateTime));
+
+            _adPackObject.SetActive(GSingleton<StorageUser>.instance.HasAbleToShowAd());
         }
 
         /// <summary>
@@ -345,6 +352,12 @@ namespace FENNODEX
             }
 
             RequestFreeBoosterPackOpen(freeBoosterData.boosterNo, freePackButton.position);
+        }
+
+        private void AdPackClick()
+        {
+            MonoSingleton<UnityAdsHelper>.instance.ShowRewardedAd(() => GSingleton<GameInfoNetManager>.instance.RequestAdsSlotOpen(PJConst.ADS_SLOT_OPEN_TABLE_NO, SetUI),
+                                                                  () => ResourceLoader.PlayEffectSound(SOUND_PATH, "failure_sound"));
         }
 
         private void RequestBoosterPackOpen(int slotNo, bool isImmediately, int packShopItemTableNo, Vector3 directingStartPosition)

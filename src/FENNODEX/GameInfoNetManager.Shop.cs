@@ -77,6 +77,23 @@ namespace FENNODEX
             });
         }
 
+        // A watched ad gains its shop item, a pack in the ad slot: the reply's "adsPack" (an entry
+        // as in my-info's "adsPacks") and "shopItemLimits".
+        public void RequestAdsSlotOpen(int shopItemTableNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("ads/slot/open");
+            request.EncodeInt("tableNo", shopItemTableNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                HTTPResponse adsPack = res.DecodeDic()["adsPack"];
+                BoosterData boosterData = BoosterData.ConvertToData(adsPack, true);
+                GSingleton<StorageUser>.instance.SetAdsSlotBoosterPack(boosterData);
+                GSingleton<StorageUser>.instance.SetAdsSlotState(boosterData.slotNo, adsPack.DecodeBool("closed") == false);
+                GSingleton<StorageUser>.instance.SetShopItemLimitDataList(res.DecodeArr("shopItemLimits"));
+                responseAction();
+            });
+        }
+
         // Opens the pack of a slot, now or when its time is up: the slot empties; the reply's "wealth", "products" and "productsFromPack".
         public void RequestBoosterPackOpen(int slotNo, bool isImmediately, System.Action<List<ProductData>, List<ProductData>> responseAction)
         {
@@ -91,13 +108,19 @@ namespace FENNODEX
             });
         }
 
-        // Opens a free pack: the reply's "products" and "productsFromPack".
+        // Opens a free, huge free or tile pack: the reply's "products", "productsFromPack" and the
+        // opened pack's new state (its next activateTime) in "freePacks", "freeHugePacks" or
+        // "tilePacks", as in my-info.
         public void RequestFreeBoosterPackOpen(ulong boosterNo, System.Action<List<ProductData>, List<ProductData>> responseAction)
         {
             HTTPRequest request = CreateRequest("free/booster/pack/open");
             request.EncodeUInt64("boosterNo", boosterNo);
             Send(request, (HTTPResponse res) =>
             {
+                StorageUser storageUser = GSingleton<StorageUser>.instance;
+                DecodeList(res, "freePacks", FreeBoosterData.ConvertToData).ForEach(storageUser.SetFreeBoosterPack);
+                DecodeList(res, "freeHugePacks", FreeBoosterData.ConvertToData).ForEach(storageUser.SetFreeHugeBoosterPack);
+                DecodeList(res, "tilePacks", FreeBoosterData.ConvertToData).ForEach(storageUser.SetTileBoosterPack);
                 ApplyUserChanges(res);
                 responseAction(ApplyProductDataList(res, "products"), ApplyProductDataList(res, "productsFromPack"));
             });
