@@ -606,8 +606,8 @@ namespace FENNODEX
 
         /// <summary>
         /// Refreshes the lobby on every open. Order: tutorial redirect, lobby prefab, badges,
-        /// booster state, tier-up popups, lobby data, mini game button, battle page close, then the
-        /// notice check last.
+        /// booster state, tier-up popups, lobby data, mini game button, battle page close, the
+        /// notice check, then the refunded purchases last.
         /// </summary>
         private void SetUI()
         {
@@ -726,6 +726,20 @@ namespace FENNODEX
                     LobbyNoticePopup sLobbyPopup = PopupBase.GetPopup<LobbyNoticePopup>(UIPopupNo.kLobbyNoticePopup);
                     sLobbyPopup.OpenPopup(true, true, true);
                 }
+            }
+            #endregion
+
+            #region Refunded Purchases
+            // Purchases refunded by the store (my-info's voidedPurchases) are offered again to be
+            // bought, with the store readied for their prices as the shop does.
+            if (GSingleton<StorageUser>.instance.GetVoidedPurchasesCount() > 0)
+            {
+                if (GSingleton<PJConfigHandler>.instance.IsIAPModuleOn())
+                {
+                    MonoSingleton<IAPManager>.instance.Initialize();
+                }
+
+                PopupBase.GetPopup(UIPopupNo.kWithdrawRefundPopup).OpenPopup(true);
             }
             #endregion
         }
