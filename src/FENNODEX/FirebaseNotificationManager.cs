@@ -1,31 +1,40 @@
-using QUADABEX;
+using Firebase.Messaging;
 
 namespace FENNODEX
 {
     /// <summary>
-    /// Push notifications through the platform's push service. The service is not on this
-    /// machine, so there is no token and topics are not subscribed.
+    /// Push notifications through Firebase Cloud Messaging: the device's token, which login and
+    /// the push setting send to the server, arrives from the service after Initialize (empty until
+    /// then), and pushes for the user's language come by its topic, which the push setting
+    /// subscribes.
     /// </summary>
     public class FirebaseNotificationManager : GSingleton<FirebaseNotificationManager>
     {
+        private string _token = string.Empty;
+
         public void Initialize()
         {
-            Debug.LogWarning("[FirebaseNotificationManager] Initialize, no push service; no token.");
+            FirebaseMessaging.TokenReceived += OnTokenReceived;
+        }
+
+        private void OnTokenReceived(object sender, TokenReceivedEventArgs token)
+        {
+            _token = token.Token;
         }
 
         public string GetToken()
         {
-            return string.Empty;
+            return _token;
         }
 
         public void SubscribeTopic(string topic)
         {
-            Debug.LogWarning("[FirebaseNotificationManager] SubscribeTopic, no push service. topic= " + topic);
+            FirebaseMessaging.Subscribe(topic);
         }
 
         public void UnSubscribeTopic(string topic)
         {
-            Debug.LogWarning("[FirebaseNotificationManager] UnSubscribeTopic, no push service. topic= " + topic);
+            FirebaseMessaging.Unsubscribe(topic);
         }
     }
 }
