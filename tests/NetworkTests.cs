@@ -178,25 +178,48 @@ public class NetworkTests : IDisposable
         }
     }
 
-    [Fact]
-    public void ServerErrorCodeReachesTheCallersErrorPath()
+    private static UnityEngine.GameObject AddPart<T>(UnityEngine.GameObject parent, string name) where T : UnityEngine.Component
     {
-        using (LocalHttpServer server = new LocalHttpServer(path => "{\"errorCode\":" + (int)MainServerErrorCode.DuplicateNickname + "}"))
+        UnityEngine.GameObject part = new UnityEngine.GameObject(name);
+        part.transform.SetParent(parent.transform, false);
+        part.AddComponent<T>();
+        return part;
+    }
+
+    [Fact]
+    public void AnErrorTheCallerLeavesOpensTheBoxAndAnEndedSessionGoesBackToLogin()
+    {
+        // The message box prefab as it holds its parts, for this test only: 1 title, 2 message,
+        // 100 the buttons grid with 1 OK and 2 Cancel.
+        UnityEngine.GameObject prefab = ResourceLoader.LoadResource<UnityEngine.GameObject>("UIPrefab/MessagePopup");
+        AddPart<UILabel>(prefab, "1_Title");
+        AddPart<UILabel>(prefab, "2_Message");
+        UnityEngine.GameObject grid = AddPart<UIGrid>(prefab, "100_Buttons");
+        AddPart<UILabel>(AddPart<UIButton>(grid, "1_Ok"), "Label");
+        AddPart<UILabel>(AddPart<UIButton>(grid, "2_Cancel"), "Label");
+        MessagePopup prefabPopup = prefab.AddComponent<MessagePopup>();
+
+        using (LocalHttpServer server = new LocalHttpServer(path => "{\"errorCode\":" + (int)MainServerErrorCode.KeyExpired + "}"))
         {
-            PointServersAt(server.port);
-
-            bool? duplicated = null;
-            bool invalidLength = true;
-            GSingleton<GameInfoNetManager>.instance.RequestNickCheck("taken", (punctuation, whitespace, prohibited, length, duplicate, words) =>
+            try
             {
-                invalidLength = length;
-                duplicated = duplicate;
-            });
-            StepUntil(() => duplicated != null);
+                PointServersAt(server.port);
 
-            Assert.Equal("nick/check", server.requests[0].Key);
-            Assert.True(duplicated);
-            Assert.False(invalidLength);
+                // The nick check takes its own codes only, so it leaves this one to the handler.
+                MessagePopup before = MessagePopup.currentMessagePopup;
+                GSingleton<GameInfoNetManager>.instance.RequestNickCheck("taken", (punctuation, whitespace, prohibited, length, duplicate, words) => Assert.Fail("reached the caller"));
+                StepUntil(() => MessagePopup.currentMessagePopup != before);
+
+                Dictionary<int, UILabel> labels = MessagePopup.currentMessagePopup.gameObject.GetChildList<UILabel>();
+                Assert.Equal("Caution", labels[1].text);
+                Assert.Equal("Your login has expired. Please log in again.", labels[2].text);
+                MessagePopup.currentMessagePopup.gameObject.GetChildList<UIGrid>()[100].gameObject.GetChildList<UIButton>()[1].OnClick();
+                Assert.Equal(SceneList.Login, SceneChanger.nextScene);
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(prefabPopup);
+            }
         }
     }
 

@@ -37,7 +37,7 @@ public class TableTests
         Assert.Throws<KeyNotFoundException>(() => TableUIString.GetUIString(99999));
 
         // The main-server error popup leaves the text empty when the code has no row.
-        Assert.Null(TableMainServerError.GetData(1));
+        Assert.Null(TableMainServerError.GetData(999));
         StringTableLoader.instance.ChangeLocalizeNation(LocalizingNations.ENG);
         Assert.Equal("Bad network.", TableMainServerError.GetMessage((int)MainServerErrorCode.BadNetwork));
         Assert.Equal("An unknown error occurred.\n(ErrorCode : {0})", TableContentsClientError.GetMessage(27));

@@ -101,10 +101,12 @@ namespace QUADABEX
                 return;
             }
 
-            string message = TableMainServerError.GetMessage(errorCode);
-            if (string.IsNullOrEmpty(message))
+            // As the socket handler does: a code without a row leaves the text empty.
+            string message = string.Empty;
+            TableMainServerErrorData tableData = TableMainServerError.GetData(errorCode);
+            if (tableData != null)
             {
-                message = errorCode.ToString();
+                message = tableData.message;
             }
 
             System.Action yesAction = null;
