@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Logo scene's language choice, on the shipped 903_SettingLocalizing (English only).
+/// The Logo scene's language choice, on the shipped 903_SettingLocalizing (the nations it offers).
 /// </summary>
 [Collection("Tables")]
 public class LogoViewTests
@@ -26,7 +26,7 @@ public class LogoViewTests
         try
         {
             CultureInfo.CurrentUICulture = new CultureInfo("ja-JP");
-            PlayerPrefs.SetInt("LANGUAGE", (int)LocalizingNations.KOR);
+            PlayerPrefs.SetInt("LANGUAGE", (int)LocalizingNations.THA);
 
             new GameObject("Logo").AddComponent<LogoView>().Initialize();
 
