@@ -248,7 +248,7 @@ public class LobbyTests
                 GSingleton<StorageUser>.instance.SetGoldInfo(100);
                 ulong candy = GSingleton<StorageUser>.instance.candy;
 
-                // The store lists the product the pack table names for Android (pack 1).
+                // The store lists the product the pack table names for Android (pack 3).
                 IAPManager iapManager = MonoSingleton<IAPManager>.instance;
                 bool? initialized = null;
                 iapManager.ReadyForInitialize();
@@ -258,7 +258,7 @@ public class LobbyTests
 
                 bool delivered = false;
                 iapManager.SetShopGetItemPackDirectionAction((shopItemPackTableNo, productDataList, productDataListFromPack) => delivered = true);
-                iapManager.BuyProduct(1);
+                iapManager.BuyProduct(3);
                 string refusal = "Caution: " + TableUIString.GetUIString(959);
                 for (int i = 0; i < 1000 && log.ToString().Contains(refusal) == false; ++i)
                 {
