@@ -567,11 +567,10 @@ namespace IxviLio
 		private Protocol.Request GetPingRequest()
 		{
 			// 접속 후 핑 타임을 보기 위하여 요청하는 PingRequest
+			// Reached from the connect thread and the main thread at once: the request is whole before it is kept.
 			if (_pingRequest == null)
 			{
-				_pingRequest = new Protocol.Request();
-				_pingRequest.Ping = new Protocol.Request.PingReq();
-				_pingRequest.Ping.HandShake = true;
+				_pingRequest = new Protocol.Request { Ping = new Protocol.Request.PingReq { HandShake = true } };
 			}
 			return _pingRequest;
 		}
