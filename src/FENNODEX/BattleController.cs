@@ -23,6 +23,14 @@ namespace FENNODEX
 
         #region 초기화
         /// <summary>
+        /// Kept across scene loads: the manager set before a scene change (RecordRoomView's replay)
+        /// is the one the next scene's field root finds.
+        /// </summary>
+        protected override void OnInitialize() {
+            DontDestroyOnLoad(gameObject);
+        }
+
+        /// <summary>
         /// 배틀 매니저 생성, 초기화
         /// </summary>
         /// <param name="playMode"></param>
