@@ -113,9 +113,12 @@ namespace FENNODEX
             _packetResponseWhenReconnectProcessList.Clear();
         }
 
+        // The battle enters play: after a fresh GameStart, or once a rejoin has caught up (the
+        // battle stopped its clock for that); the clock runs from here.
         public void BattleEnterComplete()
         {
             _isReconnectingBattle = false;
+            MonoSingleton<BattleController>.instance.battleManager.battleTimer.RestartTimer();
         }
 
         protected override void OnJoinServer()
