@@ -21,6 +21,8 @@ namespace Protocol
     public Protocol.Request.UnitSummonReq UnitSummon { get; set; }
     public Protocol.Request.DestroyUnitReq DestroyUnit { get; set; }
     public Protocol.Request.TileChangeReq TileChange { get; set; }
+    public Protocol.Request.EmoticonReq Emoticon { get; set; }
+    public Protocol.Request.PlunderCardReq PlunderCard { get; set; }
 
     [global::System.Serializable]
     public class PingReq
@@ -1220,6 +1222,320 @@ namespace Protocol
       }
     }
 
+    [global::System.Serializable]
+    public class EmoticonReq
+    {
+      public EmoticonReq() {}
+
+      public int EmoticonTableNo { get; set; }
+      public int EmoticonIdx { get; set; }
+
+      public static Protocol.Request.EmoticonReq Deserialize(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.EmoticonReq();
+        Deserialize(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq DeserializeLengthDelimited(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.EmoticonReq();
+        DeserializeLengthDelimited(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq DeserializeLength(global::System.IO.Stream stream, int length)
+      {
+        var instance = new Protocol.Request.EmoticonReq();
+        DeserializeLength(stream, length, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq Deserialize(byte[] buffer)
+      {
+        var instance = new Protocol.Request.EmoticonReq();
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq Deserialize(byte[] buffer, Protocol.Request.EmoticonReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq Deserialize(global::System.IO.Stream stream, Protocol.Request.EmoticonReq instance)
+      {
+        while (true)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            break;
+          switch (keyByte)
+          {
+            case 8:
+              instance.EmoticonTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.EmoticonIdx = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq DeserializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.EmoticonReq instance)
+      {
+        long limit = ProtocolParser.ReadUInt32(stream) + stream.Position;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 8:
+              instance.EmoticonTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.EmoticonIdx = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static Protocol.Request.EmoticonReq DeserializeLength(global::System.IO.Stream stream, int length, Protocol.Request.EmoticonReq instance)
+      {
+        long limit = stream.Position + length;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 8:
+              instance.EmoticonTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.EmoticonIdx = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static void Serialize(global::System.IO.Stream stream, Protocol.Request.EmoticonReq instance)
+      {
+        var msField = ProtocolParser.Stack.Pop();
+        stream.WriteByte(8);
+        ProtocolParser.WriteUInt64(stream, (ulong)instance.EmoticonTableNo);
+        stream.WriteByte(16);
+        ProtocolParser.WriteUInt64(stream, (ulong)instance.EmoticonIdx);
+        ProtocolParser.Stack.Push(msField);
+      }
+
+      public static byte[] SerializeToBytes(Protocol.Request.EmoticonReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream())
+        {
+          Serialize(ms, instance);
+          return ms.ToArray();
+        }
+      }
+
+      public static void SerializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.EmoticonReq instance)
+      {
+        byte[] buffer = SerializeToBytes(instance);
+        ProtocolParser.WriteUInt32(stream, (uint)buffer.Length);
+        stream.Write(buffer, 0, buffer.Length);
+      }
+    }
+
+    [global::System.Serializable]
+    public class PlunderCardReq
+    {
+      public PlunderCardReq() {}
+
+      public int PlunderCardTableNo { get; set; }
+
+      public static Protocol.Request.PlunderCardReq Deserialize(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.PlunderCardReq();
+        Deserialize(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq DeserializeLengthDelimited(global::System.IO.Stream stream)
+      {
+        var instance = new Protocol.Request.PlunderCardReq();
+        DeserializeLengthDelimited(stream, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq DeserializeLength(global::System.IO.Stream stream, int length)
+      {
+        var instance = new Protocol.Request.PlunderCardReq();
+        DeserializeLength(stream, length, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq Deserialize(byte[] buffer)
+      {
+        var instance = new Protocol.Request.PlunderCardReq();
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq Deserialize(byte[] buffer, Protocol.Request.PlunderCardReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream(buffer))
+          Deserialize(ms, instance);
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq Deserialize(global::System.IO.Stream stream, Protocol.Request.PlunderCardReq instance)
+      {
+        while (true)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            break;
+          switch (keyByte)
+          {
+            case 8:
+              instance.PlunderCardTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq DeserializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.PlunderCardReq instance)
+      {
+        long limit = ProtocolParser.ReadUInt32(stream) + stream.Position;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 8:
+              instance.PlunderCardTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static Protocol.Request.PlunderCardReq DeserializeLength(global::System.IO.Stream stream, int length, Protocol.Request.PlunderCardReq instance)
+      {
+        long limit = stream.Position + length;
+        while (stream.Position < limit)
+        {
+          int keyByte = stream.ReadByte();
+          if (keyByte == -1)
+            throw new global::System.IO.EndOfStreamException();
+          switch (keyByte)
+          {
+            case 8:
+              instance.PlunderCardTableNo = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            default:
+              Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
+              uint field = key.Field;
+              if (field == 0)
+                throw new ProtocolBufferException("Invalid field id: 0, something went wrong in the stream");
+              ProtocolParser.SkipKey(stream, key);
+              continue;
+          }
+        }
+
+        if (stream.Position != limit)
+          throw new ProtocolBufferException("Read past max limit");
+
+        return instance;
+      }
+
+      public static void Serialize(global::System.IO.Stream stream, Protocol.Request.PlunderCardReq instance)
+      {
+        var msField = ProtocolParser.Stack.Pop();
+        stream.WriteByte(8);
+        ProtocolParser.WriteUInt64(stream, (ulong)instance.PlunderCardTableNo);
+        ProtocolParser.Stack.Push(msField);
+      }
+
+      public static byte[] SerializeToBytes(Protocol.Request.PlunderCardReq instance)
+      {
+        using (var ms = new global::System.IO.MemoryStream())
+        {
+          Serialize(ms, instance);
+          return ms.ToArray();
+        }
+      }
+
+      public static void SerializeLengthDelimited(global::System.IO.Stream stream, Protocol.Request.PlunderCardReq instance)
+      {
+        byte[] buffer = SerializeToBytes(instance);
+        ProtocolParser.WriteUInt32(stream, (uint)buffer.Length);
+        stream.Write(buffer, 0, buffer.Length);
+      }
+    }
+
     public static Protocol.Request Deserialize(global::System.IO.Stream stream)
     {
       var instance = new Protocol.Request();
@@ -1310,6 +1626,18 @@ namespace Protocol
             else
               Protocol.Request.TileChangeReq.DeserializeLengthDelimited(stream, instance.TileChange);
             continue;
+          case 90:
+            if (instance.Emoticon == null)
+              instance.Emoticon = Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream, instance.Emoticon);
+            continue;
+          case 98:
+            if (instance.PlunderCard == null)
+              instance.PlunderCard = Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream, instance.PlunderCard);
+            continue;
           default:
             Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
             uint field = key.Field;
@@ -1377,6 +1705,18 @@ namespace Protocol
               instance.TileChange = Protocol.Request.TileChangeReq.DeserializeLengthDelimited(stream);
             else
               Protocol.Request.TileChangeReq.DeserializeLengthDelimited(stream, instance.TileChange);
+            continue;
+          case 90:
+            if (instance.Emoticon == null)
+              instance.Emoticon = Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream, instance.Emoticon);
+            continue;
+          case 98:
+            if (instance.PlunderCard == null)
+              instance.PlunderCard = Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream, instance.PlunderCard);
             continue;
           default:
             Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -1448,6 +1788,18 @@ namespace Protocol
               instance.TileChange = Protocol.Request.TileChangeReq.DeserializeLengthDelimited(stream);
             else
               Protocol.Request.TileChangeReq.DeserializeLengthDelimited(stream, instance.TileChange);
+            continue;
+          case 90:
+            if (instance.Emoticon == null)
+              instance.Emoticon = Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.EmoticonReq.DeserializeLengthDelimited(stream, instance.Emoticon);
+            continue;
+          case 98:
+            if (instance.PlunderCard == null)
+              instance.PlunderCard = Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream);
+            else
+              Protocol.Request.PlunderCardReq.DeserializeLengthDelimited(stream, instance.PlunderCard);
             continue;
           default:
             Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -1529,6 +1881,24 @@ namespace Protocol
         stream.WriteByte(82);
         msField.SetLength(0);
         Protocol.Request.TileChangeReq.Serialize(msField, instance.TileChange);
+        uint length = (uint)msField.Length;
+        ProtocolParser.WriteUInt32(stream, length);
+        stream.Write(msField.GetBuffer(), 0, (int)length);
+      }
+      if (instance.Emoticon != null)
+      {
+        stream.WriteByte(90);
+        msField.SetLength(0);
+        Protocol.Request.EmoticonReq.Serialize(msField, instance.Emoticon);
+        uint length = (uint)msField.Length;
+        ProtocolParser.WriteUInt32(stream, length);
+        stream.Write(msField.GetBuffer(), 0, (int)length);
+      }
+      if (instance.PlunderCard != null)
+      {
+        stream.WriteByte(98);
+        msField.SetLength(0);
+        Protocol.Request.PlunderCardReq.Serialize(msField, instance.PlunderCard);
         uint length = (uint)msField.Length;
         ProtocolParser.WriteUInt32(stream, length);
         stream.Write(msField.GetBuffer(), 0, (int)length);

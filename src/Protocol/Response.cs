@@ -183,6 +183,10 @@ namespace Protocol
       public MatchingRes() {}
 
       public Protocol.GameStatus Status { get; set; }
+      public ulong RoomNo { get; set; }
+      public int LadderTier { get; set; }
+      public global::System.Collections.Generic.List<Protocol.User> Users { get; set; }
+      public global::System.Collections.Generic.List<Protocol.Kingdom> Kingdoms { get; set; }
 
       public static Protocol.Response.MatchingRes Deserialize(global::System.IO.Stream stream)
       {
@@ -222,6 +226,10 @@ namespace Protocol
 
       public static Protocol.Response.MatchingRes Deserialize(global::System.IO.Stream stream, Protocol.Response.MatchingRes instance)
       {
+        if (instance.Users == null)
+          instance.Users = new global::System.Collections.Generic.List<Protocol.User>();
+        if (instance.Kingdoms == null)
+          instance.Kingdoms = new global::System.Collections.Generic.List<Protocol.Kingdom>();
         instance.Status = Protocol.GameStatus.WAIT;
         while (true)
         {
@@ -232,6 +240,18 @@ namespace Protocol
           {
             case 8:
               instance.Status = (Protocol.GameStatus)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.RoomNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 24:
+              instance.LadderTier = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 34:
+              instance.Users.Add(Protocol.User.DeserializeLengthDelimited(stream));
+              continue;
+            case 42:
+              instance.Kingdoms.Add(Protocol.Kingdom.DeserializeLengthDelimited(stream));
               continue;
             default:
               Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -248,6 +268,10 @@ namespace Protocol
 
       public static Protocol.Response.MatchingRes DeserializeLengthDelimited(global::System.IO.Stream stream, Protocol.Response.MatchingRes instance)
       {
+        if (instance.Users == null)
+          instance.Users = new global::System.Collections.Generic.List<Protocol.User>();
+        if (instance.Kingdoms == null)
+          instance.Kingdoms = new global::System.Collections.Generic.List<Protocol.Kingdom>();
         instance.Status = Protocol.GameStatus.WAIT;
         long limit = ProtocolParser.ReadUInt32(stream) + stream.Position;
         while (stream.Position < limit)
@@ -259,6 +283,18 @@ namespace Protocol
           {
             case 8:
               instance.Status = (Protocol.GameStatus)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.RoomNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 24:
+              instance.LadderTier = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 34:
+              instance.Users.Add(Protocol.User.DeserializeLengthDelimited(stream));
+              continue;
+            case 42:
+              instance.Kingdoms.Add(Protocol.Kingdom.DeserializeLengthDelimited(stream));
               continue;
             default:
               Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -278,6 +314,10 @@ namespace Protocol
 
       public static Protocol.Response.MatchingRes DeserializeLength(global::System.IO.Stream stream, int length, Protocol.Response.MatchingRes instance)
       {
+        if (instance.Users == null)
+          instance.Users = new global::System.Collections.Generic.List<Protocol.User>();
+        if (instance.Kingdoms == null)
+          instance.Kingdoms = new global::System.Collections.Generic.List<Protocol.Kingdom>();
         instance.Status = Protocol.GameStatus.WAIT;
         long limit = stream.Position + length;
         while (stream.Position < limit)
@@ -289,6 +329,18 @@ namespace Protocol
           {
             case 8:
               instance.Status = (Protocol.GameStatus)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 16:
+              instance.RoomNo = ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 24:
+              instance.LadderTier = (int)ProtocolParser.ReadUInt64(stream);
+              continue;
+            case 34:
+              instance.Users.Add(Protocol.User.DeserializeLengthDelimited(stream));
+              continue;
+            case 42:
+              instance.Kingdoms.Add(Protocol.Kingdom.DeserializeLengthDelimited(stream));
               continue;
             default:
               Key key = ProtocolParser.ReadKey((byte)keyByte, stream);
@@ -311,6 +363,34 @@ namespace Protocol
         var msField = ProtocolParser.Stack.Pop();
         stream.WriteByte(8);
         ProtocolParser.WriteUInt64(stream, (ulong)instance.Status);
+        stream.WriteByte(16);
+        ProtocolParser.WriteUInt64(stream, instance.RoomNo);
+        stream.WriteByte(24);
+        ProtocolParser.WriteUInt64(stream, (ulong)instance.LadderTier);
+        if (instance.Users != null)
+        {
+          foreach (var i in instance.Users)
+          {
+            stream.WriteByte(34);
+            msField.SetLength(0);
+            Protocol.User.Serialize(msField, i);
+            uint length = (uint)msField.Length;
+            ProtocolParser.WriteUInt32(stream, length);
+            stream.Write(msField.GetBuffer(), 0, (int)length);
+          }
+        }
+        if (instance.Kingdoms != null)
+        {
+          foreach (var i in instance.Kingdoms)
+          {
+            stream.WriteByte(42);
+            msField.SetLength(0);
+            Protocol.Kingdom.Serialize(msField, i);
+            uint length = (uint)msField.Length;
+            ProtocolParser.WriteUInt32(stream, length);
+            stream.Write(msField.GetBuffer(), 0, (int)length);
+          }
+        }
         ProtocolParser.Stack.Push(msField);
       }
 
