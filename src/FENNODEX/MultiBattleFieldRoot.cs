@@ -10,6 +10,7 @@ namespace FENNODEX
 			QUADABEX.Debug.LogWarning ("------------------------------------MultiBattleFieldRoot Initialize");
 		
 			StageManager.instance.InitStage((int)StorageBattle.instance.ladderTier);
+			BattleController.instance.SetBattleManager(PlayMode.MULTI);
 
 			base.BattleFieldInitialize ();
 			base.SetUnitPreLoad ();

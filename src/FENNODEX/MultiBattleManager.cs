@@ -52,6 +52,31 @@ namespace FENNODEX
        {
             _saveToReplayData = new ReplayData();
        }
+
+       /// <summary>
+       /// The join reply's players, in its order, are the user indexes; the replay record starts
+       /// with them as its users and this user as its owner.
+       /// </summary>
+       private void SetRoomUserData(Response.MatchingRes matching)
+       {
+            ResetSaveToReplayData();
+            Dictionary<int, ReplayUserData> replayUserList = new Dictionary<int, ReplayUserData>();
+            for (int i = 0; i < matching.Users.Count; i++)
+            {
+               Protocol.User user = matching.Users[i];
+               if (user.UserType == UserType.OBSERVER)
+                  continue;
+
+               _userIndexList.Add(user.UserNo, i);
+               replayUserList.Add(i, new ReplayUserData(user, matching.Kingdoms.Find(kingdom => kingdom.KingdomNo == user.KingdomNo), StorageBattle.instance.battleMode));
+            }
+
+            RecordData recordData = new RecordData();
+            recordData.SetOwner(StorageBattle.instance.myUserNo);
+            recordData.SetUserList(replayUserList);
+            _saveToReplayData.SetRecordData(recordData);
+            _saveToReplayData.SetBattleData(new ReplayBattleData());
+       }
       private Response _resultRes = null;
       private bool _isResultComplete = false;
       private bool _isReplaySavePossible = false;
@@ -404,6 +429,7 @@ namespace FENNODEX
 
       protected override void SetBattleData(List<int> dummyUnits = null)
       {
+         SetRoomUserData(NetSingleton<PVPNetHandler_Clone>.instance.matching);
          _isProcessBattleSync = (NetSingleton<PVPNetHandler_Clone>.instance.reconnectProcessState == TCPHandler.ReconnectProcessState.kReceive);         //이 시점을 기점으로 처리하여도 상관없습니다.
 
          for (int i = 0; i < _loadingResponsePacketList.Count; i++)

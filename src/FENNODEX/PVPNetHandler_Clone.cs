@@ -7,10 +7,11 @@ namespace FENNODEX
 {
     /// <summary>
     /// The PvP battle connection. StartInGame connects to the battle server that matchmaking named
-    /// and joins with the battle token; the matching reply goes to MatchmakingManager, later packets
-    /// to MultiBattleManager: while the battle scene loads to its keep delegate, then to its notify
-    /// delegate. A rejoin keeps the sequence number of the last packet handed on, so the battle's
-    /// GameStart request asks the server only for what came after it.
+    /// and joins with the battle token; the matching reply sets up the battle's players and room and
+    /// goes to MatchmakingManager, later packets to MultiBattleManager: while the battle scene loads
+    /// to its keep delegate, then to its notify delegate. A rejoin keeps the sequence number of the
+    /// last packet handed on, so the battle's GameStart request asks the server only for what came
+    /// after it.
     /// </summary>
     public partial class PVPNetHandler_Clone : TCPHandler
     {
@@ -29,6 +30,7 @@ namespace FENNODEX
         private bool _isReconnectingBattle = false;
         private bool _isFreeze = false;
         private bool _isLeadToDisconnect = false;
+        private Protocol.Response.MatchingRes _matching = null;
 
         public static PVPNetHandler_Clone instance
         {
@@ -41,6 +43,7 @@ namespace FENNODEX
         public ulong reconnectLastSeqNo { get { return _reconnectLastSeqNo; } }
         public bool isReconnectingBattle { get { return _isReconnectingBattle; } }
         public bool isFreeze { get { return _isFreeze; } }
+        public Protocol.Response.MatchingRes matching { get { return _matching; } }
 
         public void StartInGame(ServerInfo serverInfo, string battleToken, ResponseDelegate matchingResponseDelegate)
         {
@@ -158,6 +161,20 @@ namespace FENNODEX
             }
         }
 
+        // The battle to enter: its players, this user's team direction and emoticon, and the room.
+        // The reply is kept for the MULTI manager's user indexes and replay record.
+        private void SetBattleRoomData(Protocol.Response.MatchingRes matching)
+        {
+            _matching = matching;
+            ulong myUserNo = GSingleton<StorageUser>.instance.userNo;
+            Protocol.User myUser = matching.Users.Find(user => user.UserNo == myUserNo);
+            List<UserData> users = FENNODEXUtil.MakeInGameUserDataList(matching.Users, matching.Kingdoms, GSingleton<StorageBattle>.instance.battleMode);
+
+            GSingleton<StorageBattle>.instance.SetTeamDirectionData(myUser.Team);
+            GSingleton<StorageBattle>.instance.SetRoomData(myUserNo, matching.RoomNo, users, (LadderTier)matching.LadderTier);
+            GSingleton<StorageBattle>.instance.SetMyEmoticonTableNo(myUser.Emoticon);
+        }
+
         public override bool ProcessReceivedMessage(ReceivedMessage receivedMessage, Protocol.Response responseData)
         {
             Protocol.PacketType packetType = receivedMessage.packet_type;
@@ -170,6 +187,11 @@ namespace FENNODEX
                 {
                     _isReconnectingBattle = true;
                     _reconnectProcessState = ReconnectProcessState.kReceive;
+                }
+
+                if (responseData.Matching != null && (responseData.Matching.Status == Protocol.GameStatus.SUCCEED || responseData.Matching.Status == Protocol.GameStatus.RECONN))
+                {
+                    SetBattleRoomData(responseData.Matching);
                 }
 
                 if (_matchingResponseDelegate != null)
