@@ -7,7 +7,8 @@ namespace FENNODEX
     /// <summary>
     /// The player's hand in battle: four cards from the deck's order, the next card, and the mana
     /// count. A tapped card becomes the battle's selected card; a used card is replaced by the
-    /// next one when the deck moves on. Parts: 1-4 hand cards, 5 next card, 6 mana label.
+    /// next one when the deck moves on. Parts: 1-4 hand cards, 5 next card, 6 mana label, 7 the
+    /// emoticon menu of this user's emoticon set.
     /// </summary>
     public class InGameUIUserHand : InGameUIUserHandBase
     {
@@ -15,6 +16,7 @@ namespace FENNODEX
         {
             NextCard = 5,
             ManaLabel = 6,
+            EmoticonMenu = 7,
         }
 
         private List<InGameCard> _handCardList = new List<InGameCard>();
@@ -45,7 +47,32 @@ namespace FENNODEX
                 _manaLabel = manaPart.GetComponent<UILabel>();
             }
 
+            GameObject emoticonPart;
+            if (parts.TryGetValue((int)HandParts.EmoticonMenu, out emoticonPart))
+            {
+                EmoticonMenu emoticonMenu = emoticonPart.AddComponent<EmoticonMenu>();
+                emoticonMenu.SetEmoticonButtonClickAction(EmoticonButtonClick);
+                emoticonMenu.SetUp(TableEmoticon.GetData(StorageBattle.instance.GetUserEmoticonTableNo(StorageBattle.instance.myUserNo)));
+            }
+
             RefreshHand();
+        }
+
+        /// <summary>
+        /// A PvP battle sends the emoticon to the server, which shows it to both players; against
+        /// the computer it shows at once.
+        /// </summary>
+        private void EmoticonButtonClick(int emoticonIndex)
+        {
+            int emoticonTableNo = StorageBattle.instance.GetUserEmoticonTableNo(StorageBattle.instance.myUserNo);
+            MultiBattleManager multiBattleManager = BattleController.instance.battleManager as MultiBattleManager;
+            if (multiBattleManager != null)
+            {
+                multiBattleManager.RequestEmoticon(emoticonTableNo, emoticonIndex);
+                return;
+            }
+
+            ReceiveEmoticon(StorageBattle.instance.myUserNo, emoticonTableNo, emoticonIndex);
         }
 
         /// <summary>

@@ -793,6 +793,28 @@ namespace FENNODEX
          _plunderSelectCallBack(endCheckTime,battleMode,isWin,cardList,endCallback);
       }
       #endregion OpenPlunderSelect : 플렌더 선택 화면
+
+      #region Request PlunderCard
+      public void RequestPlunderCard(int plunderCardTableNo)
+      {
+         Request request = new Request();
+         request.PlunderCard = new Request.PlunderCardReq();
+         request.PlunderCard.PlunderCardTableNo = plunderCardTableNo;
+         NetSingleton<PVPNetHandler_Clone>.instance.Send(PacketType.PlunderCard, request );
+      }
+      #endregion Request PlunderCard
+
+      #region Request Emoticon
+      // The server sends it back to both players as PacketType.Emoticon.
+      public void RequestEmoticon(int emoticonTableNo, int emoticonIdx)
+      {
+         Request request = new Request();
+         request.Emoticon = new Request.EmoticonReq();
+         request.Emoticon.EmoticonTableNo = emoticonTableNo;
+         request.Emoticon.EmoticonIdx = emoticonIdx;
+         NetSingleton<PVPNetHandler_Clone>.instance.Send(PacketType.Emoticon, request );
+      }
+      #endregion Request Emoticon
       #endregion[루틴 : 1]
 
       #region[루틴 : 2]
