@@ -5,8 +5,11 @@ using QUADABEX;
 namespace FENNODEX
 {
     /// <summary>
-    /// Plunder battle's card pick after the result: the offered cards are shown until the pick
-    /// time (battle seconds) is over, then the battle goes on to its result.
+    /// Plunder battle's card pick after the result: the offered cards are the view's parts (1 and
+    /// on, each an InGameCard), and the winner's tap on one sends the pick. The server's reply to
+    /// the pick closes the view, as does the end of the pick time: plunderModeCardSelectTime
+    /// seconds past the result's end time, both on the server's clock. Then the battle goes on to
+    /// its result.
     /// </summary>
     public class InGameUIPlunderSelect : InGameUIBase
     {
@@ -32,6 +35,21 @@ namespace FENNODEX
             _isWin = isWin;
             _cardList = cardList;
             _endCallback = endCallback;
+
+            Dictionary<int, GameObject> parts = TREE.GetChildList<GameObject>(gameObject);
+            GameObject part;
+            for (int i = 0; i < _cardList.Count; ++i)
+            {
+                if (parts.TryGetValue(i + 1, out part))
+                {
+                    part.GetComponentInChildren<InGameCard>().SetData(_cardList[i], _isWin ? PickCard : (EventDelegate.Callback)null);
+                }
+            }
+        }
+
+        private void PickCard()
+        {
+            ((MultiBattleManager)BattleController.instance.battleManager).RequestPlunderCard(UIButton.current.GetComponent<InGameCard>().cardData.tableNo);
         }
 
         private void Update()
@@ -41,7 +59,10 @@ namespace FENNODEX
                 return;
             }
 
-            if (BattleController.instance.battleManager.battleTimer.playTimeSecond < _endCheckTime)
+            MultiBattleManager multiBattleManager = (MultiBattleManager)BattleController.instance.battleManager;
+            // GameResult.EndTime is in milliseconds since the Unix epoch, as the battle clock converts it.
+            long endTimeTicks = multiBattleManager.battleTimer.ConvertMakeTime((long)(_endCheckTime + TableInitTable.GetData(1).plunderModeCardSelectTime * 1000));
+            if (multiBattleManager.plunderSelectData.isSelectComplete == false && multiBattleManager.battleTimer.GetServerTimeTicks() < endTimeTicks)
             {
                 return;
             }
