@@ -211,7 +211,7 @@ public class PvpBattleTests : IDisposable
         Assert.True(manager.RequestSummon(LineType.Middle, 1));
         Request.UnitSummonReq summon = Expect(PacketType.UnitSummon).UnitSummon;
         Reply(PacketType.UnitSummon, new Response { Seq = 2, UnitSummon = new Response.UnitSummonRes { UserNo = MyUserNo, CardNo = summon.CardNo, CurrMana = 5,
-            SpawnTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - startTime + 300, LineIdx = summon.LineIdx, TileIdx = summon.TileIdx,
+            SpawnTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - startTime + 500, LineIdx = summon.LineIdx, TileIdx = summon.TileIdx,
             Units = new List<Unit> { new Unit { UnitSeq = 100, TableNo = summoned.unitLinkList[0], Level = 1, SummonType = (int)summoned.unitSummonType, UnitLinkStat = summoned.unitLinkStatList[0] } } } });
         StepUntil(() => manager.fieldUnitList.ContainsKey(100));
 
