@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Resources and the asset types TextAsset, Texture, Texture2D, Sprite, AudioClip, AnimationClip, Material): files beside the assembly.
+// Stand-in for the Unity engine (UnityEngine.Resources and the asset types TextAsset, Texture, Texture2D, Sprite, AudioClip, AnimationClip, Material): files beside the assembly, and the prefabs a host supplies.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,12 +15,22 @@ namespace UnityEngine
     {
         private static readonly Dictionary<(string, Type), Object> _loaded = new Dictionary<(string, Type), Object>();
 
+        /// <summary>
+        /// Assets the host supplies by path (host-facing, not Unity API): prefabs are host data, so a
+        /// host that has one puts it here, and Load hands it out before looking for a file.
+        /// </summary>
+        public static readonly Dictionary<string, Object> hostAssets = new Dictionary<string, Object>();
+
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type type)
         {
+            if (hostAssets.TryGetValue(path, out Object hostAsset) && hostAsset && type.IsInstanceOfType(hostAsset))
+            {
+                return hostAsset;
+            }
             if (_loaded.TryGetValue((path, type), out Object cached) && cached)
             {
                 return cached;
