@@ -16,7 +16,7 @@ using Xunit;
 /// that the store does not take.
 /// </summary>
 [Collection("Tables")]
-public class LobbyTests
+public partial class LobbyTests
 {
     static LobbyTests()
     {

@@ -188,6 +188,45 @@ namespace FENNODEX
             });
         }
 
+        // Makes a deck the one the player battles with. The reply holds the user's
+        // "selectedDeckIdx" and "decks", as in my-info.
+        public void RequestDeckSelect(int deckIdx, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("deck/select");
+            request.EncodeInt("deckIdx", deckIdx);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyDeckData(res);
+                responseAction();
+            });
+        }
+
+        // Puts a card into a slot (from 0) of a deck; the reply as RequestDeckSelect's.
+        public void RequestDeckChange(int deckIdx, int cardIdx, ulong cardNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("deck/change");
+            request.EncodeInt("deckIdx", deckIdx);
+            request.EncodeInt("cardIdx", cardIdx);
+            request.EncodeUInt64("cardNo", cardNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyDeckData(res);
+                responseAction();
+            });
+        }
+
+        // Keeps the reply's selected deck and its decks; a deck it does not hold stays as it was.
+        private void ApplyDeckData(HTTPResponse res)
+        {
+            PrivateUserData replyData = PrivateUserData.ConvertToData(res);
+            PrivateUserData privateUserData = GSingleton<StorageUser>.instance.userData.privateUserData;
+            privateUserData.SetSelectedDeckNo(replyData.selectedDeckNo);
+            foreach (KeyValuePair<int, OutGameDeckData> deckData in replyData.deckDataDictionary)
+            {
+                privateUserData.deckDataDictionary[deckData.Key] = deckData.Value;
+            }
+        }
+
         // The ended league season's reward: the reply's "wealth", "items" and "leagueInfo" (as in my-info).
         public void RequestLeagueReward(System.Action responseAction)
         {
