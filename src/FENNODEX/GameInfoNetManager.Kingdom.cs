@@ -158,10 +158,22 @@ namespace FENNODEX
             request.EncodeStr("kingdomName", kingdomName);
             Send(request, (HTTPResponse res) =>
             {
+                SetUserKingdom(res);
                 ApplyKingdomData(res);
                 ApplyUserChanges(res);
                 responseAction();
             });
+        }
+
+        /// <summary>
+        /// The player is now a member of the reply's "kingdom": its number, name and mark as my-info
+        /// gives them, and its chat channels are joined.
+        /// </summary>
+        private void SetUserKingdom(HTTPResponse res)
+        {
+            KingdomBaseData kingdomBaseData = KingdomBaseData.ConvertToData(res.DecodeDic()["kingdom"]);
+            GSingleton<StorageUser>.instance.userData.SetKingdomBaseDataLink(ref kingdomBaseData);
+            GSingleton<StorageUser>.instance.JoinKingdomChannel();
         }
 
         // Gives a card to a member's donation request (the chat message's sequence); the reply
