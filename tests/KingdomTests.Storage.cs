@@ -23,6 +23,8 @@ public partial class KingdomTests
         private WebSocket _socket;
         public readonly int port;
         public volatile bool isConnected;
+        // The binary events the client sent, each a request.
+        public readonly List<MessageProtocol.Request> requests = new List<MessageProtocol.Request>();
 
         public LocalSocketIOServer()
         {
@@ -46,6 +48,13 @@ public partial class KingdomTests
             while (_socket.State == WebSocketState.Open)
             {
                 WebSocketReceiveResult result = await _socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                if (result.MessageType == WebSocketMessageType.Binary)
+                {
+                    lock (requests)
+                    {
+                        requests.Add(MessageProtocol.Request.Deserialize(new ArraySegment<byte>(buffer, 0, result.Count).ToArray()));
+                    }
+                }
                 string text = Encoding.UTF8.GetString(buffer, 0, result.Count);
                 if (text.StartsWith("40"))
                 {

@@ -5,8 +5,9 @@ using UnityEngine;
 namespace FENNODEX
 {
 	/// <summary>
-	/// Dialog for founding a kingdom. Its parts are read from the popup root's children, and its
-	/// create button sends the name typed in to the game server.
+	/// Dialog for founding a kingdom, opened by the kingdom create view. Its parts are read from the
+	/// popup root's children; it shows the gold a kingdom costs, and its create button sends the
+	/// name typed in to the game server.
 	/// </summary>
 	public class CreateKingdomPopup : PopupBase
 	{
@@ -43,11 +44,25 @@ namespace FENNODEX
 		public override void OpenPopup(bool isIndependent, bool isFadeDirecting = true, bool isScaleDirecitng = true)
 		{
 			base.OpenPopup(isIndependent, isFadeDirecting, isScaleDirecitng);
+
+			this._createCoinLabel.text = TableKingdom.GetData(1).requiredGold.ToString();
 		}
 
+		/// <summary>
+		/// The name is held to the kingdom table's length limits, as the kingdom ranking's search
+		/// holds a kingdom name.
+		/// </summary>
 		private void OnCreate()
 		{
-			GSingleton<GameInfoNetManager>.instance.RequestKingdomCreate(this._kingdomNameInput.value, ClosePopup);
+			string kingdomName = this._kingdomNameInput.value;
+			TableKingdomData kingdomTableData = TableKingdom.GetData(1);
+			if (kingdomTableData.kingdomNameLimitMin > kingdomName.Length || kingdomTableData.kingdomNameLimitMax < kingdomName.Length)
+			{
+				FENNODEXUtil.OnToastMessageAndEffectSound(string.Format(TableUIString.GetUIString(429), kingdomTableData.kingdomNameLimitMin, kingdomTableData.kingdomNameLimitMax), "Sound/Se/", "failure_sound");
+				return;
+			}
+
+			GSingleton<GameInfoNetManager>.instance.RequestKingdomCreate(kingdomName, ClosePopup);
 		}
 	}
 }

@@ -50,6 +50,7 @@ namespace QUADABEX
 		/// </summary>
 		kKingdomMarkSettingPopup = 100,
 		kKingdomNonUnitUpgradePopup = 101,
+		kCreateKingdomPopup = 102,
 		kKingdomCardInfoPopup = 121,
 		kKingdomCardInfoPopupWithoutButton = 122,
 		kKingdomCardSpecialInfoPopup = 123,

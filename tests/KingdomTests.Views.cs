@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using FENNODEX;
+using QUADABEX;
+using UnityEngine;
+using Xunit;
+using static LobbyScene;
+
+// The kingdom views as the Lobby scene holds them, against a local game server.
+public partial class KingdomTests
+{
+    [Fact]
+    public void TheCreateViewsPopupMakesThePlayerTheNewKingdomsMemberAndJoinsItsChatChannel()
+    {
+        GameObject views = new GameObject("ContentsUIRoot");
+        GameObject createView = MakeChild(views, "12_KingdomCreateView");
+        UIButton createButton = MakePart<UIButton>(createView, "1_Create");
+        MakePart<UILabel>(createView, "2_Level");
+        MakePart<UILabel>(createView, "3_Tier");
+        UILabel requiredGoldLabel = MakePart<UILabel>(createView, "4_Gold");
+        MakePart<UIButton>(createView, "99_Back");
+        createView.AddComponent<KingdomCreateView>();
+        GameObject mainView = MakeChild(views, "11_KingdomMainView");
+        MakePart<KingdomMarkItem>(mainView, "1_Mark");
+        UILabel kingdomNameLabel = MakePart<UILabel>(mainView, "2_Name");
+        MakePart<UILabel>(mainView, "3_Level");
+        foreach (string button in new[] { "10_BattleInfo", "11_Members", "12_Approve", "99_Back" })
+        {
+            MakePart<UIButton>(mainView, button);
+        }
+        mainView.AddComponent<KingdomMainView>();
+        views.AddComponent<ContentsUIRoot>();
+
+        GameObject popups = new GameObject("PopupRoot");
+        GameObject createPopup = MakeChild(popups, "102_CreateKingdomPopup");
+        UIInput kingdomNameInput = MakePart<UIInput>(createPopup, "1_Name");
+        UIButton popupCreateButton = MakePart<UIButton>(createPopup, "2_Create");
+        UILabel coinLabel = MakePart<UILabel>(createPopup, "3_Coin");
+        createPopup.AddComponent<CreateKingdomPopup>();
+        popups.AddComponent<PopupRoot>();
+
+        // The player is the new kingdom's king.
+        string kingdom = "{\"kingdom\":{\"kingdomNo\":41,\"kingdomName\":\"south\",\"members\":[{\"userNo\":710,\"nick\":\"me\",\"type\":6}]}}";
+        using (LogIn(710, "\"nick\":\"me\""))
+        using (LocalSocketIOServer messageServer = new LocalSocketIOServer())
+        using (NetworkTests.LocalHttpServer server = new NetworkTests.LocalHttpServer(path => kingdom))
+        using (PointGameServerAt(server.port))
+        {
+            UnityEngine.PlayerLoop.Step();
+            NetSingleton<MessageServerManager_Clone>.instance.Initialize("http://127.0.0.1:" + messageServer.port + "/socket.io/");
+            StepUntil(() => messageServer.isConnected);
+
+            // 501_Kingdom row 1: a kingdom costs 1000 gold.
+            ContentsUIBase.GetView(UIViewNo.kKingdomCreateView).OpenView();
+            Assert.Equal("1000", requiredGoldLabel.text);
+            createButton.OnClick();
+            Assert.Equal("1000", coinLabel.text);
+            kingdomNameInput.value = "south";
+            popupCreateButton.OnClick();
+            StepUntil(() => ContentsUIBase.currentView is KingdomMainView);
+
+            Assert.Equal("kingdom/create", server.requests[0].Key);
+            Assert.Contains("\"kingdomName\":\"south\"", server.requests[0].Value);
+            Assert.Equal(41UL, GSingleton<StorageUser>.instance.userData.GetUserKingdomNo());
+            Assert.Equal(KingdomMemberType.King, GSingleton<StorageUser>.instance.userData.kingdomUserData.memberType);
+            Assert.Equal("south", kingdomNameLabel.text);
+            StepUntil(() =>
+            {
+                lock (messageServer.requests)
+                {
+                    return messageServer.requests.Exists(request => request.JoinField != null && request.JoinField.JoinGroup.Target == MessageProtocol.Target.KINGDOM && request.JoinField.JoinGroup.No == 41);
+                }
+            });
+
+            NetSingleton<MessageNetHandler_Clone>.instance.DisconnectFromServer(true);
+        }
+    }
+}
