@@ -74,4 +74,58 @@ public partial class KingdomTests
             NetSingleton<MessageNetHandler_Clone>.instance.DisconnectFromServer(true);
         }
     }
+
+    [Fact]
+    public void TheSearchViewListsTheKingdomsFoundAndAsksToJoinOne()
+    {
+        GameObject kingdomEntry = new GameObject("KingdomSimpleInfo");
+        kingdomEntry.AddComponent<UIButton>();
+        MakePart<KingdomMarkItem>(kingdomEntry, "1_Mark");
+        MakePart<UILabel>(kingdomEntry, "2_Name");
+        MakePart<UILabel>(kingdomEntry, "3_Level");
+        MakePart<UILabel>(kingdomEntry, "4_Members");
+        kingdomEntry.AddComponent<KingdomSimpleInfo>();
+        Resources.hostAssets["SimpleInfo/KingdomSimpleInfo"] = kingdomEntry;
+        ResourceLoader.ReleaseAllResource();
+
+        GameObject views = new GameObject("ContentsUIRoot");
+        GameObject searchView = MakeChild(views, "13_KingdomSearchView");
+        GameObject searchTypes = MakeChild(searchView, "1_SearchTypes");
+        MakePart<UIButton>(searchTypes, "1_KingdomName");
+        UIButton kingNameButton = MakePart<UIButton>(searchTypes, "2_KingName");
+        UIInput searchInput = MakePart<UIInput>(searchView, "2_Input");
+        UIButton searchButton = MakePart<UIButton>(searchView, "3_Search");
+        MakePart<UIButton>(searchView, "99_Back");
+        GameObject list = MakeChild(searchView, "999_List");
+        list.AddComponent<UIPanel>();
+        list.AddComponent<UIScrollView>();
+        searchView.AddComponent<KingdomSearchView>();
+        views.AddComponent<ContentsUIRoot>();
+
+        // Kingdom 51 approves its members, so the join is a request for its king.
+        using (LogIn(711, "\"nick\":\"me\""))
+        using (NetworkTests.LocalHttpServer server = new NetworkTests.LocalHttpServer(path => path != "kingdom/search" ? "{}"
+            : "{\"kingdoms\":[{\"kingdomNo\":51,\"kingdomName\":\"east\",\"kingdomLevel\":2,\"memberCount\":9,\"joinType\":2},"
+            + "{\"kingdomNo\":52,\"kingdomName\":\"west\",\"kingdomLevel\":1,\"memberCount\":3,\"joinType\":1}]}"))
+        using (PointGameServerAt(server.port))
+        {
+            ContentsUIBase.GetView(UIViewNo.kKingdomSearchView).OpenView();
+            kingNameButton.OnClick();
+            searchInput.value = "king";
+            searchButton.OnClick();
+            StepUntil(() => list.GetComponentsInChildren<KingdomSimpleInfo>().Length == 2);
+
+            KingdomSimpleInfo[] entries = list.GetComponentsInChildren<KingdomSimpleInfo>();
+            Assert.Equal(new[] { "east", "west" }, System.Array.ConvertAll(entries, entry => entry.GetComponentsInChildren<UILabel>()[0].text));
+            Assert.Contains("\"searchText\":\"king\",\"searchType\":2", server.requests[0].Value);
+
+            entries[0].GetComponent<UIButton>().OnClick();
+            StepUntil(() => server.requests.Count == 2);
+
+            Assert.Equal("kingdom/join", server.requests[1].Key);
+            Assert.Contains("\"kingdomNo\":51,\"joinType\":2", server.requests[1].Value);
+            PlayerLoop.Step();
+            Assert.Equal(0UL, GSingleton<StorageUser>.instance.userData.GetUserKingdomNo());
+        }
+    }
 }

@@ -176,6 +176,33 @@ namespace FENNODEX
             GSingleton<StorageUser>.instance.JoinKingdomChannel();
         }
 
+        // The reply: the "kingdoms" found, each as KingdomSimpleInfoData reads it.
+        public void RequestKingdomSearch(string searchText, KingdomSearchType searchType, System.Action<List<KingdomSimpleInfoData>> responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/search");
+            request.EncodeStr("searchText", searchText);
+            request.EncodeInt("searchType", (int)searchType);
+            Send(request, (HTTPResponse res) => responseAction(DecodeList(res, "kingdoms", KingdomSimpleInfoData.ConvertToData)));
+        }
+
+        // Joins an open kingdom or asks to join one that approves its members. The reply holds the
+        // "kingdom" when the player is its member at once, and nothing while the king decides.
+        public void RequestKingdomJoin(ulong kingdomNo, KingdomJoinType joinType, System.Action<KingdomData> responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/join");
+            request.EncodeUInt64("kingdomNo", kingdomNo);
+            request.EncodeInt("joinType", (int)joinType);
+            Send(request, (HTTPResponse res) =>
+            {
+                if (res.IsEmpty("kingdom") == false)
+                {
+                    SetUserKingdom(res);
+                }
+
+                responseAction(ApplyKingdomData(res));
+            });
+        }
+
         // Gives a card to a member's donation request (the chat message's sequence); the reply
         // carries the donor's changed "cards".
         public void RequestKingdomIndividualDonation(ulong sequence, ulong cardNo, System.Action responseAction)
