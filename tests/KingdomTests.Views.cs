@@ -128,4 +128,41 @@ public partial class KingdomTests
             Assert.Equal(0UL, GSingleton<StorageUser>.instance.userData.GetUserKingdomNo());
         }
     }
+
+    [Fact]
+    public void TheDeckSettingViewPutsAKingdomCardIntoTheDeckAndKeepsTheKingdomTheServerAnswers()
+    {
+        SupplyCardPrefabs();
+        GameObject views = new GameObject("ContentsUIRoot");
+        GameObject deckSettingView = MakeChild(views, "15_KingdomDeckSettingView");
+        UIGrid deckGrid = MakePart<UIGrid>(deckSettingView, "1_DeckGrid");
+        UIGrid cardGrid = MakePart<UIGrid>(deckSettingView, "2_CardGrid");
+        MakePart<UIButton>(deckSettingView, "99_Back");
+        deckSettingView.AddComponent<KingdomDeckSettingView>();
+        views.AddComponent<ContentsUIRoot>();
+
+        // The player's kingdom 31 as the battle info view has fetched it: card 77 is in the deck;
+        // 78 and 79 are liked 5 and 3 times, 77 once.
+        string cards = "\"cards\":[{\"no\":77,\"tableNo\":11,\"level\":1,\"like\":1},{\"no\":78,\"tableNo\":12,\"level\":1,\"like\":5},{\"no\":79,\"tableNo\":13,\"level\":1,\"like\":3}]";
+        string reply = "{\"kingdom\":{\"kingdomNo\":31," + cards + ",\"decks\":[{\"idx\":1,\"cards\":[{\"cardNo\":79}]}]}}";
+        using (LogIn(712, "\"nick\":\"me\",\"kingdomNo\":31"))
+        using (NetworkTests.LocalHttpServer server = new NetworkTests.LocalHttpServer(path => reply))
+        using (PointGameServerAt(server.port))
+        {
+            GSingleton<KingdomDataPoolManager>.instance.AddKingdomData(KingdomData.ConvertToData(HTTPResponse.Parse("{\"kingdomNo\":31," + cards + ",\"decks\":[{\"idx\":1,\"cards\":[{\"cardNo\":77}]}]}")));
+            ContentsUIBase.GetView(UIViewNo.kKingdomDeckSettingView).OpenView();
+            Assert.Equal(new List<ulong> { 77 }, ShownCards(deckGrid));
+            Assert.Equal(new List<ulong> { 78, 79 }, ShownCards(cardGrid));
+
+            Tap(cardGrid.GetComponentsInChildren<CardInfoItem>()[1]);
+            Tap(deckGrid.GetComponentInChildren<CardInfoItem>());
+            KingdomData kingdomData = GSingleton<KingdomDataPoolManager>.instance.GetKingdomData(31);
+            StepUntil(() => kingdomData.kingdomDeckDataDictionary[(int)KingdomDeckNo.kDeck_01].cardUnitNoList[0] == 79);
+
+            Assert.Equal("kingdom/deck/change", server.requests[0].Key);
+            Assert.Contains("\"kingdomNo\":31,\"deckIdx\":1,\"cardIdx\":0,\"cardNo\":79", server.requests[0].Value);
+            Assert.Equal(new List<ulong> { 79 }, ShownCards(deckGrid));
+            Assert.Equal(new List<ulong> { 78, 77 }, ShownCards(cardGrid));
+        }
+    }
 }

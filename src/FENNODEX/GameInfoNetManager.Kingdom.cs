@@ -203,6 +203,21 @@ namespace FENNODEX
             });
         }
 
+        // Puts a kingdom card into a slot (from 0) of a kingdom deck; the reply holds the "kingdom".
+        public void RequestKingdomDeckChange(ulong kingdomNo, int deckIdx, int cardIdx, ulong cardNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/deck/change");
+            request.EncodeUInt64("kingdomNo", kingdomNo);
+            request.EncodeInt("deckIdx", deckIdx);
+            request.EncodeInt("cardIdx", cardIdx);
+            request.EncodeUInt64("cardNo", cardNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyKingdomData(res);
+                responseAction();
+            });
+        }
+
         // Gives a card to a member's donation request (the chat message's sequence); the reply
         // carries the donor's changed "cards".
         public void RequestKingdomIndividualDonation(ulong sequence, ulong cardNo, System.Action responseAction)
