@@ -174,8 +174,62 @@ namespace FENNODEX
             request.EncodeStr("kingdomName", kingdomName);
             Send(request, (HTTPResponse res) =>
             {
+                SetUserKingdom(res);
                 ApplyKingdomData(res);
                 ApplyUserChanges(res);
+                responseAction();
+            });
+        }
+
+        /// <summary>
+        /// The player is now a member of the reply's "kingdom": its number, name and mark as my-info
+        /// gives them, and its chat channels are joined.
+        /// </summary>
+        private void SetUserKingdom(HTTPResponse res)
+        {
+            KingdomBaseData kingdomBaseData = KingdomBaseData.ConvertToData(res.DecodeDic()["kingdom"]);
+            GSingleton<StorageUser>.instance.userData.SetKingdomBaseDataLink(ref kingdomBaseData);
+            GSingleton<StorageUser>.instance.JoinKingdomChannel();
+        }
+
+        // The reply: the "kingdoms" found, each as KingdomSimpleInfoData reads it.
+        public void RequestKingdomSearch(string searchText, KingdomSearchType searchType, System.Action<List<KingdomSimpleInfoData>> responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/search");
+            request.EncodeStr("searchText", searchText);
+            request.EncodeInt("searchType", (int)searchType);
+            Send(request, (HTTPResponse res) => responseAction(DecodeList(res, "kingdoms", KingdomSimpleInfoData.ConvertToData)));
+        }
+
+        // Joins an open kingdom or asks to join one that approves its members. The reply holds the
+        // "kingdom" when the player is its member at once, and nothing while the king decides.
+        public void RequestKingdomJoin(ulong kingdomNo, KingdomJoinType joinType, System.Action<KingdomData> responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/join");
+            request.EncodeUInt64("kingdomNo", kingdomNo);
+            request.EncodeInt("joinType", (int)joinType);
+            Send(request, (HTTPResponse res) =>
+            {
+                if (res.IsEmpty("kingdom") == false)
+                {
+                    SetUserKingdom(res);
+                }
+
+                responseAction(ApplyKingdomData(res));
+            });
+        }
+
+        // Puts a kingdom card into a slot (from 0) of a kingdom deck; the reply holds the "kingdom".
+        public void RequestKingdomDeckChange(ulong kingdomNo, int deckIdx, int cardIdx, ulong cardNo, System.Action responseAction)
+        {
+            HTTPRequest request = CreateRequest("kingdom/deck/change");
+            request.EncodeUInt64("kingdomNo", kingdomNo);
+            request.EncodeInt("deckIdx", deckIdx);
+            request.EncodeInt("cardIdx", cardIdx);
+            request.EncodeUInt64("cardNo", cardNo);
+            Send(request, (HTTPResponse res) =>
+            {
+                ApplyKingdomData(res);
                 responseAction();
             });
         }
