@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using FENNODEX;
 using Protocol;
 using QUADABEX;
@@ -65,9 +66,13 @@ public class BattleRunTests : IDisposable
         return StorageBattle.instance.GetMyUserData().inGameUserData.inGameDeckData.GetCardBySlotInOrderDeck(0);
     }
 
-    [Fact]
-    public void TrainingBattleWithASummonRunsToItsResult()
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void TrainingBattleWithSummonsRunsToItsResult(int seed)
     {
+        UnityEngine.Random.InitState(seed);
         SingleBattleManager manager = StartTraining();
         InGameUserData me = StorageBattle.instance.GetMyUserData().inGameUserData;
 
@@ -77,14 +82,32 @@ public class BattleRunTests : IDisposable
         Assert.Equal(manaBefore - TableCard.GetSummonCost(manager.selectedCardData.tableNo), me.mana);
 
         bool summoned = false;
-        for (int frame = 0; frame < 20000 && manager.playState != PlayState.GAME_RESULT; ++frame)
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
         {
-            Step(manager, 0.1);
-            foreach (InGameSummonDataBase unit in manager.fieldUnitList.Values)
+            for (int frame = 1; frame < 20000 && manager.playState != PlayState.GAME_RESULT; ++frame)
             {
-                summoned |= unit.isAlly && unit.summonType == UnitSummonType.Unit;
+                // The player goes on playing the first card of the hand, a line at a time.
+                if (frame % 30 == 0)
+                {
+                    manager.selectedCardData = FirstCardInHand();
+                    manager.RequestSummon((LineType)(frame / 30 % 3 + 1), 1);
+                }
+                Step(manager, 0.1);
+                foreach (InGameSummonDataBase unit in manager.fieldUnitList.Values)
+                {
+                    summoned |= unit.isAlly && unit.summonType == UnitSummonType.Unit;
+                }
             }
         }
+        finally
+        {
+            Console.SetError(error);
+        }
+
+        Assert.DoesNotContain("Exception:", log.ToString());
 
         Assert.True(summoned);
         Assert.Equal(PlayState.GAME_RESULT, manager.playState);

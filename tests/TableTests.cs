@@ -76,7 +76,7 @@ public class TableTests
         Assert.Equal(new List<int> { 2, 1, 2 }, TableStage.GetPlacementUnitList((int)LadderTier.Prologue));
         int tileInitTableNo = TableStage.GetTileInitTableList((int)LadderTier.Prologue)[0];
         Assert.Equal(new List<int> { 0, 1, 2 }, TableStageTileInit.GetTeam1TileNoList(tileInitTableNo));
-        Assert.Equal(3, TableStage.GetAlliesFixedTileCount(LadderTier.Prologue));
+        Assert.Equal(9, TableStage.GetAlliesFixedTileCount(LadderTier.Prologue));
 
         int aiTableNo = TableLadderTier.GetTrainingAILinkList((int)LadderTier.Prologue)[0];
         TableTutorialAIData aiTableData = TableTutorialAI.GetData(aiTableNo);
