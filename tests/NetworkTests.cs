@@ -18,7 +18,7 @@ public class NetworkTests : IDisposable
     /// A small HTTP server on 127.0.0.1 standing in for the game's servers: it answers each POST
     /// with the reply the test gives for its path and records the bodies. It stops with the test.
     /// </summary>
-    private sealed class LocalHttpServer : IDisposable
+    internal sealed class LocalHttpServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Func<string, string> _reply;
