@@ -178,25 +178,17 @@ public class NetworkTests : IDisposable
         }
     }
 
-    private static UnityEngine.GameObject AddPart<T>(UnityEngine.GameObject parent, string name) where T : UnityEngine.Component
-    {
-        UnityEngine.GameObject part = new UnityEngine.GameObject(name);
-        part.transform.SetParent(parent.transform, false);
-        part.AddComponent<T>();
-        return part;
-    }
-
     [Fact]
     public void AnErrorTheCallerLeavesOpensTheBoxAndAnEndedSessionGoesBackToLogin()
     {
         // The message box prefab as it holds its parts, for this test only: 1 title, 2 message,
         // 100 the buttons grid with 1 OK and 2 Cancel.
         UnityEngine.GameObject prefab = ResourceLoader.LoadResource<UnityEngine.GameObject>("UIPrefab/MessagePopup");
-        AddPart<UILabel>(prefab, "1_Title");
-        AddPart<UILabel>(prefab, "2_Message");
-        UnityEngine.GameObject grid = AddPart<UIGrid>(prefab, "100_Buttons");
-        AddPart<UILabel>(AddPart<UIButton>(grid, "1_Ok"), "Label");
-        AddPart<UILabel>(AddPart<UIButton>(grid, "2_Cancel"), "Label");
+        LobbyScene.MakePart<UILabel>(prefab, "1_Title");
+        LobbyScene.MakePart<UILabel>(prefab, "2_Message");
+        UnityEngine.GameObject grid = LobbyScene.MakePart<UIGrid>(prefab, "100_Buttons").gameObject;
+        LobbyScene.MakePart<UILabel>(LobbyScene.MakePart<UIButton>(grid, "1_Ok").gameObject, "Label");
+        LobbyScene.MakePart<UILabel>(LobbyScene.MakePart<UIButton>(grid, "2_Cancel").gameObject, "Label");
         MessagePopup prefabPopup = prefab.AddComponent<MessagePopup>();
 
         using (LocalHttpServer server = new LocalHttpServer(path => "{\"errorCode\":" + (int)MainServerErrorCode.KeyExpired + "}"))

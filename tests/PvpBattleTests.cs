@@ -14,6 +14,7 @@ using QUADABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static LobbyScene;
 
 /// <summary>
 /// A ladder battle against a PvP server on 127.0.0.1, through PVPNetHandler_Clone and
@@ -126,18 +127,6 @@ public class PvpBattleTests : IDisposable
         }
 
         throw new TimeoutException(packetType + " not sent");
-    }
-
-    private static void StepUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (done() == false && DateTime.UtcNow < end)
-        {
-            PlayerLoop.Step();
-            Thread.Sleep(5);
-        }
-
-        Assert.True(done(), "not done in time");
     }
 
     private static List<Line> Lines()

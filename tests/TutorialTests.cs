@@ -6,6 +6,7 @@ using QUADABEX;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static LobbyScene;
 
 /// <summary>
 /// The tutorial as the shipped tutorial tables lay it out: the StartUp scene's choice of the next
@@ -81,26 +82,6 @@ public class TutorialTests : IDisposable
             .GetTutorialStartTableNo(section);
     }
 
-    private static GameObject Part(GameObject parent, string name)
-    {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(parent.transform, false);
-        return part;
-    }
-
-    // Steps frames until done() holds; 10 s at most.
-    private static void StepUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (done() == false && DateTime.UtcNow < end)
-        {
-            PlayerLoop.Step();
-            Thread.Sleep(5);
-        }
-
-        Assert.True(done(), "not done in time");
-    }
-
     /// <summary>
     /// The StartUp scene with its view's parts, against a server whose bundle list is empty and
     /// whose my-info gives the user's tutorial row: a new user goes to the tutorial battle, one at
@@ -123,26 +104,26 @@ public class TutorialTests : IDisposable
             GSingleton<StorageBattle>.instance.SetBattleModeType(BattleModeType.NONE);
 
             GameObject root = new GameObject("StartUpUIRoot");
-            GameObject view = Part(root, "0_StartUpView");
-            GameObject loadingImage = Part(view, "0_LoadingImage");
+            GameObject view = MakeChild(root, "0_StartUpView");
+            GameObject loadingImage = MakeChild(view, "0_LoadingImage");
             loadingImage.AddComponent<UIPanel>();
-            Part(loadingImage, "1_Background").AddComponent<UISprite>();
-            Part(loadingImage, "2_Texture").AddComponent<UITexture>();
+            MakeChild(loadingImage, "1_Background").AddComponent<UISprite>();
+            MakeChild(loadingImage, "2_Texture").AddComponent<UITexture>();
             loadingImage.AddComponent<LoadingImageChangerComponent>();
-            Part(view, "1_WaitCheck");
-            GameObject downloadAllow = Part(view, "2_DownloadAllow");
-            Part(downloadAllow, "1_Size").AddComponent<UILabel>();
-            GameObject allowButtons = Part(downloadAllow, "100_Buttons");
-            Part(allowButtons, "1_Ok").AddComponent<UIButton>();
-            Part(allowButtons, "2_Cancel").AddComponent<UIButton>();
-            GameObject downloadProgress = Part(view, "10_DownloadProgress");
-            Part(downloadProgress, "1_Slider").AddComponent<UISlider>();
-            Part(downloadProgress, "2_Label").AddComponent<UILabel>();
-            Part(downloadProgress, "3_Alert");
-            GameObject tutorialSkip = Part(view, "100_TutorialSkip");
-            Part(tutorialSkip, "1_Proceed").AddComponent<UIButton>();
-            Part(tutorialSkip, "2_Skip").AddComponent<UIButton>();
-            Part(tutorialSkip, "10_Input").AddComponent<UIInput>();
+            MakeChild(view, "1_WaitCheck");
+            GameObject downloadAllow = MakeChild(view, "2_DownloadAllow");
+            MakeChild(downloadAllow, "1_Size").AddComponent<UILabel>();
+            GameObject allowButtons = MakeChild(downloadAllow, "100_Buttons");
+            MakeChild(allowButtons, "1_Ok").AddComponent<UIButton>();
+            MakeChild(allowButtons, "2_Cancel").AddComponent<UIButton>();
+            GameObject downloadProgress = MakeChild(view, "10_DownloadProgress");
+            MakeChild(downloadProgress, "1_Slider").AddComponent<UISlider>();
+            MakeChild(downloadProgress, "2_Label").AddComponent<UILabel>();
+            MakeChild(downloadProgress, "3_Alert");
+            GameObject tutorialSkip = MakeChild(view, "100_TutorialSkip");
+            MakeChild(tutorialSkip, "1_Proceed").AddComponent<UIButton>();
+            MakeChild(tutorialSkip, "2_Skip").AddComponent<UIButton>();
+            MakeChild(tutorialSkip, "10_Input").AddComponent<UIInput>();
             view.AddComponent<StartUpView>();
             root.AddComponent<StartUpUIRoot>();
 
@@ -180,23 +161,23 @@ public class TutorialTests : IDisposable
 
             new GameObject("Main Camera").AddComponent<Camera>();
             GameObject uiRoot = new GameObject("UI Root");
-            Part(Part(uiRoot, "1_InGameUIRoot"), (int)UIInGameViewNo.kUserHands + "_UserHand").AddComponent<InGameUIUserHand>();
-            Part(uiRoot, "2_ProgressRoot").AddComponent<UIPanel>();
+            MakeChild(MakeChild(uiRoot, "1_InGameUIRoot"), (int)UIInGameViewNo.kUserHands + "_UserHand").AddComponent<InGameUIUserHand>();
+            MakeChild(uiRoot, "2_ProgressRoot").AddComponent<UIPanel>();
             TableStageData stage = TableStage.GetData((int)LadderTier.Prologue);
             GameObject map = Resources.Load<GameObject>("InGameBG/" + stage.mapResourceName);
             if (map.transform.childCount == 0)
             {
-                Part(map, "0_Background");
-                GameObject tileParent = Part(map, "1_TileParent");
-                GameObject buildingTileParent = Part(map, "11_BuildingTileParent");
+                MakeChild(map, "0_Background");
+                GameObject tileParent = MakeChild(map, "1_TileParent");
+                GameObject buildingTileParent = MakeChild(map, "11_BuildingTileParent");
                 for (LineType line = LineType.Top; line < LineType.Count; ++line)
                 {
-                    Part(tileParent, (int)line + "_" + line);
-                    Part(buildingTileParent, (int)line + "_" + line);
+                    MakeChild(tileParent, (int)line + "_" + line);
+                    MakeChild(buildingTileParent, (int)line + "_" + line);
                 }
-                Part(map, "2_ObjParent");
-                Part(map, "20_Land").AddComponent<Animator>();
-                Part(Part(map, "99_CameraParent"), "Camera").AddComponent<Camera>().gameObject.AddComponent<Animator>();
+                MakeChild(map, "2_ObjParent");
+                MakeChild(map, "20_Land").AddComponent<Animator>();
+                MakeChild(MakeChild(map, "99_CameraParent"), "Camera").AddComponent<Camera>().gameObject.AddComponent<Animator>();
                 foreach (string tileName in new string[] { "_upper_0", "_upper_1", "_lower_0", "_lower_1" })
                 {
                     GameObject tile = Resources.Load<GameObject>("InGameTile/" + stage.mapLineResourceName + tileName);
