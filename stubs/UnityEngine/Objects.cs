@@ -304,18 +304,19 @@ namespace UnityEngine
             return default;
         }
 
+        // As in Unity: the GameObject itself is always searched; inactive children only with includeInactive.
         private IEnumerable<T> ComponentsInChildren<T>(bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                yield break;
-            }
             foreach (T c in GetComponents<T>())
             {
                 yield return c;
             }
             foreach (Transform child in _transform._children.ToArray())
             {
+                if (!includeInactive && !child.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
                 foreach (T c in child.gameObject.ComponentsInChildren<T>(includeInactive))
                 {
                     yield return c;
