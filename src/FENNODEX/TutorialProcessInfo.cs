@@ -170,7 +170,8 @@ namespace FENNODEX
         {
             int nextTableNo = tableData.nextTutorialLink;
             TableTutorialData nextTableData = TableTutorial.GetData(nextTableNo);
-            if (nextTableData != null)
+            // A link past the table's rows ends the tutorial with the progress standing there.
+            if (nextTableNo > 0)
             {
                 _currentTutorialTableNo = nextTableNo;
             }
