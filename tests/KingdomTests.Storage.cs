@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
 using System.Threading;
@@ -9,6 +8,7 @@ using System.Threading.Tasks;
 using FENNODEX;
 using QUADABEX;
 using Xunit;
+using static LobbyScene;
 
 // The tests that stand on StorageUser and the chat storage.
 public partial class KingdomTests
@@ -28,11 +28,7 @@ public partial class KingdomTests
 
         public LocalSocketIOServer()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
+            port = NetworkTests.FreePort();
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _listener.Start();
             Task.Run(Serve);
@@ -79,19 +75,6 @@ public partial class KingdomTests
         {
             _listener.Close();
         }
-    }
-
-    // Steps frames until done() holds; 10 s at most.
-    private static void StepUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (done() == false && DateTime.UtcNow < end)
-        {
-            UnityEngine.PlayerLoop.Step();
-            Thread.Sleep(5);
-        }
-
-        Assert.True(done(), "not done in time");
     }
 
     [Fact]

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
+using System.Linq;
 using FENNODEX;
 using QUADABEX;
 using UnityEngine;
@@ -177,53 +174,6 @@ public partial class LobbyTests
     /// Answers on 127.0.0.1 the game server's purchase token and the billing server's order ID,
     /// anything else with an empty reply, and keeps the paths asked for.
     /// </summary>
-    private sealed class RecordingServer : IDisposable
-    {
-        private readonly HttpListener _listener = new HttpListener();
-        public readonly List<string> paths = new List<string>();
-        public readonly int port;
-
-        public RecordingServer()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.Start();
-            Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    HttpListenerContext context;
-                    try
-                    {
-                        context = await _listener.GetContextAsync();
-                    }
-                    catch (Exception)
-                    {
-                        return;
-                    }
-
-                    string path = context.Request.Url.AbsolutePath.TrimStart('/');
-                    lock (paths)
-                    {
-                        paths.Add(path);
-                    }
-                    byte[] reply = Encoding.UTF8.GetBytes(path == "shop/token" ? "{\"token\":\"t1\"}" : path == "order/id" ? "{\"orderID\":\"o1\"}" : "{}");
-                    context.Response.OutputStream.Write(reply, 0, reply.Length);
-                    context.Response.Close();
-                }
-            });
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-    }
-
     [Fact]
     public void APurchaseTheStoreDoesNotTakeStopsWithItsMessageAndGivesNothing()
     {
@@ -235,7 +185,7 @@ public partial class LobbyTests
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
 
-        using (RecordingServer server = new RecordingServer())
+        using (NetworkTests.LocalHttpServer server = new NetworkTests.LocalHttpServer(path => path == "shop/token" ? "{\"token\":\"t1\"}" : path == "order/id" ? "{\"orderID\":\"o1\"}" : "{}"))
         {
             try
             {
@@ -268,7 +218,7 @@ public partial class LobbyTests
 
                 // The order reaches the store, which takes no payment: no receipt is verified,
                 // nothing is delivered, and the user has what they had.
-                Assert.Equal(new List<string>() { "shop/token", "order/id" }, server.paths);
+                Assert.Equal(new List<string>() { "shop/token", "order/id" }, server.requests.Select(request => request.Key));
                 Assert.False(delivered);
                 Assert.Equal(100UL, GSingleton<StorageUser>.instance.gold);
                 Assert.Equal(candy, GSingleton<StorageUser>.instance.candy);

@@ -10,6 +10,7 @@ using FENNODEX;
 using IxviLio;
 using QUADABEX;
 using Xunit;
+using static LobbyScene;
 
 [Collection("Tables")]
 public class NetworkTests : IDisposable
@@ -69,7 +70,7 @@ public class NetworkTests : IDisposable
         }
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -86,19 +87,6 @@ public class NetworkTests : IDisposable
         configData.loginServerPort = port;
         configData.gameServerPort = port;
         configData.billingServerPort = port;
-    }
-
-    // Steps frames until done() holds; 10 s at most.
-    private static void StepUntil(Func<bool> done)
-    {
-        DateTime end = DateTime.UtcNow.AddSeconds(10);
-        while (done() == false && DateTime.UtcNow < end)
-        {
-            UnityEngine.PlayerLoop.Step();
-            Thread.Sleep(5);
-        }
-
-        Assert.True(done(), "not done in time");
     }
 
     private readonly int _devMode;
