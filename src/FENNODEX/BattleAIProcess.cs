@@ -1068,9 +1068,10 @@ namespace FENNODEX
 
                 bool isEndCondition = false;
                 int weightingLineListIndex = 0;
-                // The loop redraws until no exception rule rejects the line. If every line is
-                // rejected, for example when all user placements are destroyed for a building-only
-                // attacker, it does not end.
+                // The loop redraws until no exception rule rejects the line. A building-only
+                // attacker is redrawn only while a line the draw can give keeps its user placement
+                // (with no weighted entries every line can come, and the castle stands while the
+                // battle runs).
                 while (!isEndCondition)
                 {
                     if (_unitSummonAdditionalWeightingLineList.Count > 0)
@@ -1088,7 +1089,9 @@ namespace FENNODEX
                     // Line 컨트롤로 소환할 라인이 결정 된 상태에서 예외 조건 처리
                     if (IsAIFunctionActivate(AIFunctionType.UnitPlacementBuilding)
                         && isAttackBuildingOnly
-                        && _userInGameBattleInfoData.IsPlacementDestoryed(line))
+                        && _userInGameBattleInfoData.IsPlacementDestoryed(line)
+                        && (_unitSummonAdditionalWeightingLineList.Count == 0
+                            || _unitSummonAdditionalWeightingLineList.Exists(weightingLine => !_userInGameBattleInfoData.IsPlacementDestoryed(weightingLine))))
                     {
                         Debug.Log("[BattleAIProcess] GetUnitSummonPosition, This unit attackable only Building. " +
                             "But selected line already destroyed placement. So, select again");
@@ -1161,7 +1164,7 @@ namespace FENNODEX
                 // of the furthest user-occupied tile and the nearest AI-occupied tile. When no AI
                 // unit is on the line, aiDistanceMin stays int.MaxValue, and the clamp below then
                 // applies.
-                startTileNo += System.Math.Max(userDistanceMax, aiDistanceMin);
+                startTileNo = (int)System.Math.Min((long)startTileNo + System.Math.Max(userDistanceMax, aiDistanceMin), (long)maxTileNo);
 
                 // The start tile is clamped so that at least the tile before the last index
                 // remains a candidate.
@@ -1208,6 +1211,12 @@ namespace FENNODEX
             if (isSummonByMiddleCondition)
             {
                 isLeadToForward = true;
+            }
+
+            if (summonAbleTileNoList.Count == 0)
+            {
+                outLine = LineType.NONE;
+                return;
             }
 
             // 적 타일이 더 많으면 앞쪽으로, 아니면 뒤쪽으로 설정
