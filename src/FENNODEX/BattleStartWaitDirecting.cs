@@ -65,8 +65,8 @@ namespace FENNODEX
         public void SetDisappear()
         {
             iTween.Stop(gameObject);
-			// iTween sends the oncomplete message to the tweened object, which is the logo.
-			iTween.MoveTo(_logoSprite.gameObject, iTween.Hash("position", _logoSpriteOriginPosition, "islocal", true, "time", DURATION_TIME, "easetype", iTween.EaseType.easeInOutCubic, "oncomplete", "DirectingEnd"));
+			// iTween sends the oncomplete message to the oncompletetarget, which is this object.
+			iTween.MoveTo(_logoSprite.gameObject, iTween.Hash("position", _logoSpriteOriginPosition, "islocal", true, "time", DURATION_TIME, "easetype", iTween.EaseType.easeInOutCubic, "oncomplete", "DirectingEnd", "oncompletetarget", gameObject));
 		}
 
         private void DirectingEnd()
