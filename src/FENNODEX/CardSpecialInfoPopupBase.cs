@@ -458,6 +458,18 @@ namespace FENNODEX
 			}
 			this._currentSpecialCategoryIndex = categoryIndex;
 
+			this._detailSpecialData = this._cardSpecialData.GetDetailSpecialData(this._currentSpecialCategoryIndex);
+			if (!this._cardSpecialInfoPopupAddonDictionary.ContainsKey((int)this._detailSpecialData.specialType))
+			{
+				QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SelectSpecialCategory, _specialTypeAddonDictionary not contain key. key= ", this._detailSpecialData.specialType);
+				return;
+			}
+			this._currentCardSpecialInfoPopupAddonBase = this._cardSpecialInfoPopupAddonDictionary[(int)this._detailSpecialData.specialType];
+			this.SetSpecialDataList();
+			this._currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(this.GetSpecialSettingAble());
+			this._currentCardSpecialInfoPopupAddonBase.SetData(this._cardSpecialData, this._detailSpecialData, this._cardData);
+
+			this._currentCardTableData = null;
 			int notuseTableCardNo = 0;
 			this.SetUI(notuseTableCardNo);
 		}
