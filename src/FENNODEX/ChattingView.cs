@@ -711,9 +711,9 @@ namespace FENNODEX
 						KingdomUserData kingdomUserData = GSingleton<StorageUser>.instance.userData.kingdomUserData;
 						KingdomPrivateUserData	kingdomPrivateUserData = GSingleton<StorageUser>.instance.userData.kingdomPrivateUserData;
 
-						// If kingdomUserData is null, _nextDonationTime keeps its previous value,
+						// If kingdomUserData or kingdomPrivateUserData is null, _nextDonationTime keeps its previous value,
 						// or null, and the donation timer is not restarted.
-						if( kingdomUserData != null )
+						if( kingdomUserData != null && kingdomPrivateUserData != null )
 						{
 							// 가까운 기부가 가능한 시간이 가입시간 + 신규 가입 후 텀, 혹은 의뢰 시간 + 등급에 따른 쿨타임 중 무엇인지 체크
 							int requestDonationCoolTime = TableCustomDataManager.GetTableCustomData<TableCustomDataManager.KingdomDonationData>(TableCustomDataManager.TableCustomDataType.kKingdomDonationData).GetNextDonationCoolTime(DonationType.Individual, GSingleton<StorageUser>.instance.userData.tier);
