@@ -116,10 +116,11 @@ namespace FENNODEX {
 			_isUnlockConfitionSatified = GSingleton<StorageUser>.instance.userData.tier >= cardData.ladderTier;
 
 			// Findable, info and prearranged tiles, and cards already at max level, skip the
-			// next-level lookups. _nextLevelExp and _nextLevelUpgradeCost then keep whatever
-			// values they held before.
+			// next-level lookups. _nextLevelExp and _nextLevelUpgradeCost are then reset to zero.
 			if ((_currentItemType == CardInfoItemType.kFindable) || (_currentItemType == CardInfoItemType.kInfo) ||
 			    (_currentItemType == CardInfoItemType.kPrearranged) || (cardData.level >= cardData.maxLevel)) {
+				_nextLevelExp = 0;
+				_nextLevelUpgradeCost = 0;
 				SetUI();
 				return;
 			}
