@@ -132,7 +132,7 @@ namespace FENNODEX
 
 		/// <summary>
 		/// Slot items are reused across refreshes and only created when the list grows. Slots past
-		/// the current count are not hidden here.
+		/// the current count are hidden here.
 		/// </summary>
 		private void SetCards(List<CardData> cardList)
 		{
@@ -144,7 +144,13 @@ namespace FENNODEX
 					_cardPrefabList.Add(deckInfoItem);
 				}
 
+				_cardPrefabList[i].gameObject.SetActive(true);
 				_cardPrefabList[i].SetData(cardList[i], DeckInfoItem.CardInfoItemType.kPersonalDonation, 0);
+			}
+
+			for (int i = cardList.Count; i < _cardPrefabList.Count; i++)
+			{
+				_cardPrefabList[i].gameObject.SetActive(false);
 			}
 
 			_deckParentGrid.Reposition();
