@@ -76,7 +76,7 @@ namespace FENNODEX
 		{
 			if (_leagueLabel != null)
 			{
-				_leagueLabel.text = (_isConditionSatisfied ? "[FFFFFF]" : "[FE683A]") + FENNODEXUtil.GetTierName(GSingleton<StorageUser>.instance.userData.tier);
+				_leagueLabel.text = (_isConditionSatisfied ? "[FFFFFF]" : "[FE683A]") + FENNODEXUtil.GetTierName(GSingleton<StorageUser>.instance.userData.leagueUserData.leagueTier);
 				_leagueLabel.gameObject.SetActive(true);
 			}
 			if (_receiveButton != null)
