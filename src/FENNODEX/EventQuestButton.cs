@@ -97,9 +97,8 @@ namespace FENNODEX {
                     // leave the scale wherever it stopped.
                     this.transform.localScale = Vector3.one;
                 } else {
-                    // This throws if SetData found no table entry, because _eventQuestTableData is
-                    // then null.
-                    bool isReceivableAchievement = GSingleton<StorageUser>.instance.IsReceivableAchievement(this._eventQuestTableData.questTableLink);
+                    // Without a table entry from SetData there is no quest, so the tab does not pulse.
+                    bool isReceivableAchievement = this._eventQuestTableData != null && GSingleton<StorageUser>.instance.IsReceivableAchievement(this._eventQuestTableData.questTableLink);
                     this._uiTweener.enabled = isReceivableAchievement;                    
                 }
             }
