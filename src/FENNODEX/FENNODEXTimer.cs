@@ -70,6 +70,8 @@ namespace FENNODEX
       bool isTimeOver = Util.IsTimeOver(_endTime, GetCurrentTime());
       if (isTimeOver)
       {
+        StopTimer();
+
         if (_endAction != null)
         {
           _endAction.Invoke();
