@@ -185,6 +185,7 @@ namespace FENNODEX
 
             CloseFixedChat();
 
+            _isInitialize = true;
             return true;
         }
 
