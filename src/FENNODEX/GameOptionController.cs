@@ -147,7 +147,7 @@ namespace FENNODEX
                                 fps = 30;
                                 break;
                             case FPSOption.kHigh:
-                                fps = 45;
+                                fps = 60;
                                 break;
                         }
 
