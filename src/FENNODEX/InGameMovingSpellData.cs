@@ -232,7 +232,7 @@ namespace FENNODEX
             if (attackCoolTimeTicks <= 0)
             {
                 //UpdatePosition
-                float movingP = (float)(playTimeTicks - _movingStartTimeTicks) / (float)(_movingEndTimeTicks - _movingStartTimeTicks);
+                float movingP = UnityEngine.Mathf.Clamp01((float)(playTimeTicks - _movingStartTimeTicks) / (float)(_movingEndTimeTicks - _movingStartTimeTicks));
                 float movingPofE = 0f;
                 switch (_movingType)
                 {
