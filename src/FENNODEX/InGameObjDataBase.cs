@@ -1396,9 +1396,9 @@ namespace FENNODEX
 
 		protected override long UpdateAttackCoolTime(long deltaTimeTicks)
 		{
-			// The attack speed rate scales the remaining time as well as the step. A rate under 1
-			// shortens what is left.
-			long restCoolTimeTicks = (long)((_attackCoolTimeTicks - deltaTimeTicks) * _attackSpeedRate);
+			// The attack speed rate scales the step only. A rate under 1
+			// slows the countdown.
+			long restCoolTimeTicks = _attackCoolTimeTicks - (long)(deltaTimeTicks * _attackSpeedRate);
 			_attackCoolTimeTicks = restCoolTimeTicks;
 			return restCoolTimeTicks;
 		}
@@ -1644,7 +1644,7 @@ namespace FENNODEX
 
 		protected long UpdateSpecialAttackCoolTime(long deltaTimeTicks)
 		{
-			long restCoolTimeTicks = (long)((_specialCoolTimeTicks - deltaTimeTicks) * _attackSpeedRate);
+			long restCoolTimeTicks = _specialCoolTimeTicks - (long)(deltaTimeTicks * _attackSpeedRate);
 			_specialCoolTimeTicks = restCoolTimeTicks;
 			return restCoolTimeTicks;
 		}
