@@ -132,7 +132,7 @@ namespace FENNODEX
 		{
 			get
 			{
-				return this._teamDirection;
+				return this._originTeamDirection;
 			}
 		}
 
