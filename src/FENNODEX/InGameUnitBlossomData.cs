@@ -605,8 +605,7 @@ namespace FENNODEX
 		
 		/// <summary>
 		/// Hits the special target plus every non-spell unit within _specialAttackRange of it. The
-		/// special target is also added first, so any hit the range check also counts may be listed
-		/// twice.
+		/// special target is added first and is not added again by the range check.
 		/// </summary>
 		protected override void PullTheSpecialAttackTrigger(long playTimeTicks, long offsetTimeTicks)
 		{
