@@ -108,6 +108,7 @@ namespace FENNODEX
                     break;
 
                 case UnitState.Attack:
+                    ResetSpecialActionTriggerTime();
                     ResetAttackData(offset);
 
                     if (GSingleton<PJConfigHandler>.instance.IsReporterOn())
