@@ -258,9 +258,8 @@ namespace FENNODEX
 			for (int i = 0; i < _targetList.Count; i++)
 			{
 				unitSummon = GetUnit(_targetList[i]);
-				// Assumes each listed seq still resolves. A removed unit would make the result
-				// null here.
-				if (unitSummon.summonType == QUADABEX.UnitSummonType.Spell)
+				// A listed seq that no longer resolves gives null and is skipped.
+				if ((unitSummon == null) || (unitSummon.summonType == QUADABEX.UnitSummonType.Spell))
 				{
 					continue;
 				}
