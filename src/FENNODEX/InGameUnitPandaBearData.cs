@@ -147,7 +147,7 @@ namespace FENNODEX
 					{
 						curUnitPosDiff = Mathf.Abs(possibleUnit.curPositionX - _curPositionX);
 						posDiff = Mathf.Abs(mainUnit.curPositionX - _curPositionX);
-						if (curUnitPosDiff > posDiff)
+						if (maxReach == mainUnit.attackMaxReach && curUnitPosDiff < posDiff)
 						{
 							continue;
 						}
