@@ -186,9 +186,9 @@ namespace FENNODEX
 				if (_attackMinReach > posDiff || posDiff > _attackMaxReach)
 				{
 					_trackingTargetUnitSeq = _attackFirstTargetUnitSeq;
-					// An out-of-reach target keeps this unit in Attack and also marks the target
-					// for tracking.
-					isDetermine = false;
+					// An out-of-reach target is marked for tracking so this unit leaves Attack
+					// and moves.
+					isDetermine = true;
 				}
 			}
 
