@@ -62,6 +62,7 @@ namespace FENNODEX
 
 			InGameSummonDataBase tempData = null;
 			InGameObjDataBase findUnitData = null;
+			var closestDiff = _exchangeRange;
 
 			while (dictionaryEnumerator.MoveNext())
 			{
@@ -105,11 +106,10 @@ namespace FENNODEX
 				}
 
 				var posDiff = Mathf.Abs(obj.curPositionX - _curPositionX);
-				if (_exchangeRange > posDiff)
+				if (closestDiff > posDiff)
 				{
-					// This overwrites the range field itself, so every later search can only reach
-					// as far as the distance of the last pick.
-					_exchangeRange = posDiff;
+					// Keep the closest candidate found so far in this search.
+					closestDiff = posDiff;
 					findUnitData = obj;
 				}
 			}
