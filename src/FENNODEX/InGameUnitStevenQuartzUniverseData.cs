@@ -508,8 +508,7 @@ namespace FENNODEX
 
 			_targetList.Clear();
 
-			// The main target is added first and may be added again by the range scan, which would
-			// hit it twice.
+			// The main target is added first; the range scan skips it so it is hit only once.
 			_targetList.Add(_specialFirstTargetUnitSeq);
 
 			IDictionaryEnumerator e = _fieldUnitList.GetEnumerator();
