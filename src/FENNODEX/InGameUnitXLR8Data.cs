@@ -552,7 +552,7 @@ namespace FENNODEX
 				}
 				else
 				{
-					_multiTriggerTickList.Add(_attackAnimationFinishTimeTicks);
+					_multiTriggerTickList.Add(_attackTriggerTimeTicks);
 				}
 			}
 			
@@ -566,9 +566,8 @@ namespace FENNODEX
 			{
 				nAttackTriggerTick = _multiTriggerTickList[0];
 				
-				// Fires early by _attackTriggerTimeTicks, so the hit lands ahead of the trigger
-				// tick stored in the list.
-				if (nAttackTriggerTick - _attackTriggerTimeTicks <= 0)
+				// The hit fires once the trigger tick stored in the list reaches zero.
+				if (nAttackTriggerTick <= 0)
 				{
 					_multiTriggerTickList.RemoveAt(0);
 					// Pull the Attack Trigger.
@@ -716,8 +715,7 @@ namespace FENNODEX
 			{
 				nAttackTriggerTick = _multiTriggerTickList[0];
 			
-				// Unlike the normal attack, there is no early-trigger offset here: the hit fires
-				// once the tick reaches zero.
+				// As for the normal attack, the hit fires once the tick reaches zero.
 				if (nAttackTriggerTick <= 0)
 				{
 					_multiTriggerTickList.RemoveAt(0);
