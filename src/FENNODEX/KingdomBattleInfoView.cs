@@ -287,13 +287,13 @@ namespace FENNODEX
 					this._isKingdomDeckSettingTime = ServerTimeManager.instance.IsTimeOver(ServerType.kLobby, (DateTime)this._kingdomDeckSettingStartTime) && !ServerTimeManager.instance.IsTimeOver(ServerType.kLobby, (DateTime)this._kingdomDeckSettingEndTime);
 				}
 
-				if (this._isKingdomDeckSettingTime == false)
+				if (this._isKingdomDeckSettingTime == false && this._kingdomDeckSettingStartTime != null)
 				{
 					// Outside the window, counts toward the start so SetUI reruns when the window
 					// opens.
 					this._kingdomDeckSettingStartTimer.StartTimer((DateTime)this._kingdomDeckSettingStartTime, 5000);
 				}
-				else
+				else if (this._isKingdomDeckSettingTime == true)
 				{
 					this._kingdomDeckSettingEndTimer.StartTimer((DateTime)this._kingdomDeckSettingEndTime);
 				}
@@ -438,10 +438,10 @@ namespace FENNODEX
 
 			// 왕국 정보 세팅
 			this._kingdomStatsDictionary[(int)KingdomStats.kKingdomLv].text = this._kingdomData.kingdomLevel.ToString();
-			// These two lines read the castle and guardian data without a null check, although the
-			// branches above allow null.
-			this._kingdomStatsDictionary[(int)KingdomStats.kCastleLv].text = tempKingdomCastleCardData.unitLevel.ToString();
-			this._kingdomStatsDictionary[(int)KingdomStats.kGuardianLv].text = tempKingdomNonUnitCardData.unitLevel.ToString();
+			// These two lines show "-" when the castle or guardian data is null, as the branches
+			// above allow.
+			this._kingdomStatsDictionary[(int)KingdomStats.kCastleLv].text = (tempKingdomCastleCardData != null) ? tempKingdomCastleCardData.unitLevel.ToString() : "-";
+			this._kingdomStatsDictionary[(int)KingdomStats.kGuardianLv].text = (tempKingdomNonUnitCardData != null) ? tempKingdomNonUnitCardData.unitLevel.ToString() : "-";
 			// Round and season rankings are always shown as "-" here.
 			this._kingdomStatsDictionary[(int)KingdomStats.kRoundRanking].text = "-";
 			this._kingdomStatsDictionary[(int)KingdomStats.kRoundScore].text = this._kingdomData.kingdomRoundScore.ToString();
