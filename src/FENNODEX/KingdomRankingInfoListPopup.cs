@@ -131,9 +131,9 @@ namespace FENNODEX
             SetSimpleInfoFunc(KingdomRankingSimpleInfoItemClick);
             SetSimpleInfoGap(85, LineUpType.Vertical);
 
-            // These filter tables are loaded by SetRankingOptionToDefault, which runs after
-            // OnInitialize, so on a first initialize both fields are still null and the two
-            // choice-list dictionaries stay empty.
+            // These filter tables are loaded by SetRankingOptionToDefault, called here before the
+            // two choice-list dictionaries are filled.
+            SetRankingOptionToDefault();
             if (null != _kingdomRankingLocationTypeFilterData)
             {
                 string filterValueDisplayString = string.Empty;
