@@ -71,12 +71,14 @@ namespace FENNODEX
 
         public void Initialize(Action refreshLobbyDataAction, Action closeAction)
         {
-            // Runs once; later calls do nothing, and the two actions passed in are never stored.
+            // Runs once; later calls do nothing, and only the close action passed in is stored.
             if(this._isInitialize)
             {
                 return;
             }
 
+
+            this._closeAction = closeAction;
 
             UIButton tempButton = null;
             Dictionary<int, GameObject> tempObjList = TREE.GetChildList<GameObject>(this.gameObject);
@@ -262,7 +264,7 @@ namespace FENNODEX
             MonoSingleton<LobbyMain>.instance.SetLobbyCameraOrthographicSizeToOrigin(0.5f);
             this.ClosePackDetailTooltip();
 
-            // _closeAction is never assigned in this class, so it stays null.
+            // _closeAction is set once in Initialize and may be null.
             if (null != this._closeAction)
             {
                 this._closeAction();
