@@ -492,7 +492,12 @@ namespace FENNODEX
 			}
 
 			_rankingLocationTypeValue = selectedValue;
-			// This request always targets the current-season data.
+			// This request targets whichever season is currently shown.
+			if (_isShowCurrentRanking == false)
+			{
+				RequestPrevRanking(string.Empty, _rankingLocationTypeValue, this.RefreshView);
+				return;
+			}
 			RequestPlayerRanking(string.Empty, _rankingLocationTypeValue, () =>
 			{
 				SetData();
