@@ -402,7 +402,7 @@ namespace FENNODEX
                 }
                 else if (_lineUp == LineUpType.Horizon)
                 {
-                    direction = (_isListMoveForward == true) ? -1 : 1;
+                    direction = (_isListMoveForward == true) ? 1 : -1;
                 }
 
                 if (constraint.sqrMagnitude > 0.1f && scrollView.shouldMoveVertically)
