@@ -173,6 +173,7 @@ namespace FENNODEX
             // is active at this point.
             if (base.gameObject.activeInHierarchy)
             {
+                base.StopCoroutine("UpdateFont");
                 base.StartCoroutine("UpdateFont");
             }
         }
