@@ -761,8 +761,8 @@ namespace FENNODEX
 				int specialTableNo = 0;
 				int slotIndex = -1;
 				
-				// These stay declared outside the loop, so when no card matches,
-				// originUserCardData still holds the card found on an earlier iteration.
+				// These stay declared outside the loop; originUserCardData is cleared on each
+				// iteration, so it is null when no card matches.
 				CardData originUserCardData = null;
 				CardData currentUserCardData = null;
 				
@@ -776,6 +776,7 @@ namespace FENNODEX
 					specialNo = cardData.DecodeInt("cardTableNo");
 					slotIndex = cardData.DecodeInt("slotIdx");
 					tableCardSpecialRenewalData = TableCardSpecialRenewal.GetData(specialTableNo);
+					originUserCardData = null;
 					
 					// This is a linear scan for the first owned card whose origin table number
 					// matches the costume's base card. The original card is selected by that base
@@ -793,7 +794,7 @@ namespace FENNODEX
 					
 					// Only slot indexes above 0 are applied, so a costume with slot 0 or -1 leaves
 					// its card unchanged.
-					if (slotIndex > 0)
+					if (slotIndex > 0 && originUserCardData != null)
 					{
 						originUserCardData.SetSpecialData(specialNo, slotIndex);
 					}
