@@ -88,8 +88,13 @@ namespace FENNODEX
             {
                 iterObject = _ingameEffectObjectList[key][i];
 
-                // Unlike the unit loop there is no null check, so a destroyed pooled effect throws
-                // here.
+                // As in the unit loop, entries destroyed elsewhere compare equal to null and are
+                // skipped.
+                if (iterObject == null)
+                {
+                    continue;
+                }
+
                 if (!iterObject.activeInHierarchy)
                 {
                     resultObject = iterObject;
