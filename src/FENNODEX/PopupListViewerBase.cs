@@ -374,7 +374,7 @@ namespace FENNODEX
 				}
 				else if(_lineUp == LineUpType.Horizon)
 				{
-					direction = _isListMoveForward ? -1 : 1;
+					direction = _isListMoveForward ? 1 : -1;
 				}
 				if(constraint.sqrMagnitude > 0.1f && scrollView.shouldMoveVertically)
 				{
