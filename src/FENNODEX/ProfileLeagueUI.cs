@@ -161,8 +161,8 @@ namespace FENNODEX
             iconPath = FENNODEXUtil.GetLeagueIconTexturePath(_profileData.userTier, _profileData.ladderLeagueData.maxLeagueTier, hasRecord);
             _bestLeagueIconTexture.mainTexture = ResourceLoader.LoadResource<Texture>(iconPath, true);
             if (hasRecord) {
-                _bestLeagueNameLabel.text = FENNODEXUtil.GetTierName(_profileData.ladderLeagueData.leagueTier);
-                _bestLeagueTrophyUIComponent.SetData(_profileData.ladderLeagueData.seasonScore, string.Empty);
+                _bestLeagueNameLabel.text = FENNODEXUtil.GetTierName(_profileData.ladderLeagueData.maxLeagueTier);
+                _bestLeagueTrophyUIComponent.SetData(_profileData.ladderLeagueData.maxSeasonScore, string.Empty);
             } else {
                 _bestLeagueNameLabel.text = "-";
                 _bestLeagueTrophyUIComponent.SetData(0, string.Empty);
@@ -177,8 +177,8 @@ namespace FENNODEX
                 // UI string 1091, a space, then the league number: prevLeagueNo 12 gives "<text>
                 // 12".
                 _lastLeagueSeasonLabel.text = TableUIString.GetUIString(1091) + " " + _profileData.ladderLeagueData.prevLeagueNo;
-                _lastLeagueNameLabel.text = FENNODEXUtil.GetTierName(_profileData.ladderLeagueData.leagueTier);
-                _lastLeagueTrophyUIComponent.SetData(_profileData.ladderLeagueData.seasonScore, string.Empty);
+                _lastLeagueNameLabel.text = FENNODEXUtil.GetTierName(_profileData.ladderLeagueData.prevLeagueTier);
+                _lastLeagueTrophyUIComponent.SetData(_profileData.ladderLeagueData.prevSeasonScore, string.Empty);
             } else {
                 // Cleared explicitly so a season label from a previously shown profile does not
                 // stay on screen.
