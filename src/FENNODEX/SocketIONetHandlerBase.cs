@@ -167,6 +167,7 @@ namespace FENNODEX
 				// StopCoroutine with a string only stops coroutines started by the same string,
 				// which is why ReconnectFlow is always started by name.
 				StopCoroutine("ReconnectFlow");
+				_isReconnecting = false;
 				ClearResponseDelegateList();
 			}
 		}
