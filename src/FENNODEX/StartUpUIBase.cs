@@ -22,6 +22,7 @@ namespace FENNODEX
 				return;
 			
 			OnInitialize();
+			_isInitialize = true;
 		}
 		#endregion
 	}

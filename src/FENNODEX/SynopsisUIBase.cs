@@ -20,6 +20,7 @@ namespace FENNODEX
 				return;
 			
 			OnInitialize();
+			_isInitialize = true;
 		}
 		#endregion
 	}
