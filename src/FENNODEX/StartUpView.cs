@@ -292,7 +292,7 @@ namespace FENNODEX
 						GSingleton<StorageEvent>.instance.SetContentsEventData( jsonData["events"] );
 				}
 
-				if( jsonData.ContainsKey("shopItemLimits") )
+				if( res.DecodeDic().ContainsKey("shopItemLimits") )
 				{
 					HTTPResponse[] shopItemLimits = res.DecodeArr("shopItemLimits");
 					GSingleton<StorageUser>.instance.SetShopItemLimitDataList(shopItemLimits);
