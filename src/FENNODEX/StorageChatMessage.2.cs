@@ -261,9 +261,8 @@ namespace FENNODEX
 				}
 				channelRoomData.AddChatSequenceList(chatData.sequence);
 
-				// While the cap is still -1, any non-empty list is over it, so trimming runs on
-				// each add.
-				if(_chatMessageDataList.Count > _maxChattingCount)
+				// While the cap is still -1, no cap is set and nothing is trimmed.
+				if(_maxChattingCount >= 0 && _chatMessageDataList.Count > _maxChattingCount)
 				{
 					// Battle requests, donations and notices are kept; only other chat types are
 					// trimmed, oldest first.
