@@ -298,19 +298,26 @@ namespace FENNODEX
             BinaryFormatter formatter = new BinaryFormatter();
             MemoryStream memoryStream = new MemoryStream();
 
-            using(FileStream fileStream = new FileStream(path + fileName + ".dat", FileMode.Open))
+            try
             {
-                using(GZipStream zipStream = new GZipStream(fileStream, CompressionMode.Decompress))
+                using(FileStream fileStream = new FileStream(path + fileName + ".dat", FileMode.Open))
                 {
-                    int nRead = 0;
-                    while((nRead = zipStream.Read(buffer, 0, buffer.Length)) > 0)
+                    using(GZipStream zipStream = new GZipStream(fileStream, CompressionMode.Decompress))
                     {
-                        memoryStream.Write(buffer, 0, nRead);
+                        int nRead = 0;
+                        while((nRead = zipStream.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            memoryStream.Write(buffer, 0, nRead);
+                        }
+                        memoryStream.Position = 0;
+                        memoryStream.Seek(0, SeekOrigin.Begin);
+                        recordData = formatter.Deserialize(memoryStream) as RecordData;
                     }
-                    memoryStream.Position = 0;
-                    memoryStream.Seek(0, SeekOrigin.Begin);
-                    recordData = formatter.Deserialize(memoryStream) as RecordData;
                 }
+            }
+            catch (Exception)
+            {
+                return null;
             }
 
             return recordData;
@@ -350,19 +357,26 @@ namespace FENNODEX
             BinaryFormatter formatter = new BinaryFormatter();
             MemoryStream memoryStream = new MemoryStream();
 
-            using(FileStream fileStream = new FileStream(path + fileName + ".dat", FileMode.Open))
+            try
             {
-                using(GZipStream zipStream = new GZipStream(fileStream, CompressionMode.Decompress))
+                using(FileStream fileStream = new FileStream(path + fileName + ".dat", FileMode.Open))
                 {
-                    int nRead = 0;
-                    while((nRead = zipStream.Read(buffer, 0, buffer.Length)) > 0)
+                    using(GZipStream zipStream = new GZipStream(fileStream, CompressionMode.Decompress))
                     {
-                        memoryStream.Write(buffer, 0, nRead);
+                        int nRead = 0;
+                        while((nRead = zipStream.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            memoryStream.Write(buffer, 0, nRead);
+                        }
+                        memoryStream.Position = 0;
+                        memoryStream.Seek(0, SeekOrigin.Begin);
+                        battleData = formatter.Deserialize(memoryStream) as ReplayBattleData;
                     }
-                    memoryStream.Position = 0;
-                    memoryStream.Seek(0, SeekOrigin.Begin);
-                    battleData = formatter.Deserialize(memoryStream) as ReplayBattleData;
                 }
+            }
+            catch (Exception)
+            {
+                return null;
             }
 
             return battleData;
