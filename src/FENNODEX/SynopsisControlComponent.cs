@@ -57,6 +57,8 @@ namespace FENNODEX
             this._animationPrefix           = animationPrefix;
             this._animationOrder            = animationOrder;
             this._synopsisEndAction         = endAction;
+            this._currentCutOrder           = 0;
+            this._isSynopsisEnd             = false;
 
             this.gameObject.SetActive(true);
             
