@@ -391,6 +391,9 @@ namespace FENNODEX
                 int tableNo = int.Parse(_tableNo.text);
                 int level = int.Parse(_level.text);
 
+                if (!TableCard.GetSheet().ContainsKey(tableNo) || level <= 0)
+                    return;
+
                 // The spawn is scheduled 10,000,000 ticks after the battle's current play time.
                 long resultTick = QUADABEX.MonoSingleton<BattleController>.instance.battleManager.battleTimer.playTimeTicks + (long)10000000; //소환 시간
 
