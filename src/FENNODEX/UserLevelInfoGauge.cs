@@ -41,6 +41,7 @@ namespace FENNODEX
 		private int 	_userMaxLevel = 0;
 		
 		private	bool	_isInitialize = false;
+		private	bool	_isBlocking = false;
 		
 		public UIWidget uiWidget { get { return _uiWidget; } }
 		public float directionTime { get { return _directionTime; } }
@@ -129,6 +130,7 @@ namespace FENNODEX
 				// The coroutine is started by name so that StopCoroutine with the same string can
 				// stop it.
 				StopCoroutine("GainEffect");
+				ReleaseBlocker();
 				StartCoroutine("GainEffect", startDelay);
 			}
 			else
@@ -145,7 +147,20 @@ namespace FENNODEX
 		public void StopDirection()
 		{
 			StopCoroutine("GainEffect");
+			ReleaseBlocker();
 			SetUI(_currentExp, _currentMaxExp, _currentLevel);
+		}
+		
+		private void OnDisable()
+		{
+			ReleaseBlocker();
+		}
+		
+		private void ReleaseBlocker()
+		{
+			if(_isBlocking == false) return;
+			_isBlocking = false;
+			GlobalUIEventBlocker.instance.SetEventBlocker(false, BLOCK_KEY);
 		}
 		
 		/// <summary>
@@ -205,6 +220,7 @@ namespace FENNODEX
 				// Blocks UI input during a level-up until the popup is opened. The same key
 				// releases the block.
 				GlobalUIEventBlocker.instance.SetEventBlocker(true, BLOCK_KEY);
+				_isBlocking = true;
 			}
 			yield return new WaitForSeconds(startDelay);
 			
@@ -278,7 +294,7 @@ namespace FENNODEX
 				// if several levels were gained.
 				popup.SetData(_currentLevel-1, _currentLevel, GSingleton<StorageUser>.instance.userData.tier);
 				
-				GlobalUIEventBlocker.instance.SetEventBlocker(false, BLOCK_KEY);
+				ReleaseBlocker();
 			}
 			
 			// Counts from the previous experience to the current one over the full _directionTime.
