@@ -102,7 +102,7 @@ namespace FENNODEX
 
             // The items are read by key 0..Count-1, which assumes the child list keys are
             // consecutive from 0 and line up with upgradeCost.
-            for (int i = 0; i < _castleStatInfoDic.Count; i++)
+            for (int i = 0; i < _castleStatInfoDic.Count && i < upgradeCost.Count; i++)
             {
                 _castleStatInfoDic[i].SetData(_prevLevel - 1, cardTableData, castleData, prevStatData, currStatData, cardInfoControlData, upgradeCost[i], false);
             }
@@ -133,7 +133,7 @@ namespace FENNODEX
                 }
             }
 
-            for (int i = 0; i < _guardianStatInfoDic.Count; i++)
+            for (int i = 0; i < _guardianStatInfoDic.Count && i < upgradeCost.Count; i++)
             {
                 _guardianStatInfoDic[i].SetData(_prevLevel - 1, guardianCardTableData, guardianData, guardianPrevStatData, guardianCurrStatData, guardianCardInfoControlData, upgradeCost[i], false);
             }
