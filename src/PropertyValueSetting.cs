@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Reflection;
+using System.Globalization;
 
 /// <summary>
 /// Sets a named public property on any object from a string, converting the string to the
@@ -66,7 +67,7 @@ public class PropertyValueSetting : MonoBehaviour
         }
         else if (propertyInfo.PropertyType == typeof(float))
         {
-            value = Convert.ToSingle(_settingValue);
+            value = Convert.ToSingle(_settingValue, CultureInfo.InvariantCulture);
         }
         else if (propertyInfo.PropertyType == typeof(bool))
         {
@@ -78,7 +79,7 @@ public class PropertyValueSetting : MonoBehaviour
         }
         else if (propertyInfo.PropertyType == typeof(ParticleSystem.MinMaxCurve))
         {
-            value = new ParticleSystem.MinMaxCurve(Convert.ToSingle(_settingValue));
+            value = new ParticleSystem.MinMaxCurve(Convert.ToSingle(_settingValue, CultureInfo.InvariantCulture));
         }
 
         // For other property types, value stays null. A null reaches SetValue, and a value type
