@@ -137,6 +137,7 @@ namespace QUADABEX
                 return;
 
             _basePushAlarmInfoDictionary.Remove(pushRegisterID);
+            RemoveRegisterPushAlarm(pushRegisterID);
 
 
             Debug.Log("[LocalPushBase] RemovePushAlarm, ParanoidPush RemoveAlarm regID=" + pushRegisterID);
