@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace QUADABEX
 {
@@ -30,9 +31,9 @@ namespace QUADABEX
 			}
 			if( splitData[4] != "-1" )
 			{
-				// Convert.ToSingle uses the current culture, so a decimal such as "1.5" depends on
+				// Parsed with the invariant culture, so a decimal such as "1.5" does not depend on
 				// the device's decimal separator.
-				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[4]) );
+				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture) );
 			}
 			if( splitData[5] != "-1" )
 			{
@@ -40,7 +41,7 @@ namespace QUADABEX
 			}
 			if( splitData[6] != "-1" )
 			{
-				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[6]) );
+				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture) );
 			}
 		}
 	
