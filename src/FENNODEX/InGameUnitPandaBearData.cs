@@ -344,9 +344,8 @@ namespace FENNODEX
 			if (_multiTriggerTickList.Count > 0)
 			{
 				curPlayTime = _multiTriggerTickList[0];
-				// Fires when the countdown reaches the base trigger time, unlike the normal
-				// attack, which fires at zero.
-				if (curPlayTime - _specialAttackTriggerTimeTicks <= 0)
+				// Fires when the countdown reaches zero, as the normal attack does.
+				if (curPlayTime <= 0)
 				{
 					_multiTriggerTickList.RemoveAt(0);
 
