@@ -227,9 +227,10 @@ namespace FENNODEX
 			base.SetSimpleInfoFunc(this.PlayerRankingSimpleInfoItemClick);
 			base.SetSimpleInfoGap(85, PopupListViewerBase.LineUpType.Vertical, 1);
 
-			// This only fills the location choices when the filter data has already been loaded.
-			// Each choice index maps to the filter string at the same index, or to an empty string
+			// The filter data is loaded by SetRankingOptionToDefault, called here before the
+			// location choices are filled. Each choice index maps to the filter string at the same index, or to an empty string
 			// when the string list is shorter than the value list.
+			SetRankingOptionToDefault();
 			if (_rankingLocationTypeFilterData != null)
 			{
 				string locationTypeValue = string.Empty;

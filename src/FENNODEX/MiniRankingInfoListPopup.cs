@@ -77,8 +77,10 @@ namespace FENNODEX
             SetSimpleInfoFunc(PlayerRankingSimpleInfoItemClick);
             SetSimpleInfoGap(85, LineUpType.Vertical, 1);
             
-            // The location dictionary is filled only if the filter data was already loaded when
-            // this runs. Keys are the list positions, and missing labels become empty strings.
+            // The filter data is loaded by SetRankingOptionToDefault, called here before the
+            // location dictionary is filled. Keys are the list positions, and missing labels
+            // become empty strings.
+            SetRankingOptionToDefault();
             if (_rankingLocationTypeFilterData != null)
             {                
                 string stringHelper = string.Empty;
