@@ -11,7 +11,18 @@ public class TableSingleton<T> where T : class, new()
         {
             if (_instance == null)
             {
-                _instance = new T();
+                // The tables are text with a decimal point; they are read the same whatever the
+                // device's culture.
+                System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                try
+                {
+                    _instance = new T();
+                }
+                finally
+                {
+                    System.Globalization.CultureInfo.CurrentCulture = culture;
+                }
                 TableSingletonManager.AddTableSingletonClearActionList(ClearTableSingleton);
             }
 

@@ -21,8 +21,8 @@ namespace FENNODEX
         public InGameBuildingKingOfMarsData(SortedDictionary<ulong, InGameSummonDataBase> fieldUnitList, ulong objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX)
             : base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
         {
-            _summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 1000.0f);
-            _cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * (float)TimeSpan.TicksPerSecond);
+            _summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 1000.0f);
+            _cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * (float)TimeSpan.TicksPerSecond);
         }
 
         protected override object CloneData()

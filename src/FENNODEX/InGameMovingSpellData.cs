@@ -40,8 +40,8 @@ namespace FENNODEX
 
             // Property 0 is the duration in seconds (for example 2 becomes 20,000,000 ticks);
             // property 1 is the range in tiles, multiplied by the tile size.
-            _durationTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * (10 * 1000 * 1000));
-            _movingRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * _stageTileSize);
+            _durationTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * (10 * 1000 * 1000));
+            _movingRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * _stageTileSize);
 
             _movingType = movingType;
 

@@ -49,10 +49,10 @@ namespace FENNODEX
 			// Value3 : 스킬 데미지는?
 			// Value4 : 스킬 스테이터스 이펙트 번호
 
-			_specialAttackRange = (int) (Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 0.5f * tileSize);
+			_specialAttackRange = (int) (Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 0.5f * tileSize);
 			// Multiplier applied to the unit's normal attack damage for every unit hit by the
 			// special attack.
-			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
 			// May be null; PullTheSpecialAttackTrigger then sends no status effects and still
 			// deals damage.
 			_specialAttackStatusEffectDataList = TableUnitStatusEffectAdd.GetData(Convert.ToInt32(_tableUnitData.propertyValueList[3]));

@@ -41,7 +41,7 @@ namespace FENNODEX
 		{
 			_specialMotionPossibleCount = Convert.ToInt32(_tableUnitData.propertyValueList[0]);
 
-			float healVal = Convert.ToSingle(_tableUnitData.propertyValueList[1]);
+			float healVal = Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture);
 			// The heal amount is fixed at construction as the attack stat times the table ratio.
 			// Example: attack 40 with a ratio of 1.5 heals 60.
 			_specialMotionHeal = _tableUnitStatData.attack * healVal; 

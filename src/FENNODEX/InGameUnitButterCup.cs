@@ -26,11 +26,11 @@ namespace FENNODEX
         {
             // Property slots by index: 0 is the countdown in seconds, 1 the damage multiplier, 2
             // the speed multiplier, 3 the target cap, 4 the strike range in tiles.
-            _specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[1]);
-            _specialActionIncreaseValue = Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+            _specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture);
+            _specialActionIncreaseValue = Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
             _specialAttackTargetCount = Convert.ToInt32(_tableUnitData.propertyValueList[3]);
             // Range is stored in position units, e.g. 1.5 tiles with a tile size of 100 gives 150.
-            _specialAttackStrikeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[4]) * GSingleton<StageManager>.instance.tileSize);
+            _specialAttackStrikeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[4], System.Globalization.CultureInfo.InvariantCulture) * GSingleton<StageManager>.instance.tileSize);
 
         }
 
@@ -63,7 +63,7 @@ namespace FENNODEX
         {
             // Seconds to ticks at 10,000,000 per second, e.g. 2.5 becomes 25,000,000. This is a
             // full reset, so no overshoot is carried over.
-            _specialActionTriggerTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f);
+            _specialActionTriggerTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 10000000f);
         }
 
         protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)

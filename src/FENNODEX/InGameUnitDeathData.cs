@@ -130,7 +130,7 @@ namespace FENNODEX
 
         private void ResetSpecialSummonCoolTime(long  deltaTimeTicks)
         {
-            _specialSummonCoolTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f + deltaTimeTicks);
+            _specialSummonCoolTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 10000000f + deltaTimeTicks);
         }
     }
 }

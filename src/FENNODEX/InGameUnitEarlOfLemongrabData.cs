@@ -31,10 +31,10 @@ namespace FENNODEX
 										: base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX) 
 		{
 			// Hard code
-			_specialAttackRange = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 0.5f * tileSize);		// 타일 사이즈의 반
+			_specialAttackRange = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 0.5f * tileSize);		// 타일 사이즈의 반
 			// Multiplier applied to the normal attack damage when the special attack lands, not a
 			// flat damage value.
-			_specialAttackDamage = System.Convert.ToSingle(_tableUnitData.propertyValueList[2]);			// 반지름이 좁아지며 데미지가 증가
+			_specialAttackDamage = System.Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);			// 반지름이 좁아지며 데미지가 증가
 			// May be null when the table has no entry. PullTheSpecialAttackTrigger then deals
 			// damage without status effects.
 			_specialAttackStatusEffectDataList = QUADABEX.TableUnitStatusEffectAdd.GetData(System.Convert.ToInt32(_tableUnitData.propertyValueList[3]));	// 상태이상 추가

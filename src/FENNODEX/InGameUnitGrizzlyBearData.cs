@@ -48,8 +48,8 @@ namespace FENNODEX
         public InGameUnitGrizzlyBearData(SortedDictionary<UInt64, InGameSummonDataBase> fieldUnitList, UInt64 objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX) : base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
         {
             // unitSkill
-            _specialAttackStrikeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * tileSize);
-            _specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+            _specialAttackStrikeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * tileSize);
+            _specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
             // May be null when the table has no entry; PullTheSpecialAttackTrigger then applies
             // damage with no status effects.
             _specialAttackStatusEffectDataList = TableUnitStatusEffectAdd.GetData(Convert.ToInt32(_tableUnitData.propertyValueList[3]));

@@ -31,7 +31,7 @@ namespace FENNODEX
         public InGameUnitGunterData(SortedDictionary<UInt64, InGameSummonDataBase> fieldUnitList, UInt64 objSeqNo, UnitSpawnData data, int summonUnitIdx, int tileSize, int offsetPosX) : base(fieldUnitList, objSeqNo, data, summonUnitIdx, tileSize, offsetPosX)
         {
             // unitSkill, 0.1 초단위 동작 대응을 위함
-            _cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * BATTLE_DEFINED.TICKS_IN_SECONDS);
+            _cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * BATTLE_DEFINED.TICKS_IN_SECONDS);
         }
 
         protected override object CloneData()

@@ -30,10 +30,10 @@ namespace FENNODEX
 		{
 			// Range is table property [1] in tiles scaled by tileSize, e.g. 2.5 tiles at tileSize
 			// 100 gives 250 position units, truncated to int.
-			_specialMotionRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * tileSize);
+			_specialMotionRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * tileSize);
 			// Shield amount is attack times table property [2], e.g. attack 80 and factor 0.5 give
 			// 40 shield HP.
-			_addShieldHP = _tableUnitStatData.attack * Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			_addShieldHP = _tableUnitStatData.attack * Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
 			// Starts the full cooldown, so no shield search happens until property [0] seconds
 			// have elapsed.
 			ResetSpecialMotionPossibleTime();
@@ -201,7 +201,7 @@ namespace FENNODEX
 		// 특수 모션을 사용 제한 시간을 재설정
 		private void ResetSpecialMotionPossibleTime()
 		{
-			_specialMotionPossibleTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * GameUtil.TIME_SECONDS_TO_TICKS_FACTOR);
+			_specialMotionPossibleTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * GameUtil.TIME_SECONDS_TO_TICKS_FACTOR);
 		}
 
 		//--------------------------------------------------------------------------------

@@ -28,7 +28,7 @@ namespace FENNODEX
 		{
 			_isSummonAttack = false;
 			// Clone delay is table property [0] in seconds, converted to ticks.
-			_cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * GameUtil.TIME_SECONDS_TO_TICKS_FACTOR);
+			_cloneSummonTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * GameUtil.TIME_SECONDS_TO_TICKS_FACTOR);
 		}
 
 		protected override object CloneData()

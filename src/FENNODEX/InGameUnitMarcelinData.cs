@@ -23,10 +23,10 @@ namespace FENNODEX
 		{
 			// propertyValueList[1] is the forward spawn offset, scaled by 1000 into position
 			// units; e.g. 1.5 becomes 1500.
-			_summonPosAddValue = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 1000f);
+			_summonPosAddValue = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 1000f);
 			// propertyValueList[2] is an extra delay in seconds before the clone appears,
 			// converted to ticks.
-			_cloneSummonTimeTicks = (long)(System.Convert.ToSingle(_tableUnitData.propertyValueList[2]) * MDEF.NumFloatTicks);
+			_cloneSummonTimeTicks = (long)(System.Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture) * MDEF.NumFloatTicks);
 		}
 
 		protected override object CloneData()
@@ -118,7 +118,7 @@ namespace FENNODEX
 		/// </summary>
 		private void ResetSpecialSummonCoolTime(long deltaTimeTicks)
         {
-			this._specialSummonCoolTimeTicks = (long)((System.Convert.ToSingle(_tableUnitData.propertyValueList[0]) * MDEF.NumFloatTicks) + deltaTimeTicks);
+			this._specialSummonCoolTimeTicks = (long)((System.Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * MDEF.NumFloatTicks) + deltaTimeTicks);
 		}
 
 		/// <summary>

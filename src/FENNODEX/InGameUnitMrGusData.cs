@@ -24,9 +24,9 @@ namespace FENNODEX
 		{
 			// The half-width in tiles is truncated to an int before scaling; e.g. 3 becomes 1
 			// tile, not 1.5, and values under 2 give a range of zero.
-			_specialAttackRange = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 0.5f) * tileSize;
+			_specialAttackRange = (int)(System.Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 0.5f) * tileSize;
 			// Multiplier applied to normal attack damage for each special attack hit.
-			_specialAttackDamage = System.Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			_specialAttackDamage = System.Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		protected override object CloneData()

@@ -38,10 +38,10 @@ namespace FENNODEX
 			_specialAttackCount = Convert.ToInt32(_tableUnitData.propertyValueList[0]);
 			// Range is in tiles, turned into position units here; for example 1.5 tiles at
 			// tileSize 100 gives 150.
-			_specialAttackTargetingRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * tileSize);
+			_specialAttackTargetingRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * tileSize);
 			_specialAttackStatusEffectDataList = TableUnitStatusEffectAdd.GetData(
 				Convert.ToInt32(_tableUnitData.propertyValueList[2]));
-			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[3]);
+			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[3], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

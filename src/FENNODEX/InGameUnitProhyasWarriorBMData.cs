@@ -31,9 +31,9 @@ namespace FENNODEX
 		{
 			// Property [0] is the delay in seconds, turned into ticks; for example 0.5 becomes
 			// 5,000,000.
-			_secondAttackSummonDelayTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000f);
+			_secondAttackSummonDelayTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 10000000f);
 			// Property [1] is scaled by 1000 into position units; for example 0.2 gives 200.
-			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 1000f);
+			_summonPosAddValue = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 1000f);
 		}
 
 		protected override System.Object CloneData()

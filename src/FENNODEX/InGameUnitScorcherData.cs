@@ -32,7 +32,7 @@ namespace FENNODEX
 		{
 			// Table properties: [0] number of swaps, [1] swap range in tiles.
 			_exchangePositionCount = Convert.ToInt32(_tableUnitData.propertyValueList[0]);
-			_exchangeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * _stageTileSize);
+			_exchangeRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * _stageTileSize);
 		}
 
 		protected override System.Object CloneData()

@@ -25,9 +25,9 @@ namespace FENNODEX
 		{
 			// Property 1 is in tiles and treated as a diameter; e.g. 3 tiles at tile size 100
 			// gives radius 150.
-			_specialAttackRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * 0.5f * tileSize);
+			_specialAttackRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * 0.5f * tileSize);
 
-			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2]);
+			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
 
 			// Property 3 is a status-effect table id; the lookup may give null, which the special
 			// trigger checks.

@@ -27,11 +27,11 @@ namespace FENNODEX
 		{
 			// Grab range is stored in position units: a table value of 1.5 with tile size 100
 			// gives 150.
-			this._specialMotionRange = (int)(System.Convert.ToSingle(this._tableUnitData.propertyValueList[1]) * tileSize);
+			this._specialMotionRange = (int)(System.Convert.ToSingle(this._tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * tileSize);
 			// The table gap is scaled by 1000 before use; a value of 2 places the pulled unit 2000
 			// units from this one.
 			this._grabPosGap = System.Convert.ToInt32(this._tableUnitData.propertyValueList[2]) * 1000;
-			this._grabDamageRate = System.Convert.ToSingle(this._tableUnitData.propertyValueList[3]);
+			this._grabDamageRate = System.Convert.ToSingle(this._tableUnitData.propertyValueList[3], System.Globalization.CultureInfo.InvariantCulture);
 
 			this.ResetSpecialMotionPossibleTime();
 		}
@@ -239,7 +239,7 @@ namespace FENNODEX
 		private void ResetSpecialMotionPossibleTime()
 		{
 			// Converts the table's cooldown in seconds to ticks, e.g. 3.5 becomes 35,000,000.
-			this._specialMotionPossibleTimeTicks = (long)(System.Convert.ToSingle(this._tableUnitData.propertyValueList[0]) * 10000000.0f);
+			this._specialMotionPossibleTimeTicks = (long)(System.Convert.ToSingle(this._tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 10000000.0f);
 		}
 
 		protected override void UpdateSummoning(long deltaTimeTicks, long playTimeTicks)

@@ -32,14 +32,14 @@ namespace FENNODEX
 		{
 			// Table ranges are given in tiles and stored in position units. For example, 1.5 tiles
 			// at tileSize 100 gives 150; the cast truncates toward zero.
-			_specialActionTriggerRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1]) * (float)tileSize);
+			_specialActionTriggerRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[1], System.Globalization.CultureInfo.InvariantCulture) * (float)tileSize);
 			// This is a multiplier applied to the normal attack damage in
 			// PullTheSpecialAttackTrigger, not a flat amount.
-			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2]);
-			_specialAttackTriggerRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[3]) * (float)tileSize);
+			_specialAttackDamage = Convert.ToSingle(_tableUnitData.propertyValueList[2], System.Globalization.CultureInfo.InvariantCulture);
+			_specialAttackTriggerRange = (int)(Convert.ToSingle(_tableUnitData.propertyValueList[3], System.Globalization.CultureInfo.InvariantCulture) * (float)tileSize);
 			// This multiplies the normal speed during the dash. For example, 2.0 doubles the move
 			// per tick.
-			_specialActionIncreaseValue = Convert.ToSingle(_tableUnitData.propertyValueList[4]);
+			_specialActionIncreaseValue = Convert.ToSingle(_tableUnitData.propertyValueList[4], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		#endregion
 		
@@ -132,7 +132,7 @@ namespace FENNODEX
 		private void ResetSpecialStatePossibleCoolTime()
 		{
 			// 1 Tick = 0.1 microsecond
-			_specialStatePossibleCoolTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[5]) * 10000000.0f);
+			_specialStatePossibleCoolTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[5], System.Globalization.CultureInfo.InvariantCulture) * 10000000.0f);
 		}
 		
 		// 특수상태 가능 쿨타임을 갱신합니다.
@@ -145,7 +145,7 @@ namespace FENNODEX
 		private void ResetSpecialAttackWaitTime()
 		{
 			// 1 Tick = 0.1 microsecond
-			_specialAttackWaitTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0]) * 10000000.0f);
+			_specialAttackWaitTimeTicks = (long)(Convert.ToSingle(_tableUnitData.propertyValueList[0], System.Globalization.CultureInfo.InvariantCulture) * 10000000.0f);
 		}
 		
 		// 특수 공격이 가능한지를 확인합니다.

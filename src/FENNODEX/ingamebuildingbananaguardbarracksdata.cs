@@ -43,8 +43,8 @@ namespace FENNODEX
 		{
 			// propertyValueList must hold at least two entries convertible to float; index 0 is
 			// the spawn offset and index 1 the spawn delay in seconds.
-			this._summonPosAddValue = ( int )( Convert.ToSingle( this._tableUnitData.propertyValueList[ 0 ] ) * 1000.0f );
-			this._cloneSummonTimeTicks = ( long )( Convert.ToSingle( this._tableUnitData.propertyValueList[ 1 ] ) * (float)TimeSpan.TicksPerSecond );
+			this._summonPosAddValue = ( int )( Convert.ToSingle( this._tableUnitData.propertyValueList[ 0 ], System.Globalization.CultureInfo.InvariantCulture ) * 1000.0f );
+			this._cloneSummonTimeTicks = ( long )( Convert.ToSingle( this._tableUnitData.propertyValueList[ 1 ], System.Globalization.CultureInfo.InvariantCulture ) * (float)TimeSpan.TicksPerSecond );
 		}
 
 		/// <summary>

@@ -65,8 +65,8 @@ namespace QUADABEX
 			if (splitData[1] != "-1") { _aIFunctionTypeList.Add((AIFunctionType)Convert.ToInt32(splitData[1])); }
 			if (splitData[2] != "-1") { _aIFunctionActivateTypeList.Add((AIFunctionActivateType)Convert.ToInt32(splitData[2])); }
 			_middleUnitCount = Convert.ToInt32(splitData[3]);
-			// Convert.ToSingle parses with the current culture, so under a culture that uses a
-			// comma decimal separator a cell like "0.5" fails or reads differently.
+			// The table is read with the invariant culture (TableSingleton), so a cell like "0.5"
+			// reads the same under a culture that uses a comma decimal separator.
 			_middleUnitManaTotal = Convert.ToSingle(splitData[4]);
 			_unitMiddleSummonPercentage = Convert.ToSingle(splitData[5]);
 			if (splitData[6] != "-1") { _aIFunctionTypeList.Add((AIFunctionType)Convert.ToInt32(splitData[6])); }

@@ -69,8 +69,8 @@ namespace QUADABEX
 				_attackPossibleSummonTypeList.Add((UnitSummonType)(Convert.ToInt32(splitData[5])));
 			_flyingType = (FlyingType)(Convert.ToInt32(splitData[6]));
 			_minionNo = Convert.ToInt32(splitData[7]);
-			// Convert.ToSingle uses the current culture, so decimal separators in the sheet must
-			// match it.
+			// The table is read with the invariant culture (TableSingleton), so the sheet's
+			// decimal point reads the same on every device.
 			_targetCount = Convert.ToSingle(splitData[8]);
 			_strikeRange = Convert.ToSingle(splitData[9]);
 			_attackSpeed = Convert.ToSingle(splitData[10]);
