@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using QUADABEX;
 using Xunit;
 
@@ -84,5 +85,21 @@ public class TableTests
         Assert.Equal(21, TableAIFunction.GetData(aiTableData.aIFunctionData).aIFunctionTypeList.Count);
         Assert.Equal(new List<int> { 1 }, TableAIBaseInfo.GetData(1).aICardLvList);
         Assert.Equal(0, TableAICalibration.GetData(aiTableData.calibrationData).aICastleLv);
+
+        // On a device whose culture writes a decimal comma the stage still gains 0.5 mana a step.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo decimalComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        decimalComma.NumberFormat.NumberDecimalSeparator = ",";
+        decimalComma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = decimalComma;
+        try
+        {
+            TableSingletonManager.ClearAllTableSingleton();
+            Assert.Equal(0.5f, TableStage.GetIncreaseMana((int)LadderTier.Prologue));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
