@@ -114,5 +114,16 @@ public partial class KingdomTests : IDisposable
         Assert.Equal(99UL, loadedBattle.seedID);
         Assert.Equal(battleData.unitSpawnDataList[0], loadedBattle.unitSpawnDataList[0]);
         Assert.Equal(battleData.emoticonDataList[1], loadedBattle.emoticonDataList[1]);
+
+        // Files cut short (the app killed while saving) leave the record out and the battle unread.
+        foreach (string folder in new[] { "ReplayRecord", "ReplayBattle" })
+        {
+            string path = UnityEngine.Application.persistentDataPath + "/" + folder + "/" + owner + "/" + loadedRecord.dataFileName + ".dat";
+            File.WriteAllBytes(path, File.ReadAllBytes(path)[..10]);
+        }
+        StorageReplay cutStorage = new StorageReplay();
+        cutStorage.LoadLocalDataList(owner);
+        Assert.Empty(cutStorage.recordDataList);
+        Assert.Null(cutStorage.LoadReplayBattleDataLocal(owner, loadedRecord.dataFileName));
     }
 }
