@@ -449,8 +449,8 @@ namespace FENNODEX
 
 			_targetList.Clear();
 
-			// The primary target is added before the area scan; if the scan also returns it, that
-			// unit is in the list twice.
+			// The primary target is added before the area scan, which skips it
+			// (IsRangeAttackableTargetCheck), so it is in the list once.
 			_targetList.Add(_specialFirstTargetUnitSeq);
 
 			System.Collections.IDictionaryEnumerator paEnumerator = (System.Collections.IDictionaryEnumerator)( _fieldUnitList.GetEnumerator() );
