@@ -1164,7 +1164,7 @@ namespace FENNODEX
                 // of the furthest user-occupied tile and the nearest AI-occupied tile. When no AI
                 // unit is on the line, aiDistanceMin stays int.MaxValue, and the clamp below then
                 // applies.
-                startTileNo = (int)System.Math.Min((long)startTileNo + System.Math.Max(userDistanceMax, aiDistanceMin), (long)maxTileNo);
+                startTileNo = (int)System.Math.Min((long)startTileNo + System.Math.Max(userDistanceMax, aiDistanceMin), maxTileNo);
 
                 // The start tile is clamped so that at least the tile before the last index
                 // remains a candidate.
