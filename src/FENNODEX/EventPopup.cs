@@ -229,7 +229,7 @@ namespace FENNODEX
 			}
 			eventQuestButton.SetSelected(true);
 
-			// ui에 따라 달라짐 - NUIT-13195
+			// ui에 따라 달라짐
 			EventUIType eventUIType = TableEventQuest.GetEventUIType(eventQuestButton.eventData.increase);
 			
 			// All panels are hidden first so only the selected type's panel remains active.
