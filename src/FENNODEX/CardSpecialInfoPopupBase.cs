@@ -258,11 +258,27 @@ namespace FENNODEX
 				return;
 			}
 
+			if (!this.SetCategoryData())
+			{
+				return;
+			}
+
+			// 0 makes SetUI fall back to the card's own table number.
+			int unitTableNo = 0;
+			this.SetUI(unitTableNo);
+		}
+
+		/// <summary>
+		/// Fills the detail data, add-on panel and list of the current category. False when no
+		/// add-on stands for the category's special type.
+		/// </summary>
+		private bool SetCategoryData()
+		{
 			this._detailSpecialData = this._cardSpecialData.GetDetailSpecialData(this._currentSpecialCategoryIndex);
 			if (!this._cardSpecialInfoPopupAddonDictionary.ContainsKey((int)this._detailSpecialData.specialType))
 			{
-				QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SetData, _specialTypeAddonDictionary not contain key. key= ", this._detailSpecialData.specialType);
-				return;
+				QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SetCategoryData, _specialTypeAddonDictionary not contain key. key= ", this._detailSpecialData.specialType);
+				return false;
 			}
 			this._currentCardSpecialInfoPopupAddonBase = this._cardSpecialInfoPopupAddonDictionary[(int)this._detailSpecialData.specialType];
 			this.SetSpecialDataList();
@@ -271,11 +287,8 @@ namespace FENNODEX
 			bool isUsingListItem = this.GetSpecialSettingAble();
 			this._currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(isUsingListItem);
 
-			this._currentCardSpecialInfoPopupAddonBase.SetData(this._cardSpecialData, this._detailSpecialData, cardData);
-
-			// 0 makes SetUI fall back to the card's own table number.
-			int unitTableNo = 0;
-			this.SetUI(unitTableNo);
+			this._currentCardSpecialInfoPopupAddonBase.SetData(this._cardSpecialData, this._detailSpecialData, this._cardData);
+			return true;
 		}
 
 		private void SetActiveAllInGameUnit(bool isActive)
@@ -458,17 +471,13 @@ namespace FENNODEX
 			}
 			this._currentSpecialCategoryIndex = categoryIndex;
 
-			this._detailSpecialData = this._cardSpecialData.GetDetailSpecialData(this._currentSpecialCategoryIndex);
-			if (!this._cardSpecialInfoPopupAddonDictionary.ContainsKey((int)this._detailSpecialData.specialType))
+			if (!this.SetCategoryData())
 			{
-				QUADABEX.Debug.LogErrorWithAdditionalData("[CardSpecialInfoPopupBase] SelectSpecialCategory, _specialTypeAddonDictionary not contain key. key= ", this._detailSpecialData.specialType);
 				return;
 			}
-			this._currentCardSpecialInfoPopupAddonBase = this._cardSpecialInfoPopupAddonDictionary[(int)this._detailSpecialData.specialType];
-			this.SetSpecialDataList();
-			this._currentCardSpecialInfoPopupAddonBase.SetSpecialSettingAble(this.GetSpecialSettingAble());
-			this._currentCardSpecialInfoPopupAddonBase.SetData(this._cardSpecialData, this._detailSpecialData, this._cardData);
 
+			// Cleared so SetUI rebuilds the view for the new category instead of replaying the
+			// attack of the card it already shows.
 			this._currentCardTableData = null;
 			int notuseTableCardNo = 0;
 			this.SetUI(notuseTableCardNo);
