@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace QUADABEX{
     /// <summary>
@@ -145,12 +144,12 @@ namespace QUADABEX{
             _advertisementPackSlotCount = Convert.ToInt32(splitData[50]);
             // Columns 51 and 53–56 are read as float, not int. A table cell with a fraction is
             // valid here, but the same cell in any int column would throw.
-            _cardSummonReservationCost = Convert.ToSingle(splitData[51], CultureInfo.InvariantCulture);
+            _cardSummonReservationCost = Convert.ToSingle(splitData[51]);
             _heartBeatTime = Convert.ToInt32(splitData[52]);
-            _boosterRightOffOpenTime = Convert.ToSingle(splitData[53], CultureInfo.InvariantCulture);
-            _boosterRightOffOpenCandy = Convert.ToSingle(splitData[54], CultureInfo.InvariantCulture);
-            _speechBubbleImgReExposure = Convert.ToSingle(splitData[55], CultureInfo.InvariantCulture);
-            _plunderModeCardSelectTime = Convert.ToSingle(splitData[56], CultureInfo.InvariantCulture);
+            _boosterRightOffOpenTime = Convert.ToSingle(splitData[53]);
+            _boosterRightOffOpenCandy = Convert.ToSingle(splitData[54]);
+            _speechBubbleImgReExposure = Convert.ToSingle(splitData[55]);
+            _plunderModeCardSelectTime = Convert.ToSingle(splitData[56]);
             _userStartEmoticon = Convert.ToInt32(splitData[57]);
             _inGameEmoticonLimitCount = Convert.ToInt32(splitData[58]);
 

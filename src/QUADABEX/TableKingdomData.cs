@@ -74,9 +74,9 @@ namespace QUADABEX
 			_kingdomCampStartLV = Convert.ToInt32(splitData[23]);
 			_kingdomGuardianLink = Convert.ToInt32(splitData[24]);
 			_kingdomGuardianStartLV = Convert.ToInt32(splitData[25]);
-			// Convert.ToSingle parses with the invariant culture, so a value like "0.5" reads the
-			// same whatever the device's decimal separator is.
-			_dailyDonationResetTime = Convert.ToSingle(splitData[26], System.Globalization.CultureInfo.InvariantCulture);
+			// The table is read with the invariant culture (TableSingleton), so a value like "0.5"
+			// reads the same whatever the device's decimal separator is.
+			_dailyDonationResetTime = Convert.ToSingle(splitData[26]);
 			// Columns 27 to 56 are ten triples of (start card, count, LV). Each column is skipped
 			// on its own when it is "-1", so index i of the three lists refers to the same slot
 			// only when every triple is either fully filled or fully "-1". For example, slot 1 =

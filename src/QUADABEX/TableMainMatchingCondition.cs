@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using System.Globalization;
 
 namespace QUADABEX
 {
@@ -31,9 +30,9 @@ namespace QUADABEX
 			}
 			if( splitData[4] != "-1" )
 			{
-				// Parsed with the invariant culture, so a decimal such as "1.5" does not depend on
-				// the device's decimal separator.
-				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[4], CultureInfo.InvariantCulture) );
+				// The table is read with the invariant culture (TableSingleton), so a decimal such
+				// as "1.5" does not depend on the device's decimal separator.
+				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[4]) );
 			}
 			if( splitData[5] != "-1" )
 			{
@@ -41,7 +40,7 @@ namespace QUADABEX
 			}
 			if( splitData[6] != "-1" )
 			{
-				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[6], CultureInfo.InvariantCulture) );
+				_mainMatchingConditionList.Add( Convert.ToSingle(splitData[6]) );
 			}
 		}
 	

@@ -27,9 +27,9 @@ namespace QUADABEX
 			}
 			if (splitData[3] != "-1")
 			{
-				// Convert.ToSingle parses with the invariant culture, so a decimal point is read
-				// the same way on every device.
-				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[3], System.Globalization.CultureInfo.InvariantCulture));
+				// The table is read with the invariant culture (TableSingleton), so a decimal point
+				// is read the same way on every device.
+				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[3]));
 			}
 			if (splitData[4] != "-1")
 			{
@@ -37,7 +37,7 @@ namespace QUADABEX
 			}
 			if (splitData[5] != "-1")
 			{
-				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[5], System.Globalization.CultureInfo.InvariantCulture));
+				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[5]));
 			}
 			if (splitData[6] != "-1")
 			{
@@ -45,7 +45,7 @@ namespace QUADABEX
 			}
 			if (splitData[7] != "-1")
 			{
-				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[7], System.Globalization.CultureInfo.InvariantCulture));
+				_subMatchingConditionList.Add(System.Convert.ToSingle(splitData[7]));
 			}
 		}
 
