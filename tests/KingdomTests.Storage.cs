@@ -127,11 +127,17 @@ public partial class KingdomTests
             };
             server.SendBinaryEvent(donation);
 
-            // The two may be handed over in either order; the channel keeps them by sequence.
-            StepUntil(() => GSingleton<StorageChatMessage>.instance.GetChatMessageDataList(kingdomChannel).Count == 2);
+            // Another client's text with the fixed-chat prefix but no chat number is kept as it came.
+            chat.ChattingField.Sequence = 13;
+            chat.ChattingField.Message = "###FixedChat&five:5";
+            server.SendBinaryEvent(chat);
+
+            // They may be handed over in any order; the channel keeps them by sequence.
+            StepUntil(() => GSingleton<StorageChatMessage>.instance.GetChatMessageDataList(kingdomChannel).Count == 3);
 
             List<ChatMessageData> messages = new List<ChatMessageData>(GSingleton<StorageChatMessage>.instance.GetChatMessageDataList(kingdomChannel));
-            Assert.Equal(2, messages.Count);
+            Assert.Equal(3, messages.Count);
+            Assert.Equal("###FixedChat&five:5", messages[2].message);
             Assert.Equal(ChatType.kChat, messages[0].chatType);
             Assert.Equal(11UL, messages[0].sequence);
             Assert.Equal("hello", messages[0].message);

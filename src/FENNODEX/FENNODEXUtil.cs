@@ -777,31 +777,41 @@ namespace FENNODEX
                 string[] tempArgs = prefixString.Split(new char[] { '&' });
                 if (tempArgs.Length > 1)
                 {
-                    string[] tempChatDataStringArray = tempArgs[1].Split(new char[] { ':' });
-
-                    // The part before ':' must be a plain integer or Convert.ToInt32 throws.
-                    // Example: "###FixedChat&12:5" gives chat number 12 and argument list "5".
-                    int fixedChatNo = Convert.ToInt32(tempChatDataStringArray[0]);
-                    convertFixedStringResult = TableFixedChattingDetail.GetFixedChattingContent(fixedChatNo);
-                    if (tempChatDataStringArray.Length > 1)
+                    try
                     {
-                        string[] contentArgs = tempChatDataStringArray[1].Split(new char[] { ',' });
+                        string[] tempChatDataStringArray = tempArgs[1].Split(new char[] { ':' });
 
-                        FixedChatType chatType = TableFixedChattingDetail.GetType(fixedChatNo);
-                        switch (chatType)
+                        // The part before ':' must be a plain integer, or the text stays as it came.
+                        // Example: "###FixedChat&12:5" gives chat number 12 and argument list "5".
+                        int fixedChatNo = Convert.ToInt32(tempChatDataStringArray[0]);
+                        convertFixedStringResult = TableFixedChattingDetail.GetFixedChattingContent(fixedChatNo);
+                        if (tempChatDataStringArray.Length > 1)
                         {
-                            // The sender encodes a World message with its tier number, and the
-                            // receiver turns that into its own tier name through GetTierName.
-                            // Every other type passes its comma-split arguments straight into the
-                            // content's format placeholders.
-                            case FixedChatType.World:
-                                LadderTier tempTier = (LadderTier)Convert.ToInt32(contentArgs[0]);
-                                convertFixedStringResult = string.Format(convertFixedStringResult, GetTierName(tempTier));
-                                break;
-                            default:
-                                convertFixedStringResult = string.Format(convertFixedStringResult, (object[])contentArgs);
-                                break;
+                            string[] contentArgs = tempChatDataStringArray[1].Split(new char[] { ',' });
+
+                            FixedChatType chatType = TableFixedChattingDetail.GetType(fixedChatNo);
+                            switch (chatType)
+                            {
+                                // The sender encodes a World message with its tier number, and the
+                                // receiver turns that into its own tier name through GetTierName.
+                                // Every other type passes its comma-split arguments straight into the
+                                // content's format placeholders.
+                                case FixedChatType.World:
+                                    LadderTier tempTier = (LadderTier)Convert.ToInt32(contentArgs[0]);
+                                    convertFixedStringResult = string.Format(convertFixedStringResult, GetTierName(tempTier));
+                                    break;
+                                default:
+                                    convertFixedStringResult = string.Format(convertFixedStringResult, (object[])contentArgs);
+                                    break;
+                            }
                         }
+                    }
+                    catch (FormatException)
+                    {
+                        // Another client's text that is not a whole fixed chat (a number that is
+                        // not an integer, or fewer arguments than the content's placeholders) is
+                        // shown as it came.
+                        convertFixedStringResult = prefixString;
                     }
                 }
             }
