@@ -560,12 +560,12 @@ namespace FENNODEX
 						seqNo, unitSpawnData, i, 
 						GSingleton<StageManager>.instance.convertTileSize, (int)vcOffsetPos.x);
 
-					// The entry is added before the null check, so a failed create leaves a null
-					// value in _fieldUnitList. A seqNo already on the field makes Add throw.
-					_fieldUnitList.Add(seqNo, unitData);
-
+					// A failed create (an unknown create type) puts nothing on the field. A seqNo
+					// already on the field makes Add throw.
 					if (unitData != null)
 					{
+						_fieldUnitList.Add(seqNo, unitData);
+
 						// Random Y placement is used only for a single summoned unit, so a
 						// formation keeps the Z offsets it was given.
 						bool isRandPosY = summonCount > 1 ? false : true;
@@ -780,10 +780,8 @@ namespace FENNODEX
 					break;
 			}
 
-			if (GSingleton<PJConfigHandler>.instance.IsReporterOn())
+			if (unitData != null && GSingleton<PJConfigHandler>.instance.IsReporterOn())
 			{
-				// This log reads unitData without a null check, so with logging on, an unknown
-				// create type fails here instead of returning null.
 				string text = Util.StringFormat("[BattleManagerBase] CreateUnitData, CreationTime : ", unitData.creationTimeTicks.ToString(),
 				   "\tUnitTableNo : ", unitData.tableUnitData.no.ToString(),
 				   "\tSequence : ", unitData.objSeqNo.ToString()
