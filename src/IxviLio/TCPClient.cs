@@ -5,6 +5,7 @@ namespace IxviLio
     using System.Net;
     using System.Net.Sockets;
     using System.Collections.Generic;
+    using System.Collections.Concurrent;
     using Debug = QUADABEX.Debug;
 
     //-----------------------------------------------------------------------------
@@ -41,7 +42,7 @@ namespace IxviLio
 		private Protocol.Request _heartBeatPingRequest = null;
 		private Protocol.Request _pingRequest = null;
 
-		private Queue<ReceivedMessage> _receivedMessageQueue = new Queue<ReceivedMessage>();
+		private ConcurrentQueue<ReceivedMessage> _receivedMessageQueue = new ConcurrentQueue<ReceivedMessage>();
         private List<IRmiStub> _stubList = new List<IRmiStub>();
 
         private long _pingRequestTimeTicks = 0;
@@ -680,8 +681,8 @@ namespace IxviLio
 
             while (_receivedMessageQueue.Count != 0)
             {
-                ReceivedMessage receivedMessage = _receivedMessageQueue.Peek();
-                _receivedMessageQueue.Dequeue();
+                ReceivedMessage receivedMessage;
+                _receivedMessageQueue.TryDequeue(out receivedMessage);
 
                 // Decrypt message
                 byte[] valueDataByteArray = receivedMessage.buffer;
