@@ -232,7 +232,7 @@ namespace FENNODEX {
     /// The callback runs before the popup is destroyed. It can read the popup's state, but it must
     /// not close this popup itself.
     /// </summary>
-    void OkButtonClick() {
+    protected void OkButtonClick() {
       if(_okButtonClickAction != null) {
         QUADABEX.Debug.LogWarning("[MessagePopup] OkButtonClick, _okCallback : " + _okButtonClickAction.Method.Name);
         _okButtonClickAction();

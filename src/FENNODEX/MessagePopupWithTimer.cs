@@ -45,9 +45,11 @@ namespace FENNODEX {
 
       SetData(type, title, message, okButtonString, okCallback, cancelButtonString, cancelCallback);
 
-      // Stops any earlier countdown before starting the new one. "-" stays shown until the first
-      // tick.
+      // Stops any earlier countdown before starting the new one, and gives OK back the new ok
+      // callback if an earlier countdown had turned it into refresh. "-" stays shown until the
+      // first tick.
       _timer.StopTimer();
+      SetButtonEvent(Buttons.kOk, OkButtonClick);
       _timerEndRefreshButtonAction = refreshAction;
       _timerLabel.text = "-";
       _timer.StartTimer(time);
@@ -62,7 +64,7 @@ namespace FENNODEX {
 
     /// <summary>
     /// OK is given back its default text and rewired to refresh. The ok callback from SetData is no
-    /// longer called after this point.
+    /// longer called after this point, until SetData is called again.
     /// </summary>
     void TimerEndAction() {
       SetButtonActive(Buttons.kCancel, false);
