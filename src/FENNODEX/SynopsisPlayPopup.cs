@@ -76,10 +76,10 @@ namespace FENNODEX
 
             _isSkip = false;            
             _fadePanel.gameObject.SetActive(false); // OpenPopup하면 cutscene이 넘어가기 전에 Fade이 실행되고 있으니 닫아줌
-            SetSynopsisControlData(ladderTierTableData.scenarioPrefab, tier); // Set Synopsis Data
             // The back button stays locked for the whole cutscene and is only unlocked in
-            // ClosePopup.
+            // ClosePopup, which a cutscene that fails to load calls at once.
             QUADABEX.MonoSingleton<QUADABEX.BackButton>.instance.SetLock(true);
+            SetSynopsisControlData(ladderTierTableData.scenarioPrefab, tier); // Set Synopsis Data
         }
 
         public override void OpenPopup(bool isIndependent, bool isFadeDirecting = true, bool isScaleDirecitng = true)
