@@ -679,11 +679,9 @@ namespace IxviLio
             
             CheckServerResponseTime();
 
-            while (_receivedMessageQueue.Count != 0)
+            ReceivedMessage receivedMessage;
+            while (_receivedMessageQueue.TryDequeue(out receivedMessage))
             {
-                ReceivedMessage receivedMessage;
-                _receivedMessageQueue.TryDequeue(out receivedMessage);
-
                 // Decrypt message
                 byte[] valueDataByteArray = receivedMessage.buffer;
                 byte[] responseDataByteArray = Crypto.AESDecrypt128(valueDataByteArray);
